@@ -1,0 +1,1378 @@
+#region
+
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+#endregion
+
+public class PuzzleBoard : MonoBehaviour
+{
+	public const int jewels = 0;
+
+	public const int goldenCells = 1;
+
+	public const int backgroundCells = 2;
+
+	public const int blickCells = 3;
+
+	public const string tagDummy = "dummy";
+
+	public const string tagBackground = "background";
+
+	public const string tagJewel = "jewel";
+
+	public const string tagBorder = "border";
+
+	public const string tagRock = "rock";
+
+	public const string tagGadget = "gadget";
+
+	public PuzzleController puzzleController;
+	public int boardSizeX;
+	public int boardSizeY;
+
+	//levelHolders
+	public Transform backgroundHolder;
+	public Transform borderHolder;
+	public Transform goldHolder;
+	public Transform jewelsHolder;
+	public Transform gadgetHolder;
+	public Transform blicksHolder;
+
+
+	public GameObject jewelItemPref;
+	public GameObject blickPref;
+
+
+	private int movesLeft;
+	private List<GameObject> hintJewels;
+	private float hintTimer;
+	public int hintDelay = 5;
+	private Jewel hint;
+	public bool isActive;
+	public float startTime;
+	public float levelTime;
+
+	private List<GameObject> hoverList = new List<GameObject>();
+	private bool canSwap;
+	private bool validateSwap;
+
+	//taps
+	private bool mouseLeftDown;
+	private int mouseClickX;
+	private int mouseClickY;
+
+	public static GameObject[,,] boardItemsMapPosition;
+
+	//game
+	public Sprite[] jSprites;
+
+	private theSwap swapping;
+
+
+	//Board state
+	public static BState theBoardState;
+	public static int CurrentlyMovingJewels;
+
+	public int totalRemovedJewels;
+	private bool needToDropJewels;
+	private bool needToCheckCascades;
+	private int totalTriplets;
+	private float delayDrop;
+	public bool CheckForGadgets;
+	public List<Jewel> selectedJewels;
+	public int gadget;
+	private bool useGadget;
+	private List<GameObject> tempBoardItemsList;
+	private List<Texture> tempBoardItemsSpritesList;
+
+
+	//score
+	public int score;
+	public int bestCombo;
+	public int longestChaine;
+
+	//moves
+	private List<GameObject[ , ]> movesList = new List<GameObject[ , ]>();
+	public int movesCount;
+
+	public static int jewelsLeft;
+
+	private bool start = true;
+
+	private int TothemTimesOneColor_counter;
+	private Texture TothemTimesOneColor_color;
+
+	public enum BState
+	{
+		PLAYING,
+		DROP_JEWELS,
+		SWAPPING,
+		GAMEOVER,
+		RESETING
+	}
+
+
+	private void OnDestroy()
+	{
+	}
+
+	private struct theSwap
+	{
+		public int jewelAx;
+		public int jewelAy;
+		public int jewelBx;
+		public int jewelBy;
+		public bool twiceClick;
+		public bool isActive;
+
+		public void Init()
+		{
+			jewelAx = jewelAy = -1;
+			jewelBx = jewelBy = -1;
+			isActive = false;
+			twiceClick = false;
+		}
+	}
+
+
+	// Use this for initialization
+	private void Start()
+	{
+		Board.boardItemsMapPosition = null;
+		ResetData();
+		FixBoardPosition();
+		StartCoroutine(Blicking(10));
+	}
+
+
+	private void GetHolders()
+	{
+		for (var i = 0; i < transform.childCount; i++)
+		{
+			switch (transform.GetChild(i).name)
+			{
+				case "Background":
+					backgroundHolder = transform.GetChild(i);
+					break;
+				case "Borders":
+					borderHolder = transform.GetChild(i);
+					break;
+				case "Gold":
+					goldHolder = transform.GetChild(i);
+					break;
+				case "Jewels":
+					jewelsHolder = transform.GetChild(i);
+					break;
+				case "Gadgets":
+					gadgetHolder = transform.GetChild(i);
+					break;
+				case "Blicks":
+					blicksHolder = transform.GetChild(i);
+					break;
+			}
+		}
+	}
+
+	private void ResetData()
+	{
+		//play with time
+		if (MainGameController.Instance.playWithTime)
+		{
+			levelTime = UserProfiles.GetLevelTime();
+		}
+
+		jewelsLeft = jewelsHolder.childCount;
+		movesCount = 0;
+		mouseClickX = 0;
+		mouseClickY = 0;
+		startTime = 0;
+		bestCombo = 0;
+		needToDropJewels = false;
+		needToCheckCascades = false;
+		canSwap = true;
+		theBoardState = BState.RESETING;
+		CurrentlyMovingJewels = 0;
+		totalTriplets = 0;
+		delayDrop = 0;
+		boardItemsMapPosition = new GameObject[4, boardSizeX, boardSizeY];
+		tempBoardItemsList = new List<GameObject>();
+		tempBoardItemsSpritesList = new List<Texture>();
+		AddExistingCells();
+		ResetJewels();
+		theBoardState = BState.PLAYING;
+	}
+
+	public void HideJewels(bool hide)
+	{
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (boardItemsMapPosition[jewels, j, i] != null && boardItemsMapPosition[jewels, j, i].tag == tagJewel)
+				{
+					if (!hide)
+					{
+						isActive = hide;
+						Update();
+						boardItemsMapPosition[jewels, j, i].SetActive(hide);
+					}
+					else
+					{
+						boardItemsMapPosition[jewels, j, i].SetActive(hide);
+						isActive = hide;
+						Update();
+					}
+				}
+			}
+		}
+	}
+
+	private void ResetJewels()
+	{
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (boardItemsMapPosition[blickCells, j, i] == null)
+				{
+					var go = Instantiate(blickPref, Vector3.zero, Quaternion.identity) as GameObject;
+					boardItemsMapPosition[blickCells, j, i] = go;
+					go.transform.parent = blicksHolder;
+					go.transform.localPosition = new Vector3(j, i, -3);
+				}
+			}
+		}
+	}
+
+	private int CountMatch3()
+	{
+		var counter = 0;
+
+			//row-wise
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			var tripletCounter = 1;
+
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (!IsInBoardRange(j + 1, i))
+				{
+					continue;
+				}
+				if (boardItemsMapPosition[0, j, i] == null || boardItemsMapPosition[0, j + 1, i] == null ||
+				    boardItemsMapPosition[0, j, i].tag != tagJewel || boardItemsMapPosition[0, j + 1, i].tag != tagJewel)
+				{
+					tripletCounter = 1;
+					continue;
+				}
+				var left = boardItemsMapPosition[0, j, i].GetComponent<Jewel>();
+				var right = boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>();
+				if (left.jTexture.material.mainTexture == null || right.jTexture.material.mainTexture == null)
+				{
+					continue;
+				}
+
+				//current Spr = next Spr
+				if (left.jTexture.material.mainTexture == right.jTexture.material.mainTexture)
+				{
+					tripletCounter++;
+					if (tripletCounter >= 3)
+					{
+						counter++;
+					}
+				}
+				else
+				{
+					tripletCounter = 1;
+				}
+				
+			}
+		}
+
+			//column-wise
+		for (var i = 0; i < boardSizeX; i++)
+		{
+			var tripletCounter = 1;
+			for (var j = 0; j < boardSizeY; j++)
+			{
+				if (!IsInBoardRange(i, j + 1))
+				{
+					continue;
+				}
+				if (boardItemsMapPosition[0, i, j] == null || boardItemsMapPosition[0, i, j + 1] == null ||
+				    boardItemsMapPosition[0, i, j].tag != tagJewel || boardItemsMapPosition[0, i, j + 1].tag != tagJewel)
+
+				{
+					tripletCounter = 1;
+					continue;
+				}
+				var top = boardItemsMapPosition[0, i, j].GetComponent<Jewel>();
+				var bottom = boardItemsMapPosition[0, i, j + 1].GetComponent<Jewel>();
+
+					//empty textures
+				if (top.jTexture.material.mainTexture == null || bottom.jTexture.material.mainTexture == null)
+				{
+					continue;
+				}
+
+				if (top.jTexture.material.mainTexture == bottom.jTexture.material.mainTexture)
+				{
+					tripletCounter++;
+					if (tripletCounter >= 3)
+					{
+						counter++;
+					}
+				}
+				else
+				{
+					tripletCounter = 1;
+				}
+				
+			}
+		}
+		return counter;
+	}
+
+	private int HowManyMovesLeft()
+	{
+		if (hintJewels != null)
+		{
+			foreach (var jewl in hintJewels)
+			{
+				if (jewl != null)
+				{
+					jewl.gameObject.GetComponent<Jewel>().showHint = false;
+				}
+			}
+			hint = null;
+		}
+		hintJewels = new List<GameObject>();
+
+
+		var count = 0;
+		hintTimer = 0;
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (count > 0)
+				{
+					break;
+				}
+				if (boardItemsMapPosition[0, j, i] == null || boardItemsMapPosition[0, j, i].tag != tagJewel ||
+				    boardItemsMapPosition[0, j, i].GetComponent<Jewel>().state != Jewel.State.Static)
+				{
+					continue;
+				}
+
+					//east
+				if (IsInBoardRange(j + 1, i) && boardItemsMapPosition[0, j + 1, i] != null &&
+				    boardItemsMapPosition[0, j + 1, i].tag == tagJewel &&
+				    boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().state == Jewel.State.Static)
+				{
+						//new swap move
+					var t = boardItemsMapPosition[0, j, i];
+					boardItemsMapPosition[0, j, i] = boardItemsMapPosition[0, j + 1, i];
+					boardItemsMapPosition[0, j + 1, i] = t;
+
+					var p = boardItemsMapPosition[0, j, i].transform.localPosition;
+					boardItemsMapPosition[0, j, i].transform.localPosition = boardItemsMapPosition[0, j + 1, i].transform.localPosition;
+					boardItemsMapPosition[0, j + 1, i].transform.localPosition = p;
+
+					var res = CountMatch3();
+					if (res > 0)
+					{
+						var hi = boardItemsMapPosition[0, j, i];
+						boardItemsMapPosition[0, j, i] = null;
+						if (res > CountMatch3())
+						{
+							if (!hintJewels.Contains(hi))
+							{
+								hintJewels.Add(hi);
+								hintJewels.Add(boardItemsMapPosition[0, j + 1, i]);
+							}
+						}
+						boardItemsMapPosition[0, j, i] = hi;
+						hi = boardItemsMapPosition[0, j + 1, i];
+						boardItemsMapPosition[0, j + 1, i] = null;
+						if (res > CountMatch3())
+						{
+							if (!hintJewels.Contains(hi))
+							{
+								hintJewels.Add(hi);
+								hintJewels.Add(boardItemsMapPosition[0, j, i]);
+							}
+						}
+						boardItemsMapPosition[0, j + 1, i] = hi;
+					}
+					count += res;
+
+						//undo move
+					boardItemsMapPosition[0, j + 1, i].transform.localPosition = boardItemsMapPosition[0, j, i].transform.localPosition;
+					boardItemsMapPosition[0, j, i].transform.localPosition = p;
+
+					boardItemsMapPosition[0, j + 1, i] = boardItemsMapPosition[0, j, i];
+					boardItemsMapPosition[0, j, i] = t;
+				}
+
+				if (count > 0)
+				{
+					break;
+				}
+
+					//north
+				if (IsInBoardRange(j, i + 1) && boardItemsMapPosition[0, j, i + 1] != null &&
+				    boardItemsMapPosition[0, j, i + 1].tag == tagJewel &&
+				    boardItemsMapPosition[0, j, i + 1].GetComponent<Jewel>().state == Jewel.State.Static)
+				{
+					//new swap move
+					var t = boardItemsMapPosition[0, j, i];
+					boardItemsMapPosition[0, j, i] = boardItemsMapPosition[0, j, i + 1];
+					boardItemsMapPosition[0, j, i + 1] = t;
+
+					var p = boardItemsMapPosition[0, j, i].transform.localPosition;
+					boardItemsMapPosition[0, j, i].transform.localPosition = boardItemsMapPosition[0, j, i + 1].transform.localPosition;
+					boardItemsMapPosition[0, j, i + 1].transform.localPosition = p;
+					var res = CountMatch3();
+					if (res > 0)
+					{
+						var hi = boardItemsMapPosition[0, j, i];
+						boardItemsMapPosition[0, j, i] = null;
+						if (res > CountMatch3())
+						{
+							if (!hintJewels.Contains(hi))
+							{
+								hintJewels.Add(hi);
+								hintJewels.Add(boardItemsMapPosition[0, j, i + 1]);
+							}
+						}
+						boardItemsMapPosition[0, j, i] = hi;
+						hi = boardItemsMapPosition[0, j, i + 1];
+						boardItemsMapPosition[0, j, i + 1] = null;
+						if (res > CountMatch3())
+						{
+							
+							if (!hintJewels.Contains(hi))
+							{
+								hintJewels.Add(hi);
+								hintJewels.Add(boardItemsMapPosition[0, j, i]);
+							}
+						}
+						boardItemsMapPosition[0, j, i + 1] = hi;
+					}
+					count += res;
+
+					//undo move
+
+					boardItemsMapPosition[0, j, i + 1].transform.localPosition = boardItemsMapPosition[0, j, i].transform.localPosition;
+					boardItemsMapPosition[0, j, i].transform.localPosition = p;
+
+					boardItemsMapPosition[0, j, i + 1] = boardItemsMapPosition[0, j, i];
+					boardItemsMapPosition[0, j, i] = t;
+				}
+			}
+		}
+		return count;
+	}
+
+	private bool IsNull(int type, int x, int y)
+	{
+		var isNull = boardItemsMapPosition[type, x, y] == null;
+		return isNull;
+	}
+
+	private bool IsInBoardRange(int x, int y)
+	{
+		var inRange = x > boardSizeX - 1 || y > boardSizeY - 1 || x < 0 || y < 0 ? false : true;
+		return inRange;
+	}
+
+
+	private void AddExistingCells()
+	{
+		Transform holder = null;
+		for (var i = jewels; i <= 4; i++)
+		{
+			switch (i)
+			{
+				case jewels:
+					holder = jewelsHolder;
+					break;
+				case backgroundCells:
+					holder = backgroundHolder;
+					break;
+				case 3:
+					holder = borderHolder;
+					break;
+				case 4:
+					holder = gadgetHolder;
+					break;
+			}
+			if (holder.childCount > 0)
+			{
+				foreach (Transform t in holder)
+				{
+					int xPos, yPos;
+					var pos = t.localPosition;
+					xPos = Mathf.RoundToInt(pos.x);
+					pos = t.localPosition;
+					yPos = Mathf.RoundToInt(pos.y);
+					if (i < 3)
+					{
+						boardItemsMapPosition[i, xPos, yPos] = t.gameObject;
+					}
+					else
+					{
+						boardItemsMapPosition[jewels, xPos, yPos] = t.gameObject;
+					}
+				}
+			}
+		}
+	}
+
+	private void FixBoardPosition()
+	{
+		transform.position = new Vector3(-boardSizeX / 2f + .5f, -boardSizeY / 2f, 3.5f);
+	}
+
+	private void Update()
+	{
+		if (theBoardState == BState.RESETING)
+		{
+			return;
+		}
+		if (theBoardState == BState.GAMEOVER)
+		{
+			return;
+		}
+		if (!isActive)
+		{
+			return;
+		}
+
+		if (CurrentlyMovingJewels > 0)
+		{
+			return;
+		}
+
+		OnHover();
+
+		if (delayDrop > 0)
+		{
+			delayDrop -= Time.deltaTime;
+			return;
+		}
+
+		if (CurrentlyMovingJewels > 0)
+		{
+			theBoardState = BState.DROP_JEWELS;
+		}
+		else
+		{
+			if (needToCheckCascades)
+			{
+				CheckForCascades();
+				needToCheckCascades = false;
+			}
+
+			if (validateSwap)
+			{
+				var match3Count = CountMatch3();
+				if (match3Count == 0)
+				{
+					DestroyLastMove();
+
+					SwapJewels(swapping);
+				}
+				else
+				{
+					RemoveTriplets();
+				}
+				validateSwap = false;
+			}
+			if (swapping.isActive)
+			{
+				theBoardState = BState.SWAPPING;
+			}
+			else
+			{
+				if (theBoardState != BState.GAMEOVER)
+				{
+					theBoardState = BState.PLAYING;
+				}
+			}
+		}
+
+		if (jewelsLeft == 0)
+		{
+			theBoardState = BState.GAMEOVER;
+			if (!puzzleController.TrophyChecker(new TrophyCheck(TrophyCheckerId.PuzzleLevel,
+				    MainGameController.Instance.puzzleLevel)))
+			{
+				if (MainGameController.Instance.puzzleLevel >= 50)
+				{
+					puzzleController.ShowNotification(Texts.YouHaveFoundYourLostTreasures);
+				}
+				else
+				{
+					puzzleController.ShowNotification(Texts.LevelComplete);
+				}
+			}
+		}
+
+		if (theBoardState != BState.PLAYING && theBoardState != BState.SWAPPING && CurrentlyMovingJewels != 0)
+		{
+			return;
+		}
+		//clickFields
+		if (Input.GetMouseButton(0) && CurrentlyMovingJewels == 0 && !needToDropJewels)
+		{
+			var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			LayerMask mask = 1 << 8;
+			RaycastHit hit;
+			if (Physics.Raycast(ray, out hit, 30, mask))
+			{
+				
+				if (hit.transform.tag == tagJewel && hit.transform.GetComponent<Jewel>().state == Jewel.State.Static)
+				{
+					mouseClickX = Mathf.RoundToInt(hit.transform.localPosition.x);
+					mouseClickY = Mathf.RoundToInt(hit.transform.localPosition.y);
+					if (!selectedJewels.Contains(hit.transform.GetComponent<Jewel>()) && selectedJewels.Count < 2)
+					{
+						hit.transform.GetComponent<Jewel>().Pick(true);
+						selectedJewels.Add(hit.transform.GetComponent<Jewel>());
+					}
+				}
+				else
+				{
+					//bad hit
+					ClearSelectedJewels();
+					mouseClickY = -1;
+					mouseClickX = -1;
+				}
+			}
+			else
+			{
+				ClearSelectedJewels();
+			}
+		}
+		//reset selection
+		if (swapping.twiceClick && swapping.isActive)
+		{
+			ClearSelectedJewels();
+			swapping.jewelBx = mouseClickX;
+			swapping.jewelBy = mouseClickY;
+		}
+
+		if (canSwap && mouseClickX > -1 && Input.GetMouseButton(0))
+		{
+			if (theBoardState != BState.SWAPPING && !mouseLeftDown)
+			{
+				swapping.Init();
+				
+				swapping.isActive = true;
+				swapping.jewelAx = mouseClickX;
+				swapping.jewelAy = mouseClickY;
+				theBoardState = BState.SWAPPING;
+				mouseLeftDown = true;
+			}
+			else
+			{
+				swapping.jewelBx = mouseClickX;
+				swapping.jewelBy = mouseClickY;
+				var xOffset = swapping.jewelAx - swapping.jewelBx;
+				var yOffset = swapping.jewelAy - swapping.jewelBy;
+				if (Mathf.Abs(xOffset) > 1 || Mathf.Abs(yOffset) > 1)
+				{
+					swapping.isActive = false;
+					theBoardState = BState.PLAYING;
+				}
+				if (selectedJewels.Count > 1)
+				{
+					ClearSelectedJewels();
+				}
+			}
+		}
+
+		if (canSwap && Input.GetMouseButton(0) && theBoardState != BState.GAMEOVER)
+		{
+			mouseLeftDown = false;
+			if (theBoardState == BState.SWAPPING)
+			{
+				if (mouseClickX == swapping.jewelAx && mouseClickY == swapping.jewelAy)
+				{
+				}
+				else if (!IsLegalSwap())
+				{
+					swapping.isActive = false;
+					theBoardState = BState.PLAYING;
+					ClearSelectedJewels();
+				}
+				else if (!swapping.twiceClick)
+				{
+					//remember move
+					RememberMove();
+
+					swapping.isActive = false;
+					SwapJewels(swapping);
+					validateSwap = true;
+					ClearSelectedJewels();
+				}
+				mouseClickY = -1;
+				mouseClickX = -1;
+			}
+		}
+
+		if (needToDropJewels && delayDrop <= 0)
+		{
+			needToDropJewels = false;
+			CheckForFallingJewels();
+		}
+	}
+
+	private void DestroyLastMove()
+	{
+		movesList.RemoveAt(movesList.Count - 1);
+		movesCount--;
+		Debug.Log("DestroyLastMove");
+	}
+
+	private void RememberMove()
+	{
+		movesCount++;
+		jewelsLeft = 0;
+		var te = new GameObject[boardSizeX, boardSizeY];
+		for (var i = 0; i < boardSizeX; i++)
+		{
+			for (var j = 0; j < boardSizeY; j++)
+			{
+
+				if (boardItemsMapPosition[0, i, j] != null && boardItemsMapPosition[0, i, j].tag == tagJewel)
+				{
+					jewelsLeft++;
+				}
+				te[i, j] = boardItemsMapPosition[0, i, j];
+			}
+		}
+		movesList.Add(te);
+	}
+
+	public void ResetBoard()
+	{
+		if (theBoardState == BState.PLAYING && movesCount > 0)
+		{
+			jewelsLeft = 0;
+			for (var i = 0; i < boardSizeX; i++)
+			{
+				for (var j = 0; j < boardSizeY; j++)
+				{
+					if (movesList[0][i, j] != null && movesList[0][i, j].tag == tagJewel)
+					{
+						jewelsLeft++;
+					}
+					boardItemsMapPosition[0, i, j] = movesList[0][i, j];
+					if (boardItemsMapPosition[0, i, j] != null)
+					{
+						boardItemsMapPosition[0, i, j].transform.localPosition = new Vector3(i, j, 0);
+					}
+				}
+			}
+			movesList.Clear();
+			movesCount = 0;
+		}
+	}
+
+	public void UndoMove()
+	{
+		if (theBoardState == BState.PLAYING && movesCount > 0)
+		{
+			jewelsLeft = 0;
+			for (var i = 0; i < boardSizeX; i++)
+			{
+				for (var j = 0; j < boardSizeY; j++)
+				{
+
+					if (movesList[movesList.Count - 1][i, j] != null && movesList[movesList.Count - 1][i, j].tag == tagJewel)
+					{
+						jewelsLeft++;
+					}
+					boardItemsMapPosition[0, i, j] = movesList[movesList.Count - 1][i, j];
+					if (boardItemsMapPosition[0, i, j] != null)
+					{
+						boardItemsMapPosition[0, i, j].transform.localPosition = new Vector3(i, j, 0);
+					}
+				}
+			}
+			movesList.RemoveAt(movesCount - 1);
+			movesCount--;
+		}
+	}
+
+	private void OnHover()
+	{
+		if (!useGadget)
+		{
+			var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			RaycastHit hit;
+			if (Physics.Raycast(ray, out hit, 30) && (hit.transform.tag == tagJewel || hit.transform.tag == tagGadget))
+			{
+				if (!hoverList.Contains(hit.transform.gameObject))
+				{
+					if (hoverList.Count > 0)
+					{
+						foreach (var hov in hoverList)
+						{
+							if (hov != null && hov.tag == tagJewel)
+							{
+								hov.GetComponent<Jewel>().Hover(false);
+							}
+						}
+					}
+					if (hit.transform.tag == tagJewel)
+					{
+						hit.transform.GetComponent<Jewel>().Hover(true);
+					}
+					hoverList.Clear();
+					hoverList.Add(hit.transform.gameObject);
+				}
+			}
+		}
+	}
+
+	public void UseGadget(int gadget)
+	{
+		ActivateGadget(true);
+		this.gadget = gadget;
+	}
+
+	public void ActivateGadget(bool active)
+	{
+		useGadget = active;
+	}
+
+	public void ClearTempBoardItemsLists()
+	{
+		foreach (var ti in tempBoardItemsList)
+		{
+			if (ti != null)
+			{
+				if (ti.tag == tagJewel)
+				{
+					ti.GetComponent<Jewel>().BonusSelection(false);
+				}
+				else if (ti.tag == tagRock)
+				{
+					ti.GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 1);
+				}
+			}
+				//reset texture if destroy
+			if (gadget == 2)
+			{
+				var ind = tempBoardItemsList.IndexOf(ti);
+				ti.GetComponent<Jewel>().jTexture.material.mainTexture = tempBoardItemsSpritesList[ind];
+			}
+		}
+
+		tempBoardItemsList.Clear();
+		tempBoardItemsSpritesList.Clear();
+	}
+
+	public void ClearSelectedJewels()
+	{
+		foreach (var t in selectedJewels)
+		{
+			if (t != null)
+			{
+				t.Pick(false);
+			}
+		}
+		selectedJewels.Clear();
+	}
+
+	public void CheckForFallingJewels()
+	{
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (boardItemsMapPosition[0, j, i] != null)
+				{
+					continue;
+				}
+				var holes = HowManyHolesAbove(j, i);
+				ShiftJewelsDown(j, i, holes);
+			}
+		}
+		needToCheckCascades = true;
+	}
+
+	private void ShiftJewelsDown(int x, int y, int holes)
+	{
+		if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null &&
+		    boardItemsMapPosition[jewels, x, y + holes].tag == tagJewel &&
+		    boardItemsMapPosition[jewels, x, y + holes].GetComponent<Jewel>().state == Jewel.State.Static)
+		{
+			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
+
+			boardItemsMapPosition[jewels, x, y].GetComponent<Jewel>().Move(Jewel.Down, holes);
+			boardItemsMapPosition[jewels, x, y + holes] = null;
+		}
+		else if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null &&
+		         boardItemsMapPosition[jewels, x, y + holes].tag == tagGadget)
+		{
+			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
+			boardItemsMapPosition[jewels, x, y].GetComponent<Gadget>().Move(Jewel.Down, holes);
+			boardItemsMapPosition[jewels, x, y + holes] = null;
+		}
+	}
+
+	private int HowManyHolesAbove(int x, int y)
+	{
+		var holes = 1;
+		for (var i = y + 1; i < boardSizeY; i++)
+		{
+			if (boardItemsMapPosition[0, x, i] == null)
+			{
+				holes++;
+			}
+			else if (boardItemsMapPosition[0, x, i] != null && boardItemsMapPosition[0, x, i].tag == tagBorder &&
+			         boardItemsMapPosition[0, x, i].GetComponent<Border>().isTrigger)
+			{
+				holes++;
+			}
+			else if ((boardItemsMapPosition[0, x, i].tag == tagJewel &&
+			          boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.State.Static) ||
+			         boardItemsMapPosition[0, x, i].tag == tagRock || boardItemsMapPosition[0, x, i].name == tagDummy)
+			{
+				boardItemsMapPosition[0, x, y] = new GameObject();
+				boardItemsMapPosition[0, x, y].transform.parent = boardItemsMapPosition[0, x, i].transform;
+				boardItemsMapPosition[0, x, y].name = tagDummy;
+				boardItemsMapPosition[0, x, y].transform.localPosition = Vector3.zero;
+
+				holes = 0;
+				break;
+			}
+			else
+			{
+				break;
+			}
+		}
+		return holes;
+	}
+
+	private int HowLowMustJewelGo(int x)
+	{
+		var count = 0;
+		for (var i = boardSizeY - 1; i >= 0; i--)
+		{
+			if (boardItemsMapPosition[0, x, i] == null)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	public void CheckForCascades()
+	{
+		var cont = RemoveTriplets();
+		if (cont == 0)
+		{
+			canSwap = true;
+
+			totalTriplets = 0;
+			totalRemovedJewels = 0;
+
+			movesLeft = HowManyMovesLeft();
+			if (movesLeft == 0)
+			{
+				puzzleController.ShowNotification(Texts.YouLose);
+			}
+		}
+	}
+
+	public void PopulateWithNewJewels()
+	{
+	}
+
+	public int RemoveTriplets()
+	{
+		var count = CountMatch3();
+		if (count == 0)
+		{
+			return 0;
+		}
+		var cnt = 0;
+
+		var removeJewel = new bool[boardSizeX, boardSizeY];
+
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			var currentJewelType = 1;
+			var startsAt = 0;
+			var endsAt = 0;
+
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (IsInBoardRange(j, i) && IsInBoardRange(j + 1, i) && boardItemsMapPosition[0, j, i] != null &&
+				    boardItemsMapPosition[0, j + 1, i] != null &&
+				    boardItemsMapPosition[0, j, i].tag == boardItemsMapPosition[0, j + 1, i].tag &&
+				    boardItemsMapPosition[0, j, i].tag == tagJewel && boardItemsMapPosition[0, j, i].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().jTexture.material.mainTexture)
+				{
+					currentJewelType++;
+					endsAt = j + 1;
+				}
+				else
+				{
+					if (currentJewelType >= 3)
+					{
+						totalTriplets++;
+						ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
+						if (validateSwap)
+						{
+							if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+							{
+								TothemTimesOneColor_counter++;
+							}
+							else if(boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+							{
+								TothemTimesOneColor_counter = 1;
+								TothemTimesOneColor_color = boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+							}
+						}
+						for (var k = startsAt; k <= endsAt; k++)
+						{
+							if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.State.Static)
+							{
+								if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
+								    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
+								{
+									removeJewel[k, i + 1] = true;
+								}
+								if (IsInBoardRange(k, i - 1) && !IsNull(0, k, i - 1) &&
+								    boardItemsMapPosition[0, k, i - 1].tag == tagRock)
+								{
+									removeJewel[k, i - 1] = true;
+								}
+								if (IsInBoardRange(k + 1, i) && !IsNull(0, k + 1, i) &&
+								    boardItemsMapPosition[0, k + 1, i].tag == tagRock)
+								{
+									removeJewel[k + 1, i] = true;
+								}
+								if (IsInBoardRange(k - 1, i) && !IsNull(0, k - 1, i) &&
+								    boardItemsMapPosition[0, k - 1, i].tag == tagRock)
+								{
+									removeJewel[k - 1, i] = true;
+								}
+							}
+							removeJewel[k, i] = true;
+						}
+					}
+					currentJewelType = 1;
+					startsAt = j + 1;
+					endsAt = 0;
+				}
+			}
+
+			if (currentJewelType >= 3 && endsAt == boardSizeX - 1)
+			{
+				totalTriplets++;
+				ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
+				if (validateSwap)
+				{
+					if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+					{
+						TothemTimesOneColor_counter++;
+					}
+					else if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					{
+						TothemTimesOneColor_counter = 1;
+						TothemTimesOneColor_color = boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+					}
+				}
+				for (var k = startsAt; k <= endsAt; k++)
+				{
+					if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.State.Static)
+					{
+						if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
+						    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
+						{
+							removeJewel[k, i + 1] = true;
+						}
+						if (IsInBoardRange(k, i - 1) && !IsNull(0, k, i - 1) &&
+						    boardItemsMapPosition[0, k, i - 1].tag == tagRock)
+						{
+							removeJewel[k, i - 1] = true;
+						}
+						if (IsInBoardRange(k + 1, i) && !IsNull(0, k + 1, i) &&
+						    boardItemsMapPosition[0, k + 1, i].tag == tagRock)
+						{
+							removeJewel[k + 1, i] = true;
+						}
+						if (IsInBoardRange(k - 1, i) && !IsNull(0, k - 1, i) &&
+						    boardItemsMapPosition[0, k - 1, i].tag == tagRock)
+						{
+							removeJewel[k - 1, i] = true;
+						}
+					}
+					removeJewel[k, i] = true;
+				}
+			}
+		}
+
+		//now in columns
+		for (var i = 0; i < boardSizeX; i++)
+		{
+			var currentJewelType = 1;
+			var startPosition = 0;
+			var endPosition = 0;
+
+			for (var j = 0; j < boardSizeY; j++)
+			{
+				if (IsInBoardRange(i, j + 1) && boardItemsMapPosition[0, i, j] != null &&
+				    boardItemsMapPosition[0, i, j + 1] != null &&
+				    boardItemsMapPosition[0, i, j].tag == boardItemsMapPosition[0, i, j + 1].tag &&
+				    boardItemsMapPosition[0, i, j].tag == tagJewel && boardItemsMapPosition[0, i, j].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[0, i, j + 1].GetComponent<Jewel>().jTexture.material.mainTexture)
+				{
+					currentJewelType++;
+					endPosition = j + 1;
+				}
+				else
+				{
+					if (currentJewelType >= 3)
+					{
+						totalTriplets++;
+
+						ScoreMatch3(currentJewelType, startPosition, endPosition, i, false);
+
+						for (var k = startPosition; k <= endPosition; k++)
+						{
+							if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.State.Static)
+							{
+								if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
+								    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
+								{
+									removeJewel[i + 1, k] = true;
+								}
+								if (IsInBoardRange(i - 1, k) && !IsNull(0, i - 1, k) &&
+								    boardItemsMapPosition[0, i - 1, k].tag == tagRock)
+								{
+									removeJewel[i - 1, k] = true;
+								}
+								if (IsInBoardRange(i, k + 1) && !IsNull(0, i, k + 1) &&
+								    boardItemsMapPosition[0, i, k + 1].tag == tagRock)
+								{
+									removeJewel[i, k + 1] = true;
+								}
+								if (IsInBoardRange(i, k - 1) && !IsNull(0, i, k - 1) &&
+								    boardItemsMapPosition[0, i, k - 1].tag == tagRock)
+								{
+									removeJewel[i, k - 1] = true;
+								}
+							}
+							removeJewel[i, k] = true;
+						}
+					}
+					currentJewelType = 1;
+					startPosition = j + 1;
+					endPosition = 0;
+				}
+			}
+
+			if (currentJewelType >= 3 && endPosition == boardSizeY - 1)
+			{
+				ScoreMatch3(currentJewelType, startPosition, endPosition, i, false);
+				totalTriplets++;
+				for (var k = startPosition; k <= endPosition; k++)
+				{
+					if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.State.Static)
+					{
+						if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
+						    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
+						{
+							removeJewel[i + 1, k] = true;
+						}
+						if (IsInBoardRange(i - 1, k) && !IsNull(0, i - 1, k) &&
+						    boardItemsMapPosition[0, i - 1, k].tag == tagRock)
+						{
+							removeJewel[i - 1, k] = true;
+						}
+						if (IsInBoardRange(i, k + 1) && !IsNull(0, i, k + 1) &&
+						    boardItemsMapPosition[0, i, k + 1].tag == tagRock)
+						{
+							removeJewel[i, k + 1] = true;
+						}
+						if (IsInBoardRange(i, k - 1) && !IsNull(0, i, k - 1) &&
+						    boardItemsMapPosition[0, i, k - 1].tag == tagRock)
+						{
+							removeJewel[i, k - 1] = true;
+						}
+					}
+					removeJewel[i, k] = true;
+				}
+			}
+		}
+
+		for (var i = 0; i < boardSizeY; i++)
+		{
+			for (var j = 0; j < boardSizeX; j++)
+			{
+				if (removeJewel[j, i])
+				{
+					cnt++;
+					if (boardItemsMapPosition[0, j, i].tag == tagJewel)
+					{
+						RemoveJewelAt(j, i);
+					}
+					else if (boardItemsMapPosition[0, j, i].tag == tagRock)
+					{
+						boardItemsMapPosition[0, j, i].GetComponent<Rock>().Die();
+						totalRemovedJewels++;
+					}
+				}
+			}
+		}
+		longestChaine = longestChaine < totalRemovedJewels ? totalRemovedJewels : longestChaine;
+		NeedToDrop();
+		return count;
+	}
+
+	private void ScoreMatch3(int counter, int startsAt, int endsAt, int xyPos, bool orientation)
+	{
+		//CHAIN REACTION ++
+		var cm = totalTriplets > 5 ? 5 : totalTriplets;
+
+		var addScore = endsAt - startsAt;
+		var currentTimes = addScore * 5;
+		var ss = currentTimes * cm * 5;
+		score += ss;
+		if (orientation)
+		{
+			var pos = new Vector3(
+				(boardItemsMapPosition[0, startsAt, xyPos].transform.position.x + addScore / 2) * 100,
+				boardItemsMapPosition[0, startsAt, xyPos].transform.position.y * 100, 0);
+			float tx = pos.x;
+			float ty = pos.y;
+			string st = "+" + ss;
+		}
+		else
+		{
+			var pos = new Vector3(boardItemsMapPosition[0, xyPos, startsAt].transform.position.x * 100,
+				(boardItemsMapPosition[0, xyPos, startsAt].transform.position.y + addScore / 2) * 100, 0);
+			float tx = pos.x;
+			float ty = pos.y;
+			string st = "+" + ss;
+		}
+	}
+
+	public void NeedToDrop()
+	{
+		needToDropJewels = true;
+		delayDrop += .3f;
+		canSwap = false;
+	}
+
+	public void RemoveJewelAt(int x, int y)
+	{
+		if (IsInBoardRange(x, y))
+		{
+			var go = boardItemsMapPosition[0, x, y];
+			var jw = go.gameObject.GetComponent<Jewel>();
+			if (jw.state == Jewel.State.Static)
+			{
+				boardItemsMapPosition[0, x, y] = null;
+			}
+			jw.Die(x, y, string.Empty);
+			totalRemovedJewels++;
+		}
+	}
+
+	public bool IsLegalSwap()
+	{
+		if (swapping.jewelAx < 0 || swapping.jewelBx < 0)
+		{
+			return false;
+		}
+		if (boardItemsMapPosition[0, swapping.jewelAx, swapping.jewelAy] == null ||
+		    boardItemsMapPosition[0, swapping.jewelBx, swapping.jewelBy] == null)
+		{
+			return false;
+		}
+
+		var xOffset = swapping.jewelAx - swapping.jewelBx;
+		var yOffset = swapping.jewelAy - swapping.jewelBy;
+		if (Mathf.Abs(xOffset) > 1 || Mathf.Abs(yOffset) > 1)
+		{
+			return false;
+		}
+
+		//legal swap
+		if (Mathf.Abs(xOffset) == 1 && yOffset == 0 || Mathf.Abs(yOffset) == 1 && xOffset == 0)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	private void SwapJewels(theSwap swap)
+	{
+		int dirA, dirB;
+		var ignorDD = false;
+
+		if (swap.jewelAx > swap.jewelBx)
+		{
+			dirA = Jewel.Left;
+			dirB = Jewel.Right;
+		}
+		else if (swap.jewelBx > swap.jewelAx)
+		{
+			dirA = Jewel.Right;
+			dirB = Jewel.Left;
+		}
+		else if (swap.jewelAy > swap.jewelBy)
+		{
+			dirA = Jewel.Down;
+			dirB = Jewel.Up;
+		}
+		else
+		{
+			dirA = Jewel.Up;
+			dirB = Jewel.Down;
+		}
+		if (boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.State.Static &&
+		    boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.State.Static)
+		{
+			ignorDD = false;
+		}
+		else
+		{
+			ignorDD = true;
+		}
+
+		if (!ignorDD)
+		{
+			var jewelA = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
+			jewelA.Move(dirA);
+			jewelA = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
+			jewelA.Move(dirB);
+			var go = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy];
+			boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy];
+			boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy] = go;
+		}
+	}
+
+	private IEnumerator Blicking(int delay)
+	{
+		if (start)
+		{
+			yield return new WaitForSeconds(1);
+			boardItemsMapPosition[3, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
+			start = false;
+		}
+		yield return new WaitForSeconds(delay);
+		boardItemsMapPosition[3, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
+		StartCoroutine(Blicking(delay));
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class QuickScore : MonoBehaviour {
+	void Start () {
+        Invoke("DestroyScore",(float)1.9f);
+	}
+
+    void DestroyScore() {
+        Destroy(this.gameObject);
+    }	
+}

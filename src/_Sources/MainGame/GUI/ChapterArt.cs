@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ChapterArt : MonoBehaviour {
+
+    public GameObject[] statues;
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
