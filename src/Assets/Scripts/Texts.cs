@@ -284,6 +284,7 @@ public class Texts : MonoBehaviour {
 		IntPtr hwnd = FindWindow(null, version);
 		SetWindowText(hwnd, title + " - " + newTitle);
 		
+		Chapter1Name = localization.GetValue("Chapters", "Chapter1Name");
 		Chapter1Story = localization.GetValue("LevelsText", "Level10");
 		Chapter1LevelStories = new string[5];
 		Chapter1LevelStories[0] = localization.GetValue("LevelsText", "Level11");
@@ -292,6 +293,7 @@ public class Texts : MonoBehaviour {
 		Chapter1LevelStories[3] = localization.GetValue("LevelsText", "Level14");
 		Chapter1LevelStories[4] = localization.GetValue("LevelsText", "Level15");
 
+		Chapter2Name = localization.GetValue("Chapters", "Chapter2Name");
 		Chapter2Story = localization.GetValue("LevelsText", "Level20");
 		Chapter2LevelStories = new string[6];
 		Chapter2LevelStories[0] = localization.GetValue("LevelsText", "Level21");
@@ -301,6 +303,7 @@ public class Texts : MonoBehaviour {
 		Chapter2LevelStories[4] = localization.GetValue("LevelsText", "Level25");
 		Chapter2LevelStories[5] = localization.GetValue("LevelsText", "Level26");
 
+		Chapter3Name = localization.GetValue("Chapters", "Chapter3Name");
 		Chapter3Story = localization.GetValue("LevelsText", "Level30");
 		Chapter3LevelStories = new string[7];
 		Chapter3LevelStories[0] = localization.GetValue("LevelsText", "Level31");
@@ -311,6 +314,7 @@ public class Texts : MonoBehaviour {
 		Chapter3LevelStories[5] = localization.GetValue("LevelsText", "Level36");
 		Chapter3LevelStories[6] = localization.GetValue("LevelsText", "Level37");
 
+		Chapter4Name = localization.GetValue("Chapters", "Chapter4Name");
 		Chapter4Story = localization.GetValue("LevelsText", "Level40");
 		Chapter4LevelStories = new string[8];
 		Chapter4LevelStories[0] = localization.GetValue("LevelsText", "Level41");
@@ -322,6 +326,7 @@ public class Texts : MonoBehaviour {
 		Chapter4LevelStories[6] = localization.GetValue("LevelsText", "Level47");
 		Chapter4LevelStories[7] = localization.GetValue("LevelsText", "Level48");
 
+		Chapter5Name = localization.GetValue("Chapters", "Chapter5Name");
 		Chapter5Story = localization.GetValue("LevelsText", "Level50");
 		Chapter5LevelStories = new string[9];
 		Chapter5LevelStories[0] = localization.GetValue("LevelsText", "Level51");
@@ -334,6 +339,7 @@ public class Texts : MonoBehaviour {
 		Chapter5LevelStories[7] = localization.GetValue("LevelsText", "Level58");
 		Chapter5LevelStories[8] = localization.GetValue("LevelsText", "Level59");
 
+		Chapter6Name = localization.GetValue("Chapters", "Chapter6Name");
 		Chapter6Story = localization.GetValue("LevelsText", "Level60");
 		Chapter6LevelStories = new string[9];
 		Chapter6LevelStories[0] = localization.GetValue("LevelsText", "Level61");
@@ -346,6 +352,7 @@ public class Texts : MonoBehaviour {
 		Chapter6LevelStories[7] = localization.GetValue("LevelsText", "Level68");
 		Chapter6LevelStories[8] = localization.GetValue("LevelsText", "Level69");
 
+		Chapter7Name = localization.GetValue("Chapters", "Chapter7Name");
 		Chapter7Story = localization.GetValue("LevelsText", "Level70");
 		Chapter7LevelStories = new string[9];
 		Chapter7LevelStories[0] = localization.GetValue("LevelsText", "Level71");
@@ -358,6 +365,7 @@ public class Texts : MonoBehaviour {
 		Chapter7LevelStories[7] = localization.GetValue("LevelsText", "Level78");
 		Chapter7LevelStories[8] = localization.GetValue("LevelsText", "Level79");		
 
+		Chapter8Name = localization.GetValue("Chapters", "Chapter8Name");
 		Chapter8Story = localization.GetValue("LevelsText", "Level80");
 		Chapter8LevelStories = new string[11];
 		Chapter8LevelStories[0] = localization.GetValue("LevelsText", "Level81");
@@ -372,6 +380,7 @@ public class Texts : MonoBehaviour {
 		Chapter8LevelStories[9] = localization.GetValue("LevelsText", "Level810");
 		Chapter8LevelStories[10] = localization.GetValue("LevelsText", "Level811");
 		
+		Chapter9Name = localization.GetValue("Chapters", "Chapter9Name");
 		Chapter9Story = localization.GetValue("LevelsText", "Level90");
 		Chapter9LevelStories = new string[11];
 		Chapter9LevelStories[0] = localization.GetValue("LevelsText", "Level91");

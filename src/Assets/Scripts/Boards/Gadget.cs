@@ -184,7 +184,7 @@ public class Gadget : MonoBehaviour
 
         DestroyedG.GetComponent<DestroyedGadget>().MoveToButton(targetPos, gadget);
 
-        MainGameController.Instance.soundController.PlayEffect((int)Sounds.DestroyGadget, false);
+        MainGameController.Instance.soundController.PlayEffect(25, false);
 
         Instantiate(destroyingEffectPref, transform.position - new Vector3(0, 0, 1), transform.rotation);
         Destroy(gameObject);

@@ -46,7 +46,7 @@ public class GoldenCell : MonoBehaviour
                 spin = true;
                 StartCoroutine(Travel());
                 Board.boardItemsMapPosition[1, x, y] = null;
-                MainGameController.Instance.soundController.PlayEffect((int)Sounds.Golden, false);
+                MainGameController.Instance.soundController.PlayEffect(4, false);
                 transform.parent = transform.parent.parent;
                 break;
             case GState.WOOD:
@@ -80,7 +80,7 @@ public class GoldenCell : MonoBehaviour
         isMoving = false;
         mainStar.particleSystem.enableEmission = false;
         mainStar.GetComponent<SpriteRenderer>().sprite = null;
-        MainGameController.Instance.soundController.PlayEffect((int)Sounds.GoldenBreak, false);
+        MainGameController.Instance.soundController.PlayEffect(5, false);
         yield return new WaitForSeconds(2f);
         Destroy(gameObject);
     }

@@ -79,7 +79,7 @@ public class Jewel : MonoBehaviour
             {
                 if (Board.boardItemsMapPosition != null)
                 {
-                    if (Board.boardItemsMapPosition[(int)Board.bMap.JEWEL, Mathf.RoundToInt(transform.localPosition.x), Mathf.RoundToInt(transform.localPosition.y)] != gameObject)
+                    if (Board.boardItemsMapPosition[Board.jewels, Mathf.RoundToInt(transform.localPosition.x), Mathf.RoundToInt(transform.localPosition.y)] != gameObject)
                     {
                         Move(4, 1);
                     }
@@ -171,14 +171,14 @@ public class Jewel : MonoBehaviour
                 {
                     if (method != "PopulateWithNewJewels")
                     {
-                        if (Board.boardItemsMapPosition[(int)Board.bMap.GOLDEN, x, y] != null)
+                        if (Board.boardItemsMapPosition[Board.goldenCells, x, y] != null)
                         {
-                            Board.boardItemsMapPosition[(int)Board.bMap.GOLDEN, x, y].GetComponent<GoldenCell>().Die(x, y);
+                            Board.boardItemsMapPosition[Board.goldenCells, x, y].GetComponent<GoldenCell>().Die(x, y);
                         }
                     }
                 }
                 Instantiate(destroyingEffectPref, transform.position - new Vector3(0, 0, 1), transform.rotation);
-                MainGameController.Instance.soundController.PlayEffect((int)Sounds.DestroyJewel, false);
+                MainGameController.Instance.soundController.PlayEffect(0, false);
                 if (Board.boardItemsMapPosition != null)
                 {
                     Destroy(gameObject);
@@ -201,7 +201,7 @@ public class Jewel : MonoBehaviour
                 }
                 Instantiate(breakingIcePref, transform.position - new Vector3(0, 0, 1), transform.rotation);
                 state = JState.NORMAL;
-                MainGameController.Instance.soundController.PlayEffect((int)Sounds.Ice, false);
+                MainGameController.Instance.soundController.PlayEffect(2, false);
                 SetEffect();
                 break;
 
@@ -209,7 +209,7 @@ public class Jewel : MonoBehaviour
 
                 state = JState.FROZEN1;
                 Instantiate(breakingIcePref, transform.position - new Vector3(0, 0, 1), transform.rotation);
-                MainGameController.Instance.soundController.PlayEffect((int)Sounds.Ice, false);
+                MainGameController.Instance.soundController.PlayEffect(2, false);
                 SetEffect();
                 break;
         }
@@ -262,7 +262,7 @@ public class Jewel : MonoBehaviour
             if (state == JState.NORMAL)
             {
                 pickEffect.SetActive(active);
-                MainGameController.Instance.soundController.PlayEffect((int)Sounds.Pick, false);
+                MainGameController.Instance.soundController.PlayEffect(1, false);
 
                 GetComponent<TiledAnimation>().isActive = active;
             }

@@ -35,7 +35,7 @@ public class Rock : MonoBehaviour
                 Instantiate(destroyingEffect, transform.position - new Vector3(0, 0, 1), transform.rotation);
                 break;
         }
-        MainGameController.Instance.soundController.PlayEffect((int)Sounds.DestroyRock, false);
+        MainGameController.Instance.soundController.PlayEffect(3, false);
     }
 
     public void SetTexture()

@@ -222,7 +222,7 @@ public class Board : MonoBehaviour
 				if (boardItemsMapPosition [jewels, Column, Row] != null) 
 				{
 					if (boardItemsMapPosition [jewels, Column, Row].tag == tagJewel) 
-						if (boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.IDLE) 
+						if (boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 						{
 							Destroy (boardItemsMapPosition [jewels, Column, Row]);
 							boardItemsMapPosition [jewels, Column, Row] = null;
@@ -396,7 +396,7 @@ public class Board : MonoBehaviour
 				}
 
 				if (boardItemsMapPosition[0, Column, Row] == null || boardItemsMapPosition[0, Column, Row].tag != tagJewel
-					|| boardItemsMapPosition[0, Column, Row].GetComponent<Jewel>().state != Jewel.JState.IDLE)
+					|| boardItemsMapPosition[0, Column, Row].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
 				{
 					continue;
 				}
@@ -404,7 +404,7 @@ public class Board : MonoBehaviour
 				if (IsInBoardRange (Column + 1, Row)) 
 				{
 					if (boardItemsMapPosition [0, Column + 1, Row] != null && boardItemsMapPosition [0, Column + 1, Row].tag == tagJewel
-						&& boardItemsMapPosition [0, Column + 1, Row].GetComponent<Jewel> ().state == Jewel.JState.IDLE) 
+						&& boardItemsMapPosition [0, Column + 1, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
 						GameObject tempGO = boardItemsMapPosition [0, Column, Row];
 						boardItemsMapPosition [0, Column, Row] = boardItemsMapPosition [0, Column + 1, Row];
@@ -454,7 +454,7 @@ public class Board : MonoBehaviour
 				if (IsInBoardRange (Column, Row + 1)) 
 				{
 					if (boardItemsMapPosition [0, Column, Row + 1] != null && boardItemsMapPosition [0, Column, Row + 1].tag == tagJewel
-						&& boardItemsMapPosition [0, Column, Row + 1].GetComponent<Jewel> ().state == Jewel.JState.IDLE) 
+						&& boardItemsMapPosition [0, Column, Row + 1].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
 						GameObject tempGO = boardItemsMapPosition [0, Column, Row];
 						boardItemsMapPosition [0, Column, Row] = boardItemsMapPosition [0, Column, Row + 1];
@@ -684,7 +684,7 @@ public class Board : MonoBehaviour
 			if (hintTimer >= hintDelay)
 			{
 				ShowRandomHint ();
-				MainGameController.Instance.soundController.PlayEffect (SoundController.SoundEffects.Hint);
+				MainGameController.Instance.soundController.PlayEffect (6);
 			}
 		}
 
@@ -696,7 +696,7 @@ public class Board : MonoBehaviour
 
 			if (startTime >= levelTime - 15) 
 			{
-				MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.Alarm, true);
+				MainGameController.Instance.soundController.PlayEffect(16, true);
 			}
 
 			if (startTime >= levelTime) 
@@ -766,14 +766,14 @@ public class Board : MonoBehaviour
 						//Colorizes the adjacent jewels in the color of the selected jewel.
 						case 2: 
 							if (boardItemsMapPosition[0, mouseClickX, mouseClickY].tag == tagJewel && 
-								boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+								boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								for (int Row = mouseClickX - 1; Row <= mouseClickX + 1; Row++)
 								{
 									for (int Column = mouseClickY - 1; Column <= mouseClickY + 1; Column++)
 									{
 											if (IsInBoardRange(Row, Column) && !IsNull(0, Row, Column) && boardItemsMapPosition[0, Row, Column].tag == tagJewel &&
-												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 											{ 
 												tempBoardItemsSpritesList.Add(boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture);
 												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture = boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().jTexture.material.mainTexture;
@@ -867,13 +867,13 @@ public class Board : MonoBehaviour
 						{
 							switch (gadget)
 							{
-							case 0: MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.G_Bomb);
+							case 0: MainGameController.Instance.soundController.PlayEffect(11);
 								break;
-							case 3: MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.G_Exclamation);
+							case 3: MainGameController.Instance.soundController.PlayEffect(13);
 								break;
-							case 4: MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.G_Pickaxe);
+							case 4: MainGameController.Instance.soundController.PlayEffect(14);
 								break;
-							case 5: MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.G_FairyMagic);
+							case 5: MainGameController.Instance.soundController.PlayEffect(17);
 								break;
 							}
 
@@ -895,7 +895,7 @@ public class Board : MonoBehaviour
 						{							
 							RemoveTriplets();
 							ClearTempBoardItemsLists();
-							MainGameController.Instance.soundController.PlayEffect(SoundController.SoundEffects.G_Fairy);
+							MainGameController.Instance.soundController.PlayEffect(12);
 						}
 						ClearTempBoardItemsLists();
 						levelController.UpdateActiveBonusesData(gadget);
@@ -908,7 +908,7 @@ public class Board : MonoBehaviour
 					if (Input.GetMouseButton(0))
 					{
 						ClearTempBoardItemsLists();
-						levelController.ChangeCursor(LevelController.Cursors.Dig);
+						levelController.ChangeCursor(5);
 						levelController.activeBonus = false;
 						useGadget = false;
 						mouseClickY = -1;
@@ -928,7 +928,7 @@ public class Board : MonoBehaviour
 				if (Input.GetMouseButton(0))
 				{
 					ClearTempBoardItemsLists();
-					levelController.ChangeCursor(LevelController.Cursors.Dig);
+					levelController.ChangeCursor(5);
 					levelController.activeBonus = false;
 					useGadget = false;
 					mouseClickY = -1;
@@ -952,7 +952,7 @@ public class Board : MonoBehaviour
 
 			if (Physics.Raycast (ray, out hit, 30, mousePickMask))  				
 			{
-				if (hit.transform.tag == tagJewel && hit.transform.GetComponent<Jewel>().state == Jewel.JState.IDLE)
+				if (hit.transform.tag == tagJewel && hit.transform.GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{	
 					mouseClickX = Mathf.RoundToInt(hit.transform.localPosition.x);
 					mouseClickY = Mathf.RoundToInt(hit.transform.localPosition.y);
@@ -1232,7 +1232,7 @@ public class Board : MonoBehaviour
 					jewelItem.transform.parent = jewelsHolder;
 					jewelItem.transform.localPosition = new Vector3(Column, Row + howHighFromBoard, 0);
 					Jewel jewel = jewelItem.gameObject.GetComponent<Jewel>();
-					jewel.Move(Jewel.MoveDirection.Down, howHighFromBoard);
+					jewel.Move(4, howHighFromBoard);
 				}
 			}
 		}
@@ -1242,17 +1242,17 @@ public class Board : MonoBehaviour
 	private void ShiftJewelsDown(int x, int y, int holes)
 	{
 		if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[0, x, y + holes] != null && 
-			boardItemsMapPosition[0, x, y + holes].tag == tagJewel && boardItemsMapPosition[0, x, y + holes].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+			boardItemsMapPosition[0, x, y + holes].tag == tagJewel && boardItemsMapPosition[0, x, y + holes].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
 			boardItemsMapPosition[0, x, y] = boardItemsMapPosition[0, x, y + holes];
-			boardItemsMapPosition[0, x, y].GetComponent<Jewel>().Move(Jewel.MoveDirection.Down, holes);
+			boardItemsMapPosition[0, x, y].GetComponent<Jewel>().Move(4, holes);
 			boardItemsMapPosition[0, x, y + holes] = null;
 		}
 		else if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[0, x, y + holes] != null &&
 			boardItemsMapPosition[0, x, y + holes].tag == tagGadget)
 		{
 			boardItemsMapPosition[0, x, y] = boardItemsMapPosition[0, x, y + holes];
-			boardItemsMapPosition[0, x, y].GetComponent<Gadget>().Move(Jewel.MoveDirection.Down, holes);
+			boardItemsMapPosition[0, x, y].GetComponent<Gadget>().Move(4, holes);
 			boardItemsMapPosition[0, x, y + holes] = null;
 		}
 	}
@@ -1267,7 +1267,7 @@ public class Board : MonoBehaviour
 				holes++;
 				continue;
 			}
-			else if (boardItemsMapPosition[0, x, i].tag == tagJewel && boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.JState.IDLE || 
+			else if (boardItemsMapPosition[0, x, i].tag == tagJewel && boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL || 
 					(boardItemsMapPosition[0, x, i].tag == tagRock || boardItemsMapPosition[0, x, i].name == "dummy"))
 			{
 				boardItemsMapPosition[0, x, y] = new GameObject();
@@ -1328,7 +1328,7 @@ public class Board : MonoBehaviour
 				if (IsInBoardRange (Column, Row)) 
 				{
 					if (boardItemsMapPosition [0, Column, Row].tag == tagJewel &&
-						boardItemsMapPosition [0, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.IDLE) 
+						boardItemsMapPosition [0, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
 						GameObject tempJ = boardItemsMapPosition [0, Column, Row];
 						Jewel jewel = tempJ.gameObject.GetComponent<Jewel> ();
@@ -1416,7 +1416,7 @@ public class Board : MonoBehaviour
 						}
 						for (int RR = startAt; RR <= endsAt; RR++)
 						{
-							if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+							if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								if (IsInBoardRange(RR, Row + 1) && !IsNull(0, RR, Row + 1) &&
 											boardItemsMapPosition[0, RR, Row+ 1].tag == tagRock)
@@ -1471,7 +1471,7 @@ public class Board : MonoBehaviour
 				}
 				for (int RR = startAt; RR <= endsAt; RR++)
 				{
-					if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+					if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
 						if (IsInBoardRange(RR, Row + 1) && !IsNull(0, RR, Row + 1) &&
 							boardItemsMapPosition[0, RR, Row + 1].tag == tagRock)
@@ -1540,7 +1540,7 @@ public class Board : MonoBehaviour
 						}
 						for (int RR = startAt; RR <= endsAt; RR++)
 						{
-							if(boardItemsMapPosition[0,Column, RR].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+							if(boardItemsMapPosition[0,Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								if (IsInBoardRange(Column + 1, RR) && !IsNull(0, Column + 1, RR) &&
 										boardItemsMapPosition[0, Column + 1, RR].tag == tagRock)
@@ -1594,7 +1594,7 @@ public class Board : MonoBehaviour
 				}
 				for (int RR = startAt; RR <= endsAt; RR++)
 				{
-					if (boardItemsMapPosition[0, Column, RR].GetComponent<Jewel>().state == Jewel.JState.IDLE)
+					if (boardItemsMapPosition[0, Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
 						if (IsInBoardRange(Column + 1, RR) && !IsNull(0, Column + 1, RR) && boardItemsMapPosition[0, Column + 1, RR].tag == tagRock)
 						{
@@ -1701,7 +1701,7 @@ public class Board : MonoBehaviour
 			GameObject objectToRemove = boardItemsMapPosition[jewels, x, y];
 
 			Jewel jewel = objectToRemove.gameObject.GetComponent<Jewel>();
-			if (jewel.state == Jewel.JState.IDLE)
+			if (jewel.state == Jewel.JState.NORMAL)
 			{
 				boardItemsMapPosition[0, x, y] = null;
 			}
@@ -1762,7 +1762,7 @@ public class Board : MonoBehaviour
 			AAA = 3;
 			BBB = 4;
 		}
-		if (boardItemsMapPosition [0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel> ().state == Jewel.JState.IDLE && boardItemsMapPosition [0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel> ().state == Jewel.JState.IDLE)
+		if (boardItemsMapPosition [0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL && boardItemsMapPosition [0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL)
 		{
 			swapLimit = false;
 		}

@@ -362,7 +362,7 @@ public class PuzzleBoard : MonoBehaviour
 					break;
 				}
 				if (boardItemsMapPosition[0, j, i] == null || boardItemsMapPosition[0, j, i].tag != tagJewel ||
-				    boardItemsMapPosition[0, j, i].GetComponent<Jewel>().state != Jewel.State.Static)
+				    boardItemsMapPosition[0, j, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
 				{
 					continue;
 				}
@@ -370,7 +370,7 @@ public class PuzzleBoard : MonoBehaviour
 					//east
 				if (IsInBoardRange(j + 1, i) && boardItemsMapPosition[0, j + 1, i] != null &&
 				    boardItemsMapPosition[0, j + 1, i].tag == tagJewel &&
-				    boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().state == Jewel.State.Static)
+				    boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 						//new swap move
 					var t = boardItemsMapPosition[0, j, i];
@@ -425,7 +425,7 @@ public class PuzzleBoard : MonoBehaviour
 					//north
 				if (IsInBoardRange(j, i + 1) && boardItemsMapPosition[0, j, i + 1] != null &&
 				    boardItemsMapPosition[0, j, i + 1].tag == tagJewel &&
-				    boardItemsMapPosition[0, j, i + 1].GetComponent<Jewel>().state == Jewel.State.Static)
+				    boardItemsMapPosition[0, j, i + 1].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 					//new swap move
 					var t = boardItemsMapPosition[0, j, i];
@@ -635,7 +635,7 @@ public class PuzzleBoard : MonoBehaviour
 			if (Physics.Raycast(ray, out hit, 30, mask))
 			{
 				
-				if (hit.transform.tag == tagJewel && hit.transform.GetComponent<Jewel>().state == Jewel.State.Static)
+				if (hit.transform.tag == tagJewel && hit.transform.GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 					mouseClickX = Mathf.RoundToInt(hit.transform.localPosition.x);
 					mouseClickY = Mathf.RoundToInt(hit.transform.localPosition.y);
@@ -912,18 +912,18 @@ public class PuzzleBoard : MonoBehaviour
 	{
 		if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null &&
 		    boardItemsMapPosition[jewels, x, y + holes].tag == tagJewel &&
-		    boardItemsMapPosition[jewels, x, y + holes].GetComponent<Jewel>().state == Jewel.State.Static)
+		    boardItemsMapPosition[jewels, x, y + holes].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
 			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
 
-			boardItemsMapPosition[jewels, x, y].GetComponent<Jewel>().Move(Jewel.Down, holes);
+			boardItemsMapPosition[jewels, x, y].GetComponent<Jewel>().Move(4, holes);
 			boardItemsMapPosition[jewels, x, y + holes] = null;
 		}
 		else if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null &&
 		         boardItemsMapPosition[jewels, x, y + holes].tag == tagGadget)
 		{
 			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
-			boardItemsMapPosition[jewels, x, y].GetComponent<Gadget>().Move(Jewel.Down, holes);
+			boardItemsMapPosition[jewels, x, y].GetComponent<Gadget>().Move(4, holes);
 			boardItemsMapPosition[jewels, x, y + holes] = null;
 		}
 	}
@@ -943,7 +943,7 @@ public class PuzzleBoard : MonoBehaviour
 				holes++;
 			}
 			else if ((boardItemsMapPosition[0, x, i].tag == tagJewel &&
-			          boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.State.Static) ||
+			          boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL) ||
 			         boardItemsMapPosition[0, x, i].tag == tagRock || boardItemsMapPosition[0, x, i].name == tagDummy)
 			{
 				boardItemsMapPosition[0, x, y] = new GameObject();
@@ -1044,7 +1044,7 @@ public class PuzzleBoard : MonoBehaviour
 						}
 						for (var k = startsAt; k <= endsAt; k++)
 						{
-							if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.State.Static)
+							if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
 								    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
@@ -1094,7 +1094,7 @@ public class PuzzleBoard : MonoBehaviour
 				}
 				for (var k = startsAt; k <= endsAt; k++)
 				{
-					if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.State.Static)
+					if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
 						if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
 						    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
@@ -1149,7 +1149,7 @@ public class PuzzleBoard : MonoBehaviour
 
 						for (var k = startPosition; k <= endPosition; k++)
 						{
-							if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.State.Static)
+							if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
 								    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
@@ -1187,7 +1187,7 @@ public class PuzzleBoard : MonoBehaviour
 				totalTriplets++;
 				for (var k = startPosition; k <= endPosition; k++)
 				{
-					if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.State.Static)
+					if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
 						if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
 						    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
@@ -1280,7 +1280,7 @@ public class PuzzleBoard : MonoBehaviour
 		{
 			var go = boardItemsMapPosition[0, x, y];
 			var jw = go.gameObject.GetComponent<Jewel>();
-			if (jw.state == Jewel.State.Static)
+			if (jw.state == Jewel.JState.NORMAL)
 			{
 				boardItemsMapPosition[0, x, y] = null;
 			}
@@ -1323,26 +1323,26 @@ public class PuzzleBoard : MonoBehaviour
 
 		if (swap.jewelAx > swap.jewelBx)
 		{
-			dirA = Jewel.Left;
-			dirB = Jewel.Right;
+			dirA = 2;
+			dirB = 1;
 		}
 		else if (swap.jewelBx > swap.jewelAx)
 		{
-			dirA = Jewel.Right;
-			dirB = Jewel.Left;
+			dirA = 1;
+			dirB = 2;
 		}
 		else if (swap.jewelAy > swap.jewelBy)
 		{
-			dirA = Jewel.Down;
-			dirB = Jewel.Up;
+			dirA = 4;
+			dirB = 3;
 		}
 		else
 		{
-			dirA = Jewel.Up;
-			dirB = Jewel.Down;
+			dirA = 3;
+			dirB = 4;
 		}
-		if (boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.State.Static &&
-		    boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.State.Static)
+		if (boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.JState.NORMAL &&
+		    boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
 			ignorDD = false;
 		}

@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test gets a clean engine and its own documents folder ($HOME/Documents) in a temporary home.
+public abstract class GameTest : IDisposable
+{
+    readonly string home = Path.Combine(Path.GetTempPath(), "ag-test-" + Guid.NewGuid().ToString("N"));
+    readonly string oldHome = Environment.GetEnvironmentVariable("HOME");
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(Path.Combine(home, "Documents"));
+        Environment.SetEnvironmentVariable("HOME", home);
+        Host.Reset();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Environment.SetEnvironmentVariable("HOME", oldHome);
+        Directory.Delete(home, true);
+    }
+}
