@@ -122,7 +122,11 @@ namespace UnityPlayer
                     {
                         bool on = ParseOnOff(parts[parts.Length - 1]);
                         GameObject go = Find(RestBeforeLast(line, 1));
-                        go.SendMessage("OnHover", on, SendMessageOptions.DontRequireReceiver);
+                        Collider col = go.GetComponent<Collider>();
+                        if (on && col != null && !col.enabled)
+                            output.WriteLine("  (" + go.name + " is disabled)");   // NGUI hovers only enabled colliders
+                        else
+                            go.SendMessage("OnHover", on, SendMessageOptions.DontRequireReceiver);
                         Host.Frame(FrameTime);
                     }
                     break;
@@ -399,12 +403,35 @@ namespace UnityPlayer
 
             List<GameObject> objects = ActiveObjects();
             w.WriteLine("labels:");
+            // One line a label; the labels of one list item (a clone) on one line; a run of one-letter labels
+            // (a notification's letters, one object each) joined into one word.
+            string lastName = null, lastText = null, lastPiece = null;
+            Transform lastParent = null;
             foreach (GameObject go in objects)
             {
                 UILabel label = go.GetComponent<UILabel>();
                 if (label == null || !label.enabled || string.IsNullOrEmpty(label.text)) continue;
-                w.WriteLine("  " + go.name + ": " + label.text.Replace("\r", "").Replace("\n", "\\n"));
+                string text = label.text.Replace("\r", "").Replace("\n", "\\n");
+                Transform parent = go.transform.parent;
+                bool isItem = parent != null && parent.name.EndsWith("(Clone)");
+                bool sameItem = isItem && parent == lastParent;
+                bool sameRun = lastParent != null && parent == lastParent && go.name == lastName && !isItem;
+                bool letters = text.Length == 1 && lastPiece != null && lastPiece.Length == 1 && lastParent != null && parent != null &&
+                    (parent == lastParent || (parent.name == lastParent.name && parent.parent == lastParent.parent));
+                if (lastText != null && (sameItem || sameRun || letters))
+                {
+                    lastText += sameItem && !letters ? " | " + text : text;
+                }
+                else
+                {
+                    if (lastText != null) w.WriteLine("  " + lastText);
+                    lastText = (isItem ? parent.name : go.name) + ": " + text;
+                }
+                lastName = go.name;
+                lastParent = parent;
+                lastPiece = text;
             }
+            if (lastText != null) w.WriteLine("  " + lastText);
             var buttons = new List<string>();
             var inputs = new List<string>();
             foreach (GameObject go in objects)

@@ -17,11 +17,12 @@ namespace UnityPlayer
         static readonly string[] PlayTutorialTexts =
         {
             "Swap two neighbouring jewels to line up three or more of a colour. The gold under them is your goal.",
-            "Clear all the gold cells before the time runs out.",
+            "Free all the gold cells to finish the level.",
             "The bonus level: turn the cards two at a time and find all the pairs.",
             "Look for the gadgets: bring them down to the bottom of the board to win them.",
             "Boxes break when you match jewels next to them.",
             "The axe: click a jewel or a box to break it.",
+            "Holes: jewels fall through the holes in the board.",
             "The alarm clock gives you more time.",
             "The brush paints the jewels around the one you click in its colour.",
             "The TNT blows up the jewels around the one you click.",
@@ -29,7 +30,6 @@ namespace UnityPlayer
             "The colour bomb takes every jewel of the colour you click.",
             "The shuffle gives you new jewels.",
             "The meteor rain breaks jewels all over the board.",
-            "Holes: jewels fall through the holes in the board.",
             "A big hole in the board: the jewels fall past it.",
         };
 
@@ -68,12 +68,9 @@ namespace UnityPlayer
             lc.endOfLevelEffect = endEffect;
 
             // ---- top bar
-            lc.chapterLabel = Label("ChapterLabel", gui);
-            lc.chapterLabel.transform.localPosition = new Vector3(-400f, 350f, 0f);
-            lc.scoreLable = Label("ScoreLabel", gui, "0");
-            lc.scoreLable.transform.localPosition = new Vector3(-150f, 350f, 0f);
-            lc.livesLable = Label("LivesLabel", gui, "3");
-            lc.livesLable.transform.localPosition = new Vector3(100f, 350f, 0f);
+            lc.chapterLabel = Label("ChapterLabel", PlayHudBox("Level", gui, -400f, "Level"));
+            lc.scoreLable = Label("ScoreLabel", PlayHudBox("Score", gui, -150f, "Score"), "0");
+            lc.livesLable = Label("LivesLabel", PlayHudBox("Lives", gui, 100f, "Lives"), "3");
             lc.timeBar = Sprite("TimeBar", gui, "time_bar");
             lc.timeBar.transform.localPosition = new Vector3(0f, 310f, 0f);
             lc.timeBar.fillAmount = 1f;
@@ -278,6 +275,15 @@ namespace UnityPlayer
             Button("Yes", d, controller, yes);
             Button("No", d, controller, no);
             return d;
+        }
+
+        /// <summary>A box of the top bar with its caption; the value label goes in it.</summary>
+        static GameObject PlayHudBox(string name, GameObject gui, float x, string caption)
+        {
+            var box = Obj(name, gui);
+            box.transform.localPosition = new Vector3(x, 350f, 0f);
+            Label(name + "Caption", box, caption);
+            return box;
         }
 
         static UILabel PlayHiddenLabel(string name, GameObject parent)

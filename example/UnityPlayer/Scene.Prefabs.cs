@@ -73,8 +73,7 @@ namespace UnityPlayer
 
             playCardPrefab = BuildCardPrefab();
 
-            playNotificationLetter = Host.NewPrefab("NotificationLetter");
-            Label("Letter", playNotificationLetter);
+            playNotificationLetter = BuildNotificationLetterPrefab();
 
             playTripletScore = BuildTripletScorePrefab();
 
@@ -176,6 +175,20 @@ namespace UnityPlayer
             var col = Add<BoxCollider>(go);
             col.size = new Vector3(1.6f, 2.4f, 0.2f);
             Add<Card>(go);
+            return go;
+        }
+
+        /// <summary>A letter of a notification (LevelController/PuzzleController.ShowNotification make one per letter and
+        /// set child 0's text): it shows when its turn comes and goes five seconds after it was made (a one-shot
+        /// particle system and DestroyParticles), when the notification has been read.</summary>
+        static GameObject BuildNotificationLetterPrefab()
+        {
+            var go = Host.NewPrefab("NotificationLetter");
+            Label("Letter", go);
+            var ps = Add<ParticleSystem>(go);
+            ps.loop = false;
+            ps.duration = 5f;
+            Add<DestroyParticles>(go);
             return go;
         }
 

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_IsAssetRoot;   // Host.NewPrefab: this hierarchy is an asset, not part of the scene
+        internal bool m_InScene = true; // its root is not an asset root (kept up to date by Transform.SetParent)
         bool m_ActiveSelf = true;
         readonly Transform m_Transform;
 
@@ -46,7 +47,7 @@ namespace UnityEngine
         // In the scene: not destroyed and not under an asset root (a prefab made with Host.NewPrefab).
         internal bool InScene
         {
-            get { return !m_Destroyed && !m_Transform.root.gameObject.m_IsAssetRoot; }
+            get { return !m_Destroyed && m_InScene; }
         }
 
         public void SetActive(bool value)

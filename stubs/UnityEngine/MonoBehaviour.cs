@@ -112,11 +112,24 @@ namespace UnityEngine
             return found;
         }
 
+        // A per-frame message (Update, LateUpdate, OnGUI) as a direct call; exceptions are logged.
         internal static Action Delegate(MonoBehaviour b, string name)
         {
             MethodInfo m = Find(b.GetType(), name, 0);
             if (m == null) return null;
-            return () => Call(b, m, null);
+            if (m.ReturnType != typeof(void)) return () => Call(b, m, null);
+            var call = (Action)m.CreateDelegate(typeof(Action), b);
+            return () =>
+            {
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
+            };
         }
 
         // Calls a message; exceptions are logged like Unity's console and the caller goes on.

@@ -61,25 +61,24 @@ namespace UnityEngine
             Vector3 scale = transform.lossyScale;
             Vector3 c = transform.position + Vector3.Scale(center, scale);
             Vector3 half = Vector3.Scale(size, scale) * 0.5f;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
-            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { c.x - Math.Abs(half.x), c.y - Math.Abs(half.y), c.z - Math.Abs(half.z) };
-            float[] hi = { c.x + Math.Abs(half.x), c.y + Math.Abs(half.y), c.z + Math.Abs(half.z) };
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (d[i] == 0f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) return -1f;
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                tmin = Math.Max(tmin, Math.Min(t1, t2));
-                tmax = Math.Min(tmax, Math.Max(t1, t2));
-            }
+            if (!Slab(ray.origin.x, ray.direction.x, c.x, Math.Abs(half.x), ref tmin, ref tmax)) return -1f;
+            if (!Slab(ray.origin.y, ray.direction.y, c.y, Math.Abs(half.y), ref tmin, ref tmax)) return -1f;
+            if (!Slab(ray.origin.z, ray.direction.z, c.z, Math.Abs(half.z), ref tmin, ref tmax)) return -1f;
             // A ray that starts inside a collider does not hit it, as in Unity.
             if (tmax < tmin || tmin < 0f) return -1f;
             return tmin;
+        }
+
+        // One axis of the box: narrows [tmin, tmax] to where the ray is between the two faces.
+        static bool Slab(float origin, float dir, float center, float half, ref float tmin, ref float tmax)
+        {
+            float lo = center - half, hi = center + half;
+            if (dir == 0f) return origin >= lo && origin <= hi;
+            float t1 = (lo - origin) / dir, t2 = (hi - origin) / dir;
+            tmin = Math.Max(tmin, Math.Min(t1, t2));
+            tmax = Math.Min(tmax, Math.Max(t1, t2));
+            return true;
         }
 
         internal override void CopyFrom(Component original)
@@ -107,10 +106,10 @@ namespace UnityEngine
             float best = float.PositiveInfinity;
             foreach (GameObject go in Engine.Objects())
             {
-                if ((layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy || !go.InScene) continue;
+                if ((layerMask & (1 << go.layer)) == 0) continue;
                 foreach (Component comp in go.m_Components)
                 {
-                    if (!(comp is Collider col) || !col.enabled || col.m_Destroyed) continue;
+                    if (!(comp is Collider col) || !col.enabled || col.m_Destroyed || !go.activeInHierarchy) continue;
                     float t = col.Intersect(ray);
                     if (t < 0f || t > maxDistance || t >= best) continue;
                     best = t;

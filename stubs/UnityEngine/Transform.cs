@@ -47,6 +47,7 @@ namespace UnityEngine
                 Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
+            Engine.UpdateSceneMembership(gameObject);
             Engine.Refresh(gameObject);
         }
 

@@ -15,7 +15,17 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(Path.Combine(home, "Documents"));
         Environment.SetEnvironmentVariable("HOME", home);
+        Directory.SetCurrentDirectory(AppContext.BaseDirectory);   // the game folder: AG_Data/, Data/, splash/
         Host.Reset();
+    }
+
+    // Builds the scene as the example does and plays it from the splash to the main menu.
+    protected static void StartGame()
+    {
+        Host.LoadScene(UnityPlayer.Scene.Build);
+        Host.Frame(0.02f);
+        Input.PressKey(KeyCode.Space);
+        Host.Run(2f);
     }
 
     public void Dispose()

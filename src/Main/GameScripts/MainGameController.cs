@@ -43,6 +43,8 @@ public class MainGameController : MonoBehaviour {
 		bonuses = profiles.GetBonusesData();
 		player = UserProfiles.GetActivePlayerData();
 		if(player == null) {
+			// the settings that a new profile starts with (UserProfiles.AddSettingsNode)
+			sData = new SettingsData { ShowHints = true, NiceCursor = true, MusicVolume = 0.5f, SoundVolume = 0.7f, NatiralSoundVolume = 0.5f };
 			tutorialData = new TutorialsData();
 			return;
 		}

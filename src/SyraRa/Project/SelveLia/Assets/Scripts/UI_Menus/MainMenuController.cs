@@ -17,6 +17,11 @@ public class MainMenuController : MonoBehaviour {
         new GameObject("PanelActivation").AddComponent<PanelActivation>().ActivatePanel(panel, show);
     }
 
+    public void CloseDlg(GameObject button)
+    {
+        ActivatePanel(button.transform.parent.gameObject, false);
+    }
+
     public void UpdateHelloLable()
     {
         MainGameController.Instance.UpdateData();
