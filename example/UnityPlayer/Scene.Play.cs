@@ -47,6 +47,8 @@ namespace UnityPlayer
             var goldTarget = Obj("GoldTarget", root);
             goldTarget.tag = "target";
             goldTarget.transform.localPosition = new Vector3(-5.5f, 4.5f, 3.5f);
+            Add<ParticleSystem>(goldTarget).loop = false;
+            Add<GoldTarget>(goldTarget);
 
             var frontCameraGo = Obj("FrontCamera", root);
             var frontCamera = Add<Camera>(frontCameraGo);

@@ -1,12 +1,12 @@
 // The Unity scene of Amazing Gifts, built in code (no Unity editor, no .unity file on this machine).
 // Who builds what (namespace UnityPlayer, public static partial class Scene):
-//   Scene.cs          (D1) Build(); shared helpers Obj, Add<T>, Label, Button (+ Sprite, Panel, Find helpers)
-//   Scene.Menus.cs    (D1) BuildMenus(): MainGameController (+SoundController), MainMenuController, Texts, camera,
+//   Scene.cs          Build(); shared helpers Obj, Add<T>, Label, Button (+ Sprite, Panel, Find helpers)
+//   Scene.Menus.cs    BuildMenus(): MainGameController (+SoundController), MainMenuController, Texts, camera,
 //                          splash, loading, main menu, dialogs, trophy/gifts rooms, help, comics, continue,
 //                          you-lose, quit, map screens. Keeps the roots in static fields (MainGame, MenuController...).
-//   Scene.Prefabs.cs  (D2) BuildPrefabs(): every Resources prefab (Resources.Register).
-//   Scene.Play.cs     (D2) static GameObject BuildPlay()   -> play screen root "PlayGameScene" (LevelController), inactive
-//                          static GameObject BuildPuzzle() -> puzzle screen root "PuzzleScene" (PuzzleController), inactive
+//   Scene.Prefabs.cs  BuildPrefabs(): every Resources prefab (Resources.Register).
+//   Scene.Play.cs     static GameObject BuildPlay()   -> play screen root "LevelController", inactive
+//                          static GameObject BuildPuzzle() -> puzzle screen root "PuzzleController", inactive
 // Build() calls BuildPrefabs(); BuildMenus(); then assigns MainGameController.PlayGameScene / PuzzleScene from
 // BuildPlay() / BuildPuzzle().
 using System;

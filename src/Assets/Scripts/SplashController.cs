@@ -50,7 +50,7 @@ public class SplashController : MonoBehaviour {
 		string[] Files = Directory.GetFiles(Path.GetFullPath("splash"), "*.*", SearchOption.TopDirectoryOnly).Where(f => extensionCondition.Contains(new FileInfo(f).Extension, StringComparer.OrdinalIgnoreCase)).ToArray();
 		
 		foreach (string FileName in Files) {
-			var FullPath = "file://splash/" + FileName;
+			var FullPath = "file://" + FileName;
 			FullPath = FullPath.Replace('\\', '/');
 			
 			WWW URL = new WWW (FullPath);
