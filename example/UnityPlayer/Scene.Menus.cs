@@ -10,7 +10,7 @@ namespace UnityPlayer
 {
     public static partial class Scene
     {
-        // What the menus part built (Build() and D2's play part may use these).
+        // What the menus part built (Build() and the play part use these).
         public static MainGameController Game;
         public static SoundController Sound;
         public static MainMenuController Menu;
