@@ -281,11 +281,11 @@ public class PuzzleController : MonoBehaviour
 		else
 		{
 			yield return new WaitForSeconds(3.0f);
-			if(notificatioText != Texts.LevelComplete)
+			if(notificatioText != Texts.LevelComplete && notificatioText != Texts.YouHaveFoundYourLostTreasures)
 			{
 				puzzleBoard.isActive = true;
 			}
-			else if(notificatioText == Texts.LevelComplete)
+			else if(notificatioText == Texts.LevelComplete || notificatioText == Texts.YouHaveFoundYourLostTreasures)
 			{
 					MainGameController.Instance.puzzleLevel++;
 
