@@ -522,7 +522,7 @@ namespace UnityPlayer
                 for (int x = 0; x < sx; x++)
                 {
                     GameObject item = map[0, x, y];
-                    GameObject gold = map.GetLength(0) > 1 ? map[1, x, y] : null;
+                    GameObject gold = map.GetLength(0) > 1 && kind == "board" ? map[1, x, y] : null;   // puzzles have no gold (PuzzleBoard puts its jewels on layer 1 too)
                     GameObject back = map.GetLength(0) > 2 ? map[2, x, y] : null;
                     char c;
                     if (item == null) c = back != null ? '.' : ' ';
