@@ -272,7 +272,7 @@ namespace UnityPlayer
             var field = Obj("NameInput", create);
             Add<BoxCollider>(field);
             var input = Add<UIInput>(field);
-            input.label = Label("NameInputLabel", field);
+            input.label = Label("NameInputLabel", field, "Enter your name");   // the default text (texts.txt EnterYourName)
             input.maxChars = 16;
             c.m_NameEdit = input;
             CaptionButton("Create", create, dlg, "AddNewPlayer", "Create");

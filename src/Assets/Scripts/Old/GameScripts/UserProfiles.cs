@@ -639,12 +639,12 @@ public class UserProfiles
 		node.Attributes.Append(attribute);
 		
 		attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.NiceCursor);
-		attribute.Value = IsEmpty() ? XmlConstants.TRUE : MainGameController.Instance.sData.NiceCursor.ToString();
+		attribute.Value = IsEmpty() ? XmlConstants.TRUE : (MainGameController.Instance.sData.NiceCursor ? XmlConstants.TRUE : XmlConstants.FALSE);
 		node.Attributes.Append(attribute);
 		
 		
 		attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.ShowHint);
-		attribute.Value = IsEmpty() ? XmlConstants.TRUE :  MainGameController.Instance.sData.ShowHints.ToString();
+		attribute.Value = IsEmpty() ? XmlConstants.TRUE :  (MainGameController.Instance.sData.ShowHints ? XmlConstants.TRUE : XmlConstants.FALSE);
 		node.Attributes.Append(attribute);
 		
 		return node;
