@@ -14,7 +14,7 @@ public class MenuTests : GameTest
         foreach (string command in commands)
         {
             player.Run(command);
-            Host.Run(0.5f);   // dialogs fade in and out
+            Host.Run(0.3f);   // dialogs fade in and out (0.25 s)
         }
     }
 
@@ -188,6 +188,18 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void ScoresTrophiesAndGiftsWithNoPlayerAskForOne()
+    {
+        StartGame();
+        Do("click Score", "click Trophy", "click Gifts");
+
+        Assert.Same(MainGameController.Instance.MainMenuScene, MainGameController.Instance.currentScene);
+        Assert.False(Shown("HighScoresDlg"));
+        Assert.True(Shown("ChoosePlayerDlg"));
+        Assert.Equal(0, Host.ErrorCount);
+    }
+
+    [Fact]
     public void TrophyRoomEnablesEarnedTrophiesAndTellsTheirStoryOnHover()
     {
         StartWithAnnAndBob();
@@ -280,5 +292,11 @@ public class MenuTests : GameTest
         AudioSource effect = Scene.Sound.GetComponentInChildren<AudioEffect>().GetComponent<AudioSource>();
         Assert.Equal("Effect05", effect.played.Single());
         Assert.Equal(0.25f, effect.volume, 3);
+
+        Do("click PlayPuzzles");
+        Host.Run(6f);
+        Assert.Equal("Music01", music.played.Last());
+        Assert.True(music.isPlaying);
+        Assert.Equal(0.5f, music.volume, 3);
     }
 }

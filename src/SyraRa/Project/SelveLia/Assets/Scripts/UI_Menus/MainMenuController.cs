@@ -66,7 +66,8 @@ public class MainMenuController : MonoBehaviour {
 
     public void Score()
     {
-        ActivatePanel(highScoresDlg, true);
+        if (HasPlayer())
+            ActivatePanel(highScoresDlg, true);
     }
 
     public void Trophy()
