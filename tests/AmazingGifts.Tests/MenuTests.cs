@@ -99,8 +99,10 @@ public class MenuTests : GameTest
     {
         StartWithAnnAndBob();
         Do("click Settings", "check ShowHints off", "check NiceCursor off",
-           "slide MusicSlider 0.3", "slide EffectsSlider 0.2", "slide AmbientSlider 0.9", "click Done");
+           "slide MusicSlider 0.3", "slide EffectsSlider 0.2", "slide AmbientSlider 0.9", "check FullScreen on", "click Done");
         Assert.Equal(0.3f, Scene.Sound.musicSourse.volume, 3);
+        Assert.True(Screen.fullScreen);
+        Assert.Equal(1280, Screen.width);   // the largest resolution
 
         Host.Reset();
         StartGame();
