@@ -1,7 +1,8 @@
 // Host example: plays the Unity player's part (no Unity on this machine). It builds the game's one scene in code
 // (Scene.Build), runs the frame loop and reads typed commands from standard input, one a line:
 //   wait N | key KEYNAME | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE |
-//   tap X Y | show | quit            (lines starting with '#' and empty lines are skipped)
+//   tap X Y | focus on/off | show | quit            (lines starting with '#' and empty lines are skipped)
+// `focus off`/`focus on`: the window loses/regains focus (Unity sends OnApplicationFocus to every active object).
 // NAME is the name of an active GameObject, or a path "Parent/Child" (the last path parts are enough); `click` also
 // takes the text of a label on a button (e.g. a player's name in the choose-player list).
 // Options: --cheat (MainGameController.cheat = true, as a developer build), --seed N (Random.InitState(N)).
@@ -165,12 +166,21 @@ namespace UnityPlayer
                     Need(parts, 3, "tap X Y");
                     Tap(ParseInt(parts[1]), ParseInt(parts[2]));
                     break;
+                case "focus":
+                    Need(parts, 2, "focus on/off");
+                    {
+                        bool focus = ParseOnOff(parts[1]);
+                        foreach (GameObject go in ActiveObjects())
+                            go.SendMessage("OnApplicationFocus", focus, SendMessageOptions.DontRequireReceiver);
+                        Host.Frame(FrameTime);
+                    }
+                    break;
                 case "show":
                     Screen(output);
                     Host.Frame(FrameTime);
                     break;
                 default:
-                    throw new CommandError("unknown command (wait N | key KEY | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE | tap X Y | show | quit)");
+                    throw new CommandError("unknown command (wait N | key KEY | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE | tap X Y | focus on/off | show | quit)");
             }
         }
 
@@ -416,7 +426,7 @@ namespace UnityPlayer
                 bool isItem = parent != null && parent.name.EndsWith("(Clone)");
                 bool sameItem = isItem && parent == lastParent;
                 bool sameRun = lastParent != null && parent == lastParent && go.name == lastName && !isItem;
-                bool letters = text.Length == 1 && lastPiece != null && lastPiece.Length == 1 && lastParent != null && parent != null &&
+                bool letters = text.Length == 1 && lastPiece != null && lastPiece.Length == 1 && lastParent != null && parent != null && go.name == lastName &&
                     (parent == lastParent || (parent.name == lastParent.name && parent.parent == lastParent.parent));
                 if (lastText != null && (sameItem || sameRun || letters))
                 {
@@ -514,6 +524,7 @@ namespace UnityPlayer
         {
             int sx = map.GetLength(1), sy = map.GetLength(2);
             var legend = new Dictionary<string, char>();
+            var hints = new List<string>();
             w.WriteLine(kind + " " + sx + "x" + sy + " (top row first; # rock, * gadget, = border, . empty, gold layer: g gold, w wood; lower case: frozen):");
             for (int y = sy - 1; y >= 0; y--)
             {
@@ -535,6 +546,7 @@ namespace UnityPlayer
                                     Jewel j = item.GetComponent<Jewel>();
                                     c = Letter(j != null ? TextureName(j.jTexture) : null, legend);
                                     if (j != null && j.state.ToString().StartsWith("FROZEN")) c = char.ToLowerInvariant(c);
+                                    if (j != null && j.showHint) hints.Add(x + "," + y);
                                 }
                                 break;
                             case "rock": c = '#'; break;
@@ -558,6 +570,7 @@ namespace UnityPlayer
             w.WriteLine(cols.ToString().TrimEnd());
             if (legend.Count > 0)
                 w.WriteLine("jewels: " + string.Join(" ", legend.OrderBy(p => p.Value).Select(p => p.Value + "=" + p.Key)));
+            if (hints.Count > 0) w.WriteLine("hint: " + string.Join(" ", hints));
         }
 
         // Each card: its colour letter when faced or matched (upper case matched, lower case faced), '?' face down.
