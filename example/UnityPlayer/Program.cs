@@ -1,9 +1,11 @@
 // Host example: plays the Unity player's part (no Unity on this machine). It builds the game's one scene in code
 // (Scene.Build), runs the frame loop and reads typed commands from standard input, one a line:
 //   wait N | key KEYNAME | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE |
-//   tap X Y | show | quit            (lines starting with '#' and empty lines are skipped)
+//   tap X Y [DX DY] | show | quit    (lines starting with '#' and empty lines are skipped)
 // NAME is the name of an active GameObject, or a path "Parent/Child" (the last path parts are enough); `click` also
-// takes the text of a label on a button (e.g. a player's name in the choose-player list).
+// takes the text of a label on a button (e.g. a player's name in the choose-player list), and the mouse goes to the
+// button (off the board). `tap X Y` clicks board cell X Y in its middle; DX DY (fractions of a cell, -0.5..0.5) click
+// off the middle: an armed rocket takes the row when the click falls left or right of the middle, else the column.
 // Options: --cheat (MainGameController.cheat = true, as a developer build), --seed N (Random.InitState(N)).
 // Debug.Log lines and exceptions (Host.Log) go to stderr; the commands' output to stdout.
 using System;
@@ -162,15 +164,15 @@ namespace UnityPlayer
                     }
                     break;
                 case "tap":
-                    Need(parts, 3, "tap X Y");
-                    Tap(ParseInt(parts[1]), ParseInt(parts[2]));
+                    Need(parts, 3, "tap X Y [DX DY]");
+                    Tap(ParseInt(parts[1]), ParseInt(parts[2]), parts.Length > 4 ? ParseFloat(parts[3]) : 0f, parts.Length > 4 ? ParseFloat(parts[4]) : 0f);
                     break;
                 case "show":
                     Screen(output);
                     Host.Frame(FrameTime);
                     break;
                 default:
-                    throw new CommandError("unknown command (wait N | key KEY | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE | tap X Y | show | quit)");
+                    throw new CommandError("unknown command (wait N | key KEY | click NAME | hover NAME on/off | type NAME TEXT | check NAME on/off | slide NAME VALUE | tap X Y [DX DY] | show | quit)");
             }
         }
 
@@ -188,6 +190,10 @@ namespace UnityPlayer
                 Host.Frame(FrameTime);
                 return;
             }
+            // The mouse is on the button: NGUI's UI camera puts a GUI object's position in pixels from the screen's
+            // middle (the board's rays there meet no board item for a button off the board, e.g. a bonus button).
+            Vector3 at = go.transform.position;
+            Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f + at.x, UnityEngine.Screen.height / 2f + at.y, 0f);
             go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -197,13 +203,13 @@ namespace UnityPlayer
             Host.Frame(FrameTime);
         }
 
-        /// <summary>A click on board cell (x, y), counted from the bottom-left: the mouse goes to the cell, the left
-        /// button is held for one frame, then released.</summary>
-        public void Tap(int x, int y)
+        /// <summary>A click on board cell (x, y), counted from the bottom-left, at (dx, dy) cells from its middle: the
+        /// mouse goes to the cell, the left button is held for one frame, then released.</summary>
+        public void Tap(int x, int y, float dx = 0f, float dy = 0f)
         {
             Camera cam = Camera.main;
             if (cam == null) throw new CommandError("no main camera");
-            Vector3? world = CellPosition(x, y);
+            Vector3? world = CellPosition(x, y, dx, dy);
             if (world == null) throw new CommandError("no board cell " + x + " " + y);
             Vector3 screen = cam.WorldToScreenPoint(world.Value);
             Input.mousePosition = new Vector3(screen.x, screen.y, 0f);
@@ -213,7 +219,7 @@ namespace UnityPlayer
             Host.Frame(FrameTime);
         }
 
-        static Vector3? CellPosition(int x, int y)
+        static Vector3? CellPosition(int x, int y, float dx, float dy)
         {
             GameObject[,,] map = Board.boardItemsMapPosition ?? PuzzleBoard.boardItemsMapPosition;
             if (map != null)
@@ -223,7 +229,7 @@ namespace UnityPlayer
                 {
                     GameObject item = map[layer, x, y];
                     if (item != null && item.transform.parent != null)
-                        return item.transform.parent.TransformPoint(new Vector3(x, y, item.transform.localPosition.z));
+                        return item.transform.parent.TransformPoint(new Vector3(x + dx, y + dy, item.transform.localPosition.z));
                 }
                 return null;
             }
@@ -400,6 +406,7 @@ namespace UnityPlayer
             MainGameController game = MainGameController.Instance;
             string screen = game != null && game.currentScene != null ? game.currentScene.name : "-";
             w.WriteLine("screen: " + screen);
+            if (Cursor.texture != null) w.WriteLine("cursor: " + Cursor.texture.name);
 
             List<GameObject> objects = ActiveObjects();
             w.WriteLine("labels:");
@@ -456,6 +463,10 @@ namespace UnityPlayer
             }
             w.WriteLine("buttons: " + string.Join(" ", buttons));
             if (inputs.Count > 0) w.WriteLine("inputs: " + string.Join(" ", inputs));
+            // Bars that are not full (e.g. the level's time bar: the time left).
+            var bars = objects.Select(g => g.GetComponent<UISprite>()).Where(s => s != null && s.fillAmount < 1f)
+                .Select(s => s.gameObject.name + "=" + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).ToList();
+            if (bars.Count > 0) w.WriteLine("bars: " + string.Join(" ", bars));
             PrintBoard(w);
         }
 

@@ -80,7 +80,7 @@ namespace UnityPlayer
             menu.transform.localPosition = new Vector3(450f, 350f, 0f);
             lc.menuButton = PlayImageButton(menu, "menu");
 
-            // ---- bonus buttons (child 0 icon, 1 count, 2 sparkle) and their disabled look
+            // ---- bonus buttons (child 0 icon, 1 count, 2 sparkle) and their greyed look (shown when the count is 0)
             lc.bonusesButtons = new GameObject[BonusButtonNames.Length];
             lc.disabledBonus = new GameObject[BonusButtonNames.Length];
             for (int i = 0; i < BonusButtonNames.Length; i++)
@@ -88,12 +88,13 @@ namespace UnityPlayer
                 var position = new Vector3(-460f + i * 75f, -340f, 0f);
                 var off = Sprite(BonusButtonNames[i] + "Off", gui, PlayBonusSprites[i] + "_off").gameObject;
                 off.transform.localPosition = position;
+                Label(BonusButtonNames[i] + "Greyed", off, "0");
                 lc.disabledBonus[i] = off;
 
                 var b = Button(BonusButtonNames[i], gui, root, "Bonus");
                 b.transform.localPosition = position;
                 Sprite("Icon", b, PlayBonusSprites[i]);
-                Label("Count", b, "0");
+                Label(BonusButtonNames[i] + "Count", b, "0");
                 var sparkle = Obj("Sparkle", b, false);
                 var ps = Add<ParticleSystem>(sparkle);
                 ps.loop = false;

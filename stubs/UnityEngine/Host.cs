@@ -21,6 +21,7 @@ namespace UnityEngine
             Input.Reset();
             Resources.Reset();
             Screen.Reset();
+            Cursor.Reset();
             QuitRequested = false;
             ErrorCount = 0;
         }

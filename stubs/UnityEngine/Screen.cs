@@ -46,11 +46,19 @@ namespace UnityEngine
         ForceSoftware = 1,
     }
 
-    // No window, so no cursor to change.
+    // No window, so no cursor to change: the cursor set last is kept (host side: `texture`, what the screen would show).
     public static class Cursor
     {
+        public static Texture2D texture { get; private set; }
+
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
+            Cursor.texture = texture;
+        }
+
+        internal static void Reset()
+        {
+            texture = null;
         }
     }
 
