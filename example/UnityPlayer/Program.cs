@@ -467,6 +467,14 @@ namespace UnityPlayer
             var bars = objects.Select(g => g.GetComponent<UISprite>()).Where(s => s != null && s.fillAmount < 1f)
                 .Select(s => s.gameObject.name + "=" + s.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).ToList();
             if (bars.Count > 0) w.WriteLine("bars: " + string.Join(" ", bars));
+            // The level's tothem (from chapter 2): how far up it stands (at the top it drops its gadget) and what it holds.
+            Tothem tothem = UnityEngine.Object.FindObjectOfType<Tothem>();
+            if (tothem != null)
+            {
+                float up = Mathf.Clamp01((tothem.transform.localPosition.y + 610f) / 735f);
+                UISprite held = tothem.gadget != null && tothem.gadget.gameObject.activeInHierarchy ? tothem.gadget.GetComponent<UISprite>() : null;
+                w.WriteLine("tothem: " + Mathf.RoundToInt(up * 100f) + "% up" + (held != null ? ", holds " + held.spriteName : ""));
+            }
             PrintBoard(w);
         }
 
