@@ -500,6 +500,8 @@ namespace UnityPlayer
             for (int i = 0; i < TrophyNames.Length; i++)
             {
                 buttons[i] = TrophyButton(TrophyNames[i], shelf, screen, (TrophyHover.TrophyType)i, "trophy" + (i + 1));
+                // Their places on the shelves (a trophy won during play flies there from the middle of the screen).
+                buttons[i].transform.localPosition = new Vector3(-400f + (i % 6) * 160f, 150f - (i / 6) * 250f, 0f);
                 var tc = Add<TrophyComment>(buttons[i].gameObject);
                 tc.m_CommentText = (TrophyComment.TrophyCommentText)i;
                 tc.m_Comment = comment;
