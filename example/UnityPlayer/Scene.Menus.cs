@@ -298,6 +298,14 @@ namespace UnityPlayer
             var dlg = Dialog("SettingsDlg", screen);
             var s = Add<SettingsDlg>(dlg);
             Label("Title", dlg, "Settings");
+            SettingsControls(s, dlg);
+            CaptionButton("Done", dlg, dlg, "CloseDlg", "OK");
+            return dlg;
+        }
+
+        /// <summary>What the settings dialog holds, in the main menu and in the pause menus alike.</summary>
+        static void SettingsControls(SettingsDlg s, GameObject dlg)
+        {
             s.m_CursorTexture = Picture("cursor", 32, 32);
             var credits = Obj("Credits", dlg, false);
             Label("CreditsLabel", credits, "Torvolor");
@@ -311,8 +319,6 @@ namespace UnityPlayer
             s.m_SoundThumb = VolumeSlider("EffectsSlider", dlg, ThumbSlider.SoundType.EFFECTS, "Effects");
             s.m_AmbientThumb = VolumeSlider("AmbientSlider", dlg, ThumbSlider.SoundType.AMBIENT, "Ambient");
 
-            CaptionButton("Done", dlg, dlg, "CloseDlg", "OK");
-            return dlg;
         }
 
         static UICheckbox Checkbox(string name, GameObject parent, GameObject receiver, string functionName, string caption)

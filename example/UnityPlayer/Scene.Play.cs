@@ -314,50 +314,9 @@ namespace UnityPlayer
         {
             var d = PlayDialog("OptionsPanel", parent, "Options");
             var s = Add<SettingsDlg>(d);
-            s.m_CursorTexture = PlaySprite("cursor", 32, 32).texture;
-            var credits = Obj("Credits", d, false);
-            Label("CreditsLabel", credits, "Torvolor");
-            s.m_CreatorsMenu = credits;
-            s.m_ChBox_ShowHint = PlayCheckbox("ShowHints", d, "ActivateShowHint", "Show hints");
-            s.m_ChBox_NiceCursor = PlayCheckbox("NiceCursor", d, "ActivateNiceCursor", "Nice cursor");
-            s.m_ChBox_FullScreen = PlayCheckbox("FullScreen", d, "ActivateFullScreen", "Full screen");
-            s.m_MusicThumb = PlayVolumeSlider("MusicSlider", d, ThumbSlider.SoundType.MUSIC, "Music");
-            s.m_SoundThumb = PlayVolumeSlider("EffectsSlider", d, ThumbSlider.SoundType.EFFECTS, "Effects");
-            s.m_AmbientThumb = PlayVolumeSlider("AmbientSlider", d, ThumbSlider.SoundType.AMBIENT, "Ambient");
+            SettingsControls(s, d);
             Button("Ok", d, controller, "CloseOptionsDlg");
             return d;
-        }
-
-        static UICheckbox PlayCheckbox(string name, GameObject dialog, string functionName, string caption)
-        {
-            var go = Obj(name, dialog);
-            Add<BoxCollider>(go);
-            var box = Add<UICheckbox>(go);
-            box.checkSprite = Sprite("Checkmark", go, "check");
-            box.eventReceiver = dialog;
-            box.functionName = functionName;
-            Label(name + "Label", go, caption);
-            return box;
-        }
-
-        /// <summary>A volume slider: UISlider (sends OnSliderChange to its thumb), its foreground bar (whose x scale is
-        /// the bar's width) and the thumb (ThumbSlider), which SettingsDlg reads the value from.</summary>
-        static ThumbSlider PlayVolumeSlider(string name, GameObject dialog, ThumbSlider.SoundType type, string caption)
-        {
-            var go = Obj(name, dialog);
-            Add<BoxCollider>(go);
-            Label(name + "Label", go, caption);
-            var fg = Sprite("Foreground", go, "slider_fg").gameObject;
-            fg.transform.localScale = new Vector3(200f, 20f, 1f);
-            var thumbGo = Obj("Thumb", go);
-            Sprite("ThumbImage", thumbGo, "slider_thumb");
-            var thumb = Add<ThumbSlider>(thumbGo);
-            thumb.soundType = type;
-            thumb.m_Foreground = fg;
-            var slider = Add<UISlider>(go);
-            slider.eventReceiver = thumbGo;
-            slider.functionName = "OnSliderChange";
-            return thumb;
         }
     }
 }

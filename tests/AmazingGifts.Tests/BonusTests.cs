@@ -12,8 +12,6 @@ public abstract class LevelTest : GameTest
 
     protected LevelTest()
     {
-        MainGameController.cheat = false;
-        LevelController.lives = 3;
         UnityEngine.Random.InitState(1);
     }
 

@@ -17,6 +17,13 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("HOME", home);
         Directory.SetCurrentDirectory(AppContext.BaseDirectory);   // the game folder: AG_Data/, Data/, splash/
         Host.Reset();
+        // The game's own statics live on from the test before, as they would not in a new program.
+        Board.boardItemsMapPosition = null;
+        PuzzleBoard.boardItemsMapPosition = null;
+        MiniGameBoard.currentMGState = MiniGameBoard.MGState.PLAYING;
+        MiniGameBoard.currentlyRotatingCards = 0;
+        LevelController.lives = 3;
+        MainGameController.cheat = false;
     }
 
     // Builds the scene as the example does and plays it from the splash to the main menu.
