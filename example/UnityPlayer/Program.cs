@@ -255,25 +255,9 @@ namespace UnityPlayer
 
         // ------------------------------------------------------------------ finding objects
 
-        // The components of each active object (the stand-in has no GetComponents; FindObjectsOfType gives them all).
-        static Dictionary<GameObject, List<Component>> components = new Dictionary<GameObject, List<Component>>();
-
-        static List<Component> ComponentsOf(GameObject go)
-        {
-            List<Component> list;
-            return components.TryGetValue(go, out list) ? list : new List<Component>();
-        }
-
         /// <summary>Active scene objects in hierarchy order (roots in creation order, then depth first).</summary>
         public static List<GameObject> ActiveObjects()
         {
-            components = new Dictionary<GameObject, List<Component>>();
-            foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
-            {
-                List<Component> list;
-                if (!components.TryGetValue(c.gameObject, out list)) components[c.gameObject] = list = new List<Component>();
-                list.Add(c);
-            }
             var result = new List<GameObject>();
             foreach (Transform root in Roots())
                 Walk(root, result);
@@ -364,9 +348,8 @@ namespace UnityPlayer
             if (go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null ||
                 go.GetComponent<UIImageButton>() != null || go.GetComponent<UICheckbox>() != null || go.GetComponent<UISlider>() != null)
                 return true;
-            foreach (MonoBehaviour mb in ComponentsOf(go).OfType<MonoBehaviour>())
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
-                if (mb == null) continue;
                 Type type = mb.GetType();
                 if (type.Assembly == typeof(GameObject).Assembly) continue;
                 foreach (string h in ClickHandlers)
@@ -376,38 +359,23 @@ namespace UnityPlayer
             return false;
         }
 
-        /// <summary>A list item or map level that is the chosen one (PlayerListItem.isSelected, MapImageButton.isActive).</summary>
+        /// <summary>A list item or map level that is the chosen one.</summary>
         static bool IsSelected(GameObject go)
         {
-            foreach (MonoBehaviour mb in ComponentsOf(go).OfType<MonoBehaviour>())
-            {
-                if (mb == null || mb.GetType().Assembly == typeof(GameObject).Assembly) continue;
-                foreach (string n in new[] { "isSelected", "isActive" })
-                {
-                    PropertyInfo p = mb.GetType().GetProperty(n, BindingFlags.Instance | BindingFlags.Public);
-                    FieldInfo f = p == null ? mb.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public) : null;
-                    object v = p != null && p.PropertyType == typeof(bool) ? p.GetValue(mb)
-                        : f != null && f.FieldType == typeof(bool) ? f.GetValue(mb) : null;
-                    if (v is bool b && b) return true;
-                }
-            }
-            return false;
+            PlayerListItem item = go.GetComponent<PlayerListItem>();
+            MapImageButton level = go.GetComponent<MapImageButton>();
+            return (item != null && item.isSelected) || (level != null && level.isActive);
         }
 
         static bool IsDisabled(GameObject go)
         {
             Collider col = go.GetComponent<Collider>();
-            if (col != null && !col.enabled) return true;
-            foreach (Component c in ComponentsOf(go))
-            {
-                if (c == null) continue;
-                PropertyInfo p = c.GetType().GetProperty("isEnabled", BindingFlags.Instance | BindingFlags.Public);
-                FieldInfo f = p == null ? c.GetType().GetField("isEnabled", BindingFlags.Instance | BindingFlags.Public) : null;
-                object v = p != null && p.PropertyType == typeof(bool) ? p.GetValue(c)
-                    : f != null && f.FieldType == typeof(bool) ? f.GetValue(c) : null;
-                if (v is bool b && !b) return true;
-            }
-            return false;
+            UIButton button = go.GetComponent<UIButton>();
+            UIImageButton image = go.GetComponent<UIImageButton>();
+            TrophyImageButton trophy = go.GetComponent<TrophyImageButton>();
+            MapImageButton level = go.GetComponent<MapImageButton>();
+            return (col != null && !col.enabled) || (button != null && !button.isEnabled) || (image != null && !image.isEnabled)
+                || (trophy != null && !trophy.isEnabled) || (level != null && !level.isEnabled);
         }
 
         /// <summary>Prints the current screen: labels, buttons, checkboxes, sliders, inputs, and the board if any.</summary>
