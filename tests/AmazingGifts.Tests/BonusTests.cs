@@ -10,11 +10,6 @@ public abstract class LevelTest : GameTest
 {
     static readonly Player player = new Player(TextWriter.Null);
 
-    protected LevelTest()
-    {
-        UnityEngine.Random.InitState(1);
-    }
-
     protected static void Do(params string[] commands)
     {
         foreach (string command in commands) player.Run(command);

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
         MiniGameBoard.currentlyRotatingCards = 0;
         LevelController.lives = 3;
         MainGameController.cheat = false;
+        UnityEngine.Random.InitState(1);   // boards repeat from run to run
     }
 
     // Builds the scene as the example does and plays it from the splash to the main menu.
