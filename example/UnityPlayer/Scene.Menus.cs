@@ -422,14 +422,9 @@ namespace UnityPlayer
                     lb.transform.localPosition = new Vector3(-400f + 70f * l, -200f + 30f * (l % 3), 0f);
                     Add<BoxCollider>(lb);
                     string sprite = l == LevelsPerChapter[c] ? "map_bonus_level" : "map_level";
-                    var lbImage = Sprite("Image", lb, sprite);
+                    Sprite("Image", lb, sprite);
                     Label("Number", lb, l.ToString());
-                    var mib = Add<MapImageButton>(lb);
-                    mib.target = lbImage;
-                    mib.normalSprite = sprite;
-                    mib.hoverSprite = sprite + "_hover";
-                    mib.pressedSprite = sprite + "_selected";
-                    mib.disabledSprite = sprite + "_disabled";
+                    Add<MapImageButton>(lb);
                 }
                 map.levelbuttons[c] = group;
             }
@@ -475,14 +470,9 @@ namespace UnityPlayer
             var background = Obj("Background", go);
             Sprite("BackgroundImage", background, sprite + "_bg");
             Add<TrophyBackground>(background);
-            var image = Sprite("Image", go, sprite);
+            Sprite("Image", go, sprite);
             Add<BoxCollider>(go);
             var button = Add<TrophyImageButton>(go);
-            button.target = image;
-            button.normalSprite = sprite;
-            button.hoverSprite = sprite + "_hover";
-            button.pressedSprite = sprite + "_pressed";
-            button.disabledSprite = sprite + "_disabled";
             var hover = Add<TrophyHover>(go);
             hover.tType = type;
             hover.receiver = room;

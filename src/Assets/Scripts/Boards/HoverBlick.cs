@@ -1,53 +1,6 @@
 using UnityEngine;
 
-// The shine on a jewel under the mouse (Jewel.Hover switches it on): its renderer shows for duration seconds,
-// then it switches itself off, ready for the next hover.
-public class HoverBlick : MonoBehaviour
+// The shine on a jewel under the mouse (Jewel.Hover switches it on): a one-shot shine like the board's Blick.
+public class HoverBlick : Blick
 {
-    public float duration = 0.5f;
-
-    private bool m_IsActive;
-    private float m_Time;
-
-    public bool isActive
-    {
-        get { return m_IsActive; }
-        set
-        {
-            if (value && !m_IsActive)
-            {
-                m_Time = 0f;
-            }
-            m_IsActive = value;
-            Show(value);
-        }
-    }
-
-    void Awake()
-    {
-        Show(m_IsActive);
-    }
-
-    void Update()
-    {
-        if (!m_IsActive)
-        {
-            return;
-        }
-
-        m_Time += Time.deltaTime;
-        if (m_Time >= duration)
-        {
-            isActive = false;
-        }
-    }
-
-    private void Show(bool show)
-    {
-        Renderer shine = GetComponent<Renderer>();
-        if (shine != null)
-        {
-            shine.enabled = show;
-        }
-    }
 }

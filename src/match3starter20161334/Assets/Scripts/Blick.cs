@@ -1,17 +1,13 @@
 using UnityEngine;
 
-// The shine that sweeps over a board. Board and PuzzleBoard put one on every cell (layer blickCells, at the
-// cell's local position) and every few seconds switch on the one in the top-left corner. A shine shows its
-// renderer for duration seconds, then switches itself off; passOnAfter seconds after it starts it switches on
-// the shines of the cell on its right and the cell below, so the shine runs over the whole board diagonally.
+// A one-shot shine: switched on (isActive), its renderer shows for duration seconds, then it switches itself off.
+// Board and PuzzleBoard put one on every cell and every few seconds switch on the one in the top-left corner.
 public class Blick : MonoBehaviour
 {
 	public float duration = 0.4f;
-	public float passOnAfter = 0.05f;
 
 	private bool m_IsActive;
 	private float m_Time;
-	private bool m_PassedOn;
 
 	public bool isActive
 	{
@@ -19,10 +15,7 @@ public class Blick : MonoBehaviour
 		set
 		{
 			if (value && !m_IsActive)
-			{
 				m_Time = 0f;
-				m_PassedOn = false;
-			}
 			m_IsActive = value;
 			Show(value);
 		}
@@ -39,33 +32,8 @@ public class Blick : MonoBehaviour
 			return;
 
 		m_Time += Time.deltaTime;
-		if (!m_PassedOn && m_Time >= passOnAfter)
-		{
-			m_PassedOn = true;
-			PassOn();
-		}
 		if (m_Time >= duration)
 			isActive = false;
-	}
-
-	private void PassOn()
-	{
-		GameObject[,,] map = Board.boardItemsMapPosition != null ? Board.boardItemsMapPosition : PuzzleBoard.boardItemsMapPosition;
-		if (map == null)
-			return;
-		int x = Mathf.RoundToInt(transform.localPosition.x);
-		int y = Mathf.RoundToInt(transform.localPosition.y);
-		ShineAt(map, x + 1, y);
-		ShineAt(map, x, y - 1);
-	}
-
-	private static void ShineAt(GameObject[,,] map, int x, int y)
-	{
-		if (x < 0 || y < 0 || x >= map.GetLength(1) || y >= map.GetLength(2) || map[Board.blickCells, x, y] == null)
-			return;
-		Blick blick = map[Board.blickCells, x, y].GetComponent<Blick>();
-		if (blick != null && !blick.isActive)
-			blick.isActive = true;
 	}
 
 	private void Show(bool show)
