@@ -1,28 +1,19 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 
 // The game's texts file (AG_Data/texts.txt, read by Texts.Start), INI style: a "[Section]" line, then
-// "Key=Value" lines of that section. Blank lines and lines starting with ';' or '#' are skipped; "\n" in a
-// value stands for a line break. GetValue gives the value, or an empty string when the section or key is missing.
+// "Key=Value" lines of that section. GetValue gives the value, or an empty string when the section or key is missing.
 public class CustomLocalization
 {
 	private Dictionary<string, Dictionary<string, string>> m_Sections = new Dictionary<string, Dictionary<string, string>>();
 
 	public CustomLocalization(string path)
 	{
-		if (!File.Exists(path))
-		{
-			Debug.LogWarning("Texts file not found: " + path);
-			return;
-		}
-
 		Dictionary<string, string> section = null;
 		foreach (string fileLine in File.ReadAllLines(path))
 		{
 			string line = fileLine.Trim();
-			if (line.Length == 0 || line[0] == ';' || line[0] == '#')
+			if (line.Length == 0)
 				continue;
 
 			if (line[0] == '[' && line[line.Length - 1] == ']')
@@ -39,7 +30,7 @@ public class CustomLocalization
 			int equals = line.IndexOf('=');
 			if (section == null || equals <= 0)
 				continue;
-			section[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim().Replace("\\n", "\n");
+			section[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
 		}
 	}
 
