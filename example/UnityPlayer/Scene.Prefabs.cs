@@ -193,15 +193,12 @@ namespace UnityPlayer
         }
 
         /// <summary>The "+score" shown over a removed triplet: a label child (LevelController.ShowTripletScore sets
-        /// child 0's text); it goes after a second (a one-shot particle system and DestroyParticles).</summary>
+        /// child 0's text); its QuickScore removes it after 1.9 s.</summary>
         static GameObject BuildTripletScorePrefab()
         {
             var go = Host.NewPrefab("TripletScore");
             Label("Score", go);
-            var ps = Add<ParticleSystem>(go);
-            ps.loop = false;
-            ps.duration = 1f;
-            Add<DestroyParticles>(go);
+            Add<QuickScore>(go);
             return go;
         }
 
