@@ -2,16 +2,10 @@
 // (the case of their switch) and the value to test (score, counter, seconds, puzzle level).
 public class TrophyCheck
 {
-	// LevelController.TrophyChecker's cases.
+	// LevelController.TrophyChecker's case that a caller names.
 	public enum Requesment
 	{
-		FINISHED_GAME = 0,
-		SCORE = 1,
-		TOTHEM = 2,
-		ONE_COLOR = 3,
-		COMBO = 4,
-		FAST_FINISH = 5,
-		LEFT_10S = 6
+		TOTHEM = 2
 	}
 
 	public int trophy;
