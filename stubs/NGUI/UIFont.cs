@@ -5,8 +5,6 @@ using UnityEngine;
 public class UIFont : MonoBehaviour
 {
 	public int size = 32;               // line height in pixels
-	public int horizontalSpacing;       // extra pixels between glyphs
-	public int verticalSpacing;         // extra pixels between lines
 	public float glyphWidth = 0.5f;     // advance of one glyph, in units of size
 
 	// Size of the printed text in units of the font size (as NGUI's UIFont.CalculatePrintedSize).
@@ -21,12 +19,10 @@ public class UIFont : MonoBehaviour
 			for (int i = 0; i < line.Length; i++)
 			{
 				if (line[i] == '\r') continue;
-				if (x > 0f) x += horizontalSpacing;
 				x += glyphWidth * size;
 			}
 			if (x > maxX) maxX = x;
 		}
-		float y = lines.Length * size + (lines.Length - 1) * verticalSpacing;
-		return new Vector2(maxX / size, y / size);
+		return new Vector2(maxX / size, lines.Length);
 	}
 }

@@ -28,10 +28,8 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public bool mute;
-        public float pitch = 1f;
 
-        // Clip names in the order played (Play and PlayOneShot).
+        // Clip names in the order played.
         public List<string> played = new List<string>();
 
         public float volume
@@ -64,16 +62,6 @@ namespace UnityEngine
             m_Playing = false;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            if (clip != null) played.Add(clip.name);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            PlayOneShot(clip);
-        }
-
         internal override void CopyFrom(Component original)
         {
             base.CopyFrom(original);
@@ -81,8 +69,6 @@ namespace UnityEngine
             clip = a.clip;
             m_Volume = a.m_Volume;
             loop = a.loop;
-            mute = a.mute;
-            pitch = a.pitch;
         }
     }
 }

@@ -56,7 +56,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
 
         // Instantiate: copy this engine component's state from the original (MonoBehaviours are copied by fields).

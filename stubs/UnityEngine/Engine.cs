@@ -295,16 +295,6 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeCall { target = target, method = method, time = time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(i => i.target == (object)target && i.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeCall call in s_Invokes.ToArray())

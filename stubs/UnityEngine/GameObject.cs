@@ -145,7 +145,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
 
         // "name" or a path "a/b/c" (a leading "/" anchors at a root); active scene objects only.
@@ -170,11 +169,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Engine.Objects())
                 if (go.tag == tag && go.activeInHierarchy && go.InScene) return go;

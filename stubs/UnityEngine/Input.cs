@@ -10,11 +10,10 @@ namespace UnityEngine
         static readonly Queue<bool>[] s_MouseChanges = { new Queue<bool>(), new Queue<bool>(), new Queue<bool>() };
         static readonly bool[] s_MouseHeld = new bool[3];
         static readonly bool[] s_MouseDown = new bool[3];
-        static readonly bool[] s_MouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
 
-        // Host: the key is down (GetKeyDown, GetKey, anyKeyDown) during the next frame only.
+        // Host: the key is down (GetKeyDown, anyKeyDown) during the next frame only.
         public static void PressKey(KeyCode key)
         {
             s_PendingKeys.Add(key);
@@ -27,7 +26,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 
         public static bool anyKeyDown
         {
@@ -35,8 +33,6 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button) { return s_MouseHeld[button]; }
-        public static bool GetMouseButtonDown(int button) { return s_MouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return s_MouseUp[button]; }
 
         internal static void BeginFrame()
         {
@@ -45,13 +41,12 @@ namespace UnityEngine
             s_PendingKeys.Clear();
             for (int i = 0; i < 3; i++)
             {
-                s_MouseDown[i] = s_MouseUp[i] = false;
+                s_MouseDown[i] = false;
                 while (s_MouseChanges[i].Count > 0)
                 {
                     bool held = s_MouseChanges[i].Dequeue();
                     if (held == s_MouseHeld[i]) continue;
                     s_MouseDown[i] = held;
-                    s_MouseUp[i] = !held;
                     s_MouseHeld[i] = held;
                     break;
                 }
@@ -61,7 +56,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_Keys.Clear();
-            for (int i = 0; i < 3; i++) s_MouseDown[i] = s_MouseUp[i] = false;
+            for (int i = 0; i < 3; i++) s_MouseDown[i] = false;
         }
 
         internal static void Reset()
@@ -71,7 +66,7 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++)
             {
                 s_MouseChanges[i].Clear();
-                s_MouseHeld[i] = s_MouseDown[i] = s_MouseUp[i] = false;
+                s_MouseHeld[i] = s_MouseDown[i] = false;
             }
             mousePosition = Vector3.zero;
         }

@@ -152,9 +152,7 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
-        public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-        public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-        public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+        public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         // Unity rounds halves to even, as Math.Round does.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
@@ -198,26 +196,15 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
-    // Seedable, as Unity's: Random.seed or Random.InitState(int) restart the sequence.
+    // Seedable, as Unity's: Random.InitState(int) restarts the sequence.
     public static class Random
     {
-        static int s_Seed = Environment.TickCount;
-        static System.Random s_Rng = new System.Random(s_Seed);
-
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
-        }
+        static System.Random s_Rng = new System.Random();
 
         public static void InitState(int seed)
         {
-            s_Seed = seed;
             s_Rng = new System.Random(seed);
         }
-
-        // 0..1 inclusive.
-        public static float value { get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); } }
 
         // min inclusive, max exclusive; min == max gives min; min > max gives a value in (max, min], as Unity.
         public static int Range(int min, int max)
@@ -230,7 +217,7 @@ namespace UnityEngine
         // min and max inclusive.
         public static float Range(float min, float max)
         {
-            return min + (max - min) * value;
+            return min + (max - min) * (float)(s_Rng.Next(0, 16777217) / 16777216.0);
         }
     }
 }

@@ -5,30 +5,26 @@ using System.IO;
 
 namespace UnityEngine
 {
-    // Advanced by Host.Frame: the frame's deltaTime is the host's step times timeScale.
+    // Advanced by Host.Frame: the frame's deltaTime is the host's step.
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void BeginFrame(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
             realtimeSinceStartup += dt;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -46,11 +42,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Host.Log?.WriteLine(message ?? "Null");
-        }
-
-        public static void LogWarning(object message)
-        {
-            Host.Log?.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

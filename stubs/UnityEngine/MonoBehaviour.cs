@@ -39,21 +39,6 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, Time.time + time);
         }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
     }
 
     public class YieldInstruction

@@ -1,5 +1,4 @@
 // Stand-in for Unity's rendering types (no Unity on this machine): textures, sprites, materials, renderers, particles, animation, camera; nothing is drawn.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -42,9 +41,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
-
         public Texture mainTexture;
         public Color color = Color.white;
 
@@ -58,26 +54,11 @@ namespace UnityEngine
             name = source.name;
             mainTexture = source.mainTexture;
             color = source.color;
-            foreach (var p in source.m_Offsets) m_Offsets[p.Key] = p.Value;
-            foreach (var p in source.m_Scales) m_Scales[p.Key] = p.Value;
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
-        public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-        public Vector2 GetTextureOffset(string propertyName) { return m_Offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero; }
-        public Vector2 GetTextureScale(string propertyName) { return m_Scales.TryGetValue(propertyName, out Vector2 v) ? v : new Vector2(1f, 1f); }
+        // No renderer draws the texture, so where it is cut from is not kept.
+        public void SetTextureOffset(string propertyName, Vector2 offset) { }
+        public void SetTextureScale(string propertyName, Vector2 scale) { }
     }
 
     public class Renderer : Component

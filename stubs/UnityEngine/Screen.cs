@@ -43,7 +43,6 @@ namespace UnityEngine
     public enum CursorMode
     {
         Auto = 0,
-        ForceSoftware = 1,
     }
 
     // No window, so no cursor to change: the cursor set last is kept (host side: `texture`, what the screen would show).

@@ -20,16 +20,11 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
-        // As Unity: by default the world position, rotation and scale stay; the object goes last among its new siblings.
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        // As Unity: the world position, rotation and scale stay; the object goes last among its new siblings.
+        void SetParent(Transform newParent)
         {
             if (newParent == m_Parent) return;
             for (Transform t = newParent; t != null; t = t.m_Parent)
@@ -40,13 +35,10 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             m_Parent = newParent;
             if (newParent != null) newParent.m_Children.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+            localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             Engine.UpdateSceneMembership(gameObject);
             Engine.Refresh(gameObject);
         }
