@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 7;   // Unity's serialization depth limit for nested plain classes
 
-        internal static Object Instantiate(Object original, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -20,16 +20,8 @@ namespace UnityEngine
             GameObject clone = CloneObject(source, null, map);
             clone.name = source.name + "(Clone)";
             Transform ct = clone.transform;
-            if (placed)
-            {
-                ct.position = position;
-                ct.rotation = rotation;
-            }
-            else
-            {
-                ct.position = source.transform.position;
-                ct.rotation = source.transform.rotation;
-            }
+            ct.position = position;
+            ct.rotation = rotation;
 
             foreach (var pair in map)
             {

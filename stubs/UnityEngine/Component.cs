@@ -19,7 +19,6 @@ namespace UnityEngine
         public string tag
         {
             get { return m_GameObject == null ? "Untagged" : m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
         }
 
         public T GetComponent<T>() where T : Component
@@ -40,16 +39,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             m_GameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
         }
 
         // Legacy (Unity 4) shortcut properties.
@@ -77,11 +66,6 @@ namespace UnityEngine
                 m_Enabled = value;
                 if (this is MonoBehaviour b) Engine.Sync(b);
             }
-        }
-
-        internal void SetEnabledNoLifecycle(bool value)
-        {
-            m_Enabled = value;
         }
 
         internal override void CopyFrom(Component original)

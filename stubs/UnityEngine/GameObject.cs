@@ -141,12 +141,6 @@ namespace UnityEngine
             Messages.Send(this, methodName, value, true, options);
         }
 
-        // Legacy (Unity 4) shortcut properties.
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-
         // "name" or a path "a/b/c" (a leading "/" anchors at a root); active scene objects only.
         public static GameObject Find(string name)
         {

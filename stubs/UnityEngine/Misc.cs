@@ -49,11 +49,6 @@ namespace UnityEngine
             Host.ErrorCount++;
             Host.Log?.WriteLine("Error: " + message);
         }
-
-        public static void LogException(Exception exception)
-        {
-            Engine.LogException(exception);
-        }
     }
 
     // Load returns what the host registered under the path (the game's prefabs), or null.
@@ -87,24 +82,19 @@ namespace UnityEngine
         {
             m_Url = url;
             if (!url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-            {
-                error = "Unsupported URL (only file:// here): " + url;
                 return;
-            }
             string path = Uri.UnescapeDataString(url.Substring("file://".Length));
             try
             {
                 m_Bytes = File.ReadAllBytes(path);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = "Couldn't open file " + path + ": " + e.Message;
+                // A file that can't be read gives the placeholder texture, as any other data that is not an image.
             }
         }
 
         public bool isDone { get { return true; } }
-
-        public string error { get; private set; }
 
         // Like Unity, data that is not a PNG or JPEG image gives a small 8x8 placeholder texture.
         public Texture2D texture
@@ -167,6 +157,5 @@ namespace UnityEngine
     public sealed class MultilineAttribute : Attribute
     {
         public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
     }
 }

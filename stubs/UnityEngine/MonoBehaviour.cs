@@ -24,17 +24,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName, 0);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, Time.time + time);

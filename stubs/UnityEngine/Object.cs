@@ -54,14 +54,9 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Instantiate(original, true, position, rotation);
+            return Cloner.Instantiate(original, position, rotation);
         }
 
         // Unity destroys at the end of the frame (or after t seconds); see Engine.ProcessDestroys.

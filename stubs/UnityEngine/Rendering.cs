@@ -87,7 +87,6 @@ namespace UnityEngine
                 }
                 return m_SharedMaterial;
             }
-            set { m_SharedMaterial = value; m_OwnMaterial = true; }
         }
 
         internal override void CopyFrom(Component original)
@@ -142,11 +141,6 @@ namespace UnityEngine
         {
             m_Playing = true;
             m_StartTime = Time.time;
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
         }
 
         internal void PlayOnAwake()

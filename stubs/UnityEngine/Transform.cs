@@ -72,21 +72,6 @@ namespace UnityEngine
             return m_Children[index];
         }
 
-        // A child by name, or a path "a/b" of children; inactive children too.
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                Transform found = null;
-                foreach (Transform c in t.m_Children)
-                    if (c.name == part) { found = c; break; }
-                if (found == null) return null;
-                t = found;
-            }
-            return t;
-        }
-
         // Live enumeration by index, as Unity's.
         public IEnumerator GetEnumerator()
         {

@@ -106,7 +106,7 @@ public class BoardTests : GameTest
         Assert.Null(Map[Board.goldenCells, 2, 3]);
         int goldLeft = board.goldHolder.childCount;
         Host.Run(1.2f);
-        Assert.True(GameObject.FindWithTag("target").particleSystem.isPlaying);   // the gold arrived
+        Assert.True(GameObject.FindWithTag("target").GetComponent<ParticleSystem>().isPlaying);   // the gold arrived
         Host.Run(2f);
         Assert.True(gold == null);
 
