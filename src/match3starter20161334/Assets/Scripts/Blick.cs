@@ -51,15 +51,15 @@ public class Blick : MonoBehaviour
 	// Only a cell's own shine hands on (not a jewel's HoverBlick).
 	private void PassOn()
 	{
-		GameObject[,,] map = Board.boardItemsMapPosition != null ? Board.boardItemsMapPosition : PuzzleBoard.boardItemsMapPosition;
+		GameObject[,,] map = Board.boardItemsMapPosition ?? PuzzleBoard.boardItemsMapPosition;
 		int x = Mathf.RoundToInt(transform.localPosition.x);
 		int y = Mathf.RoundToInt(transform.localPosition.y);
 		if (ShineAt(map, x, y) != this)
 			return;
 		Blick right = ShineAt(map, x + 1, y), below = ShineAt(map, x, y - 1);
-		if (right != null && !right.isActive)
+		if (right != null)
 			right.isActive = true;
-		if (below != null && !below.isActive)
+		if (below != null)
 			below.isActive = true;
 	}
 
