@@ -4,25 +4,16 @@ using UnityEngine;
 
 public class UIFont : MonoBehaviour
 {
-	public int size = 32;               // line height in pixels
-	public float glyphWidth = 0.5f;     // advance of one glyph, in units of size
+	public float glyphWidth = 0.5f;     // advance of one glyph, in units of the font size
 
 	// Size of the printed text in units of the font size (as NGUI's UIFont.CalculatePrintedSize).
 	public Vector2 CalculatePrintedSize(string text)
 	{
-		if (string.IsNullOrEmpty(text) || size <= 0) return new Vector2(0f, 0f);
+		if (string.IsNullOrEmpty(text)) return new Vector2(0f, 0f);
 		string[] lines = text.Split('\n');
-		float maxX = 0f;
+		int longest = 0;
 		foreach (string line in lines)
-		{
-			float x = 0f;
-			for (int i = 0; i < line.Length; i++)
-			{
-				if (line[i] == '\r') continue;
-				x += glyphWidth * size;
-			}
-			if (x > maxX) maxX = x;
-		}
-		return new Vector2(maxX / size, lines.Length);
+			longest = System.Math.Max(longest, line.Replace("\r", "").Length);
+		return new Vector2(longest * glyphWidth, lines.Length);
 	}
 }
