@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,7 @@ public abstract class GameTest : IDisposable
 {
     readonly string home = Path.Combine(Path.GetTempPath(), "ag-test-" + Guid.NewGuid().ToString("N"));
     readonly string oldHome = Environment.GetEnvironmentVariable("HOME");
+    readonly CultureInfo oldCulture = CultureInfo.CurrentCulture;
 
     protected GameTest()
     {
@@ -40,6 +42,7 @@ public abstract class GameTest : IDisposable
     {
         Host.Reset();
         Environment.SetEnvironmentVariable("HOME", oldHome);
+        CultureInfo.CurrentCulture = oldCulture;
         Directory.Delete(home, true);
     }
 }

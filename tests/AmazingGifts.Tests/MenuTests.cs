@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -122,8 +123,10 @@ public class MenuTests : GameTest
     [Fact]
     public void NewPlayersStartWithTheDefaultSettingsAndTheLaterOnesKeepHintsAndNiceCursor()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a decimal comma: the profile's numbers stay the same
         StartGame();
         CreatePlayer("Ann");
+        Assert.Equal(0.5f, new UserProfiles().GetSettingsData().MusicVolume);
         Do("click Ok", "click Settings");
         Assert.Equal(0.5f, Player.Find("MusicSlider").GetComponent<UISlider>().sliderValue, 3);
         Assert.Equal(0.7f, Player.Find("EffectsSlider").GetComponent<UISlider>().sliderValue, 3);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 using System.IO;
 
 
@@ -627,15 +628,15 @@ public class UserProfiles
 		XmlNode node = m_XmlDoc.CreateElement(XmlConstants.Settings.SettingsXmlNodeName);
 		
 		XmlAttribute attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.MusicVolume);
-		attribute.Value = IsEmpty() ? "0.5" : MainGameController.Instance.sData.MusicVolume.ToString();
+		attribute.Value = IsEmpty() ? "0.5" : MainGameController.Instance.sData.MusicVolume.ToString(CultureInfo.InvariantCulture);
 		node.Attributes.Append(attribute);
 		
 		attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.SoundVolume);
-		attribute.Value = IsEmpty() ? "0.7": MainGameController.Instance.sData.SoundVolume.ToString();
+		attribute.Value = IsEmpty() ? "0.7": MainGameController.Instance.sData.SoundVolume.ToString(CultureInfo.InvariantCulture);
 		node.Attributes.Append(attribute);
 		
 		attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.NaturalSoundVolume);
-		attribute.Value = IsEmpty() ? "0.5" : MainGameController.Instance.sData.NatiralSoundVolume.ToString();
+		attribute.Value = IsEmpty() ? "0.5" : MainGameController.Instance.sData.NatiralSoundVolume.ToString(CultureInfo.InvariantCulture);
 		node.Attributes.Append(attribute);
 		
 		attribute = m_XmlDoc.CreateAttribute(XmlConstants.Settings.NiceCursor);
@@ -903,9 +904,9 @@ public class UserProfiles
 							data.ShowHints = false;
 						}
 						
-						data.MusicVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.MusicVolume).Value);
-						data.SoundVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.SoundVolume).Value);
-						data.NatiralSoundVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.NaturalSoundVolume).Value);
+						data.MusicVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.MusicVolume).Value, CultureInfo.InvariantCulture);
+						data.SoundVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.SoundVolume).Value, CultureInfo.InvariantCulture);
+						data.NatiralSoundVolume = Single.Parse(chNode.Attributes.GetNamedItem(XmlConstants.Settings.NaturalSoundVolume).Value, CultureInfo.InvariantCulture);
 						return data;
 					}
 				}
@@ -1041,9 +1042,9 @@ public class UserProfiles
 						chNode.Attributes.GetNamedItem(XmlConstants.Settings.NiceCursor).Value = data.NiceCursor? XmlConstants.TRUE : XmlConstants.FALSE;
 						chNode.Attributes.GetNamedItem(XmlConstants.Settings.ShowHint).Value = data.ShowHints? XmlConstants.TRUE : XmlConstants.FALSE;
 						
-						chNode.Attributes.GetNamedItem(XmlConstants.Settings.MusicVolume).Value = data.MusicVolume.ToString();
-						chNode.Attributes.GetNamedItem(XmlConstants.Settings.SoundVolume).Value = data.SoundVolume.ToString();
-						chNode.Attributes.GetNamedItem(XmlConstants.Settings.NaturalSoundVolume).Value = data.NatiralSoundVolume.ToString();
+						chNode.Attributes.GetNamedItem(XmlConstants.Settings.MusicVolume).Value = data.MusicVolume.ToString(CultureInfo.InvariantCulture);
+						chNode.Attributes.GetNamedItem(XmlConstants.Settings.SoundVolume).Value = data.SoundVolume.ToString(CultureInfo.InvariantCulture);
+						chNode.Attributes.GetNamedItem(XmlConstants.Settings.NaturalSoundVolume).Value = data.NatiralSoundVolume.ToString(CultureInfo.InvariantCulture);
 						m_XmlDoc.Save(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + m_PathToFile);
 						return;
 					}
