@@ -47,7 +47,7 @@ public class SplashController : MonoBehaviour {
 			".jpg", ".png"
 		};
 		
-		string[] Files = Directory.GetFiles(Path.GetFullPath("splash"), "*.*", SearchOption.TopDirectoryOnly).Where(f => extensionCondition.Contains(new FileInfo(f).Extension, StringComparer.OrdinalIgnoreCase)).ToArray();
+		string[] Files = Directory.Exists("splash") ? Directory.GetFiles(Path.GetFullPath("splash"), "*.*", SearchOption.TopDirectoryOnly).Where(f => extensionCondition.Contains(new FileInfo(f).Extension, StringComparer.OrdinalIgnoreCase)).ToArray() : new string[0];
 		
 		foreach (string FileName in Files) {
 			var FullPath = "file://" + FileName;
@@ -76,27 +76,28 @@ public class SplashController : MonoBehaviour {
 			
 			yield return new WaitForSeconds(2.5f);
 			
-			for(int i = 0; i < devLogo.Length; i++) {
-			    float _t = 1;
-			    while(_t > 0) {
-			        yield return new WaitForEndOfFrame();
-			        _t = Mathf.Clamp01(_t - Time.deltaTime / 0.5f);
-			        alpha = _t;
-			    }
-			    
-			    LogoTexture = devLogo[i];
-			    var _targWidth = LogoTexture.width / (float)LogoTexture.height * Screen.height;
-			    
-			    LogoTextureDimensions = new Rect(Screen.width / 2 - _targWidth / 2, 0, _targWidth, Screen.height);
-			    
-			    while(_t < 1) {
-			        yield return new WaitForEndOfFrame();
-			        _t = Mathf.Clamp01(_t + Time.deltaTime / 0.5f);
-			        alpha = _t;
-			    }
-			    
-			    yield return new WaitForSeconds(2.5f);
-			}
+		}
+		
+		for(int i = 0; i < devLogo.Length; i++) {
+		    float _t = 1;
+		    while(_t > 0) {
+		        yield return new WaitForEndOfFrame();
+		        _t = Mathf.Clamp01(_t - Time.deltaTime / 0.5f);
+		        alpha = _t;
+		    }
+		    
+		    LogoTexture = devLogo[i];
+		    var _targWidth = LogoTexture.width / (float)LogoTexture.height * Screen.height;
+		    
+		    LogoTextureDimensions = new Rect(Screen.width / 2 - _targWidth / 2, 0, _targWidth, Screen.height);
+		    
+		    while(_t < 1) {
+		        yield return new WaitForEndOfFrame();
+		        _t = Mathf.Clamp01(_t + Time.deltaTime / 0.5f);
+		        alpha = _t;
+		    }
+		    
+		    yield return new WaitForSeconds(2.5f);
 		}
 		
 		StartGame();
