@@ -281,8 +281,12 @@ public class Texts : MonoBehaviour {
 		String newTitle = localization.GetValue("BuildInfo", "Version");
 		String version = "Amazing Gift";
 		String title = localization.GetValue("BuildInfo", "Title");
-		IntPtr hwnd = FindWindow(null, version);
-		SetWindowText(hwnd, title + " - " + newTitle);
+		try {
+			IntPtr hwnd = FindWindow(null, version);
+			SetWindowText(hwnd, title + " - " + newTitle);
+		} catch (DllNotFoundException) {
+			// no window library (not Windows): the title stays as it is
+		}
 		
 		Chapter1Name = localization.GetValue("Chapters", "Chapter1Name");
 		Chapter1Story = localization.GetValue("LevelsText", "Level10");
