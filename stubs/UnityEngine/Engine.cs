@@ -221,7 +221,7 @@ namespace UnityEngine
             return co;
         }
 
-        static void StopCoroutines(MonoBehaviour b)
+        internal static void StopCoroutines(MonoBehaviour b)
         {
             foreach (Coroutine co in b.m_Coroutines) co.m_Done = true;
             b.m_Coroutines.Clear();

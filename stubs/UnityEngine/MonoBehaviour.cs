@@ -24,6 +24,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, Time.time + time);

@@ -270,6 +270,10 @@ public class MenuTests : GameTest
         Do("hover Logo off");
         Assert.True(Shown("LogoNormal"));
         Assert.False(Shown("LogoHover"));
+        player.Run("hover Logo on");   // and off again within a frame
+        Do("hover Logo off");
+        Assert.True(Shown("LogoNormal"));
+        Assert.False(Shown("LogoHover"));
 
         MainGameController game = MainGameController.Instance;
         Do("click Help");

@@ -34,6 +34,7 @@ public class LogoImageButton : MonoBehaviour
 
     void SetActive(GameObject gameObject, bool state)
     {
+        StopAllCoroutines();
         StartCoroutine(Activate(gameObject, state));
     }
 
