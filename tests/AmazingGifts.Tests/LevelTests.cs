@@ -121,6 +121,24 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void ALevelEndAskedForWhileTheLevelNotificationIsSpelledOutIsRefused()
+    {
+        StartNewGame(true);
+        player.Click("Menu");
+        player.Click("Restart");
+        player.Click("RestartPanel/Yes");
+        MainGameController.cheat = true;
+        Host.Run(0.6f);                                           // the level's notification has begun
+        Input.PressKey(KeyCode.Q);
+
+        Host.Run(5f);
+        Assert.Equal(0, Host.ErrorCount);
+        Assert.True(TheBoard.isActive);
+        Assert.Equal(1, Game.currentLevel);
+        Assert.False(Level.endOfLevelPanel.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TimeOutCostsALifeAndTheLastLifeEndsOnTheYouLoseScreen()
     {
         StartNewGame(true);

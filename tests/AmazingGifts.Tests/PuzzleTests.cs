@@ -106,6 +106,20 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
+    public void APuzzleEndAskedForWhileTheLevelNotificationIsSpelledOutIsRefused()
+    {
+        new UserProfiles().AddNewUser("Ann");
+        StartGame();
+        MainGameController.cheat = true;
+        Play("click PlayPuzzles", "wait 0.6", "key Q", "wait 5");
+
+        Assert.Equal(0, Host.ErrorCount);
+        Assert.True(Controller().puzzleBoard.isActive);
+        Assert.Equal("1", Controller().levelLabel.text);
+        Assert.Equal(1, SavedPuzzleLevel());
+    }
+
+    [Fact]
     public void SwapWithoutMatchSwapsBackAndIsNoMove()
     {
         OpenPuzzle(1);

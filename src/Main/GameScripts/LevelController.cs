@@ -616,6 +616,7 @@ public class LevelController : MonoBehaviour
 		}
 		else
 		{
+			notificationIsActive = false;
 			yield return new WaitForSeconds(3f);
 
 			if(match3BoardController != null)
@@ -702,7 +703,6 @@ public class LevelController : MonoBehaviour
 				}
 			}
 		}
-		notificationIsActive = false;
 	}
 
 	private IEnumerator EndLevelUpdateStatue(bool endOfChapter = false)

@@ -280,6 +280,7 @@ public class PuzzleController : MonoBehaviour
 		}
 		else
 		{
+			notificationIsActive = false;
 			yield return new WaitForSeconds(3.0f);
 			if(notificatioText != Texts.LevelComplete && notificatioText != Texts.YouHaveFoundYourLostTreasures)
 			{
@@ -303,8 +304,6 @@ public class PuzzleController : MonoBehaviour
 					
 			}
 		}
-		
-		notificationIsActive = false;
 	}
 	
 	public void ShowNotification(string message)
