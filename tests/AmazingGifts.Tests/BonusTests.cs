@@ -182,6 +182,20 @@ public class BonusTests : LevelTest
     }
 
     [Fact]
+    public void TothemGadgetIsOneOfThoseTheChapterHasReached()
+    {
+        StartLevel(3, 1, adventure: false);
+        TothemGadget gadget = Level().tothem.gadget;
+        var made = new System.Collections.Generic.HashSet<TothemGadget.TGadgetType>();
+        for (int i = 0; i < 20; i++)
+        {
+            gadget.CreateGadget();
+            made.Add(gadget.gType);
+        }
+        Assert.Equal(new[] { TothemGadget.TGadgetType.AXE, TothemGadget.TGadgetType.TIME }, made.OrderBy(t => t));
+    }
+
+    [Fact]
     public void TutorialShowsOncePausingTheLevelAndIsRemembered()
     {
         StartLevel(hints: true);

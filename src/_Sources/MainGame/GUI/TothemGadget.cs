@@ -40,7 +40,7 @@ public class TothemGadget : MonoBehaviour {
 
     public void CreateGadget()
     {
-        int g = Random.Range(2, MainGameController.Instance.currentChapter);
+        int g = Random.Range(2, MainGameController.Instance.currentChapter + 1);
         switch (g)
         {
             case 2:
