@@ -276,7 +276,7 @@ public class Board : MonoBehaviour
 							}
 
 						jSpritesList.Remove(jPicked);
-						jPicked = jSpritesList[UnityEngine.Random.Range (1, jSpritesList.Count)];
+						jPicked = jSpritesList[UnityEngine.Random.Range (0, jSpritesList.Count)];
 						boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().CreateJewel (jPicked);
 					}
 				}
@@ -667,8 +667,8 @@ public class Board : MonoBehaviour
 
 			if(!levelController.TrophyChecker (new TrophyCheck (5, Convert.ToInt32 (startTime))) && !levelController.TrophyChecker (new TrophyCheck (0, 0)))
 			{												 
-				if((levelController.chaptersBoards.Length == levelController.chapter)  										
-					&& levelController.chaptersBoards[levelController.chapter].boards.Length == levelController.level)			
+				if((levelController.chaptersBoards.Length == levelController.chapter + 1)  										
+					&& levelController.chaptersBoards[levelController.chapter].boards.Length == levelController.level + 1)			
 					levelController.ShowNotification (Texts.YouHaveFoundYourLostTreasures);	
 				else 																		
 					levelController.ShowNotification (Texts.LevelComplete);					
@@ -1663,7 +1663,7 @@ public class Board : MonoBehaviour
 		if (totalTriplets > bestCombo)
 		{
 			//for trophy
-			levelController.TrophyChecker(new TrophyCheck(4, bestCombo));
+			levelController.TrophyChecker(new TrophyCheck(4, totalTriplets));
 			bestCombo = totalTriplets;
 		}
 
