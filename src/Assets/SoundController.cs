@@ -76,6 +76,7 @@ public class SoundController : MonoBehaviour {
 
 		float musicVolume = userProfile.IsEmpty() ? 0.5f : MainGameController.Instance.sData.MusicVolume;
 		PlayMusic (clip);
+		musicSourse.volume = 0f;
 		
 		while (musicSourse.volume < musicVolume) {
 			yield return new WaitForEndOfFrame();

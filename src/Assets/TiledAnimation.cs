@@ -54,7 +54,7 @@ public class TiledAnimation : MonoBehaviour
 		float vIndex = index / uvAnimationTileX;
 		
 		// build offset
-		Vector2 offset = new Vector2 ((float)uvAnimationTileX, 1.0f - index * size.y);
+		Vector2 offset = new Vector2 (uIndex * size.x, 1.0f - vIndex * size.y);
 		
 		jewel.material.SetTextureOffset ("_MainTex", offset);
 		jewel.material.SetTextureScale ("_MainTex", size);

@@ -15,7 +15,7 @@ public class ContinueScreenController : MonoBehaviour
          maxChapterLevel.text = Texts.Chapter + " " + maxChapter
              + "     " +Texts.Level+" "+maxLevel;
          score.text = MainGameController.Instance.score.ToString("0"+Texts.NumericalDivider+"0",CultureInfo.InvariantCulture);
-         chapterName.text = MainGameController.Instance.GetChapterName(MainGameController.Instance.maxChapter);
+         chapterName.text = MainGameController.Instance.GetChapterName(maxChapter);
      }
     
     // Update is called once per frame

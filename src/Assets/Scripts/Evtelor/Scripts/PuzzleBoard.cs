@@ -500,6 +500,9 @@ public class PuzzleBoard : MonoBehaviour
 				case jewels:
 					holder = jewelsHolder;
 					break;
+				case goldenCells:
+					holder = goldHolder;
+					break;
 				case backgroundCells:
 					holder = backgroundHolder;
 					break;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PSForeiground : MonoBehaviour {
+public class PS_F : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () 
