@@ -31,7 +31,7 @@ namespace UnityPlayer
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--cheat") cheat = true;
-                else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                else if (args[i] == "--seed" && i + 1 < args.Length && int.TryParse(args[++i], NumberStyles.Integer, CultureInfo.InvariantCulture, out int n)) seed = n;
                 else
                 {
                     Console.Error.WriteLine("usage: UnityPlayer [--cheat] [--seed N]  (commands on stdin)");
