@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using System;
-using LP.Localize;
 using System.Globalization;
 
 public class HightScoresDlg : MonoBehaviour
