@@ -395,53 +395,53 @@ public class Board : MonoBehaviour
 					break;
 				}
 
-				if (boardItemsMapPosition[0, Column, Row] == null || boardItemsMapPosition[0, Column, Row].tag != tagJewel
-					|| boardItemsMapPosition[0, Column, Row].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
+				if (boardItemsMapPosition[jewels, Column, Row] == null || boardItemsMapPosition[jewels, Column, Row].tag != tagJewel
+					|| boardItemsMapPosition[jewels, Column, Row].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
 				{
 					continue;
 				}
 
 				if (IsInBoardRange (Column + 1, Row)) 
 				{
-					if (boardItemsMapPosition [0, Column + 1, Row] != null && boardItemsMapPosition [0, Column + 1, Row].tag == tagJewel
-						&& boardItemsMapPosition [0, Column + 1, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
+					if (boardItemsMapPosition [jewels, Column + 1, Row] != null && boardItemsMapPosition [jewels, Column + 1, Row].tag == tagJewel
+						&& boardItemsMapPosition [jewels, Column + 1, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
-						GameObject tempGO = boardItemsMapPosition [0, Column, Row];
-						boardItemsMapPosition [0, Column, Row] = boardItemsMapPosition [0, Column + 1, Row];
-						boardItemsMapPosition [0, Column + 1, Row] = tempGO;
-						Vector3 tempPos = boardItemsMapPosition [0, Column, Row].transform.localPosition;
-						boardItemsMapPosition [0, Column, Row].transform.localPosition = boardItemsMapPosition [0, Column + 1, Row].transform.localPosition;
-						boardItemsMapPosition [0, Column + 1, Row].transform.localPosition = tempPos;
+						GameObject tempGO = boardItemsMapPosition [jewels, Column, Row];
+						boardItemsMapPosition [jewels, Column, Row] = boardItemsMapPosition [jewels, Column + 1, Row];
+						boardItemsMapPosition [jewels, Column + 1, Row] = tempGO;
+						Vector3 tempPos = boardItemsMapPosition [jewels, Column, Row].transform.localPosition;
+						boardItemsMapPosition [jewels, Column, Row].transform.localPosition = boardItemsMapPosition [jewels, Column + 1, Row].transform.localPosition;
+						boardItemsMapPosition [jewels, Column + 1, Row].transform.localPosition = tempPos;
 						int matchThree = CountMatch3 ();
 						if (matchThree > 0) 
 						{
-							GameObject attemptingJewel = boardItemsMapPosition [0, Column, Row];
-							boardItemsMapPosition [0, Column, Row] = null;	
+							GameObject attemptingJewel = boardItemsMapPosition [jewels, Column, Row];
+							boardItemsMapPosition [jewels, Column, Row] = null;	
 							if (matchThree > CountMatch3 () && !hintJewels.Contains (attemptingJewel))
 								{
 									hintJewels.Add (attemptingJewel);
-									hintJewels.Add (boardItemsMapPosition [0, Column + 1, Row]);
+									hintJewels.Add (boardItemsMapPosition [jewels, Column + 1, Row]);
 								}
-							boardItemsMapPosition [0, Column, Row] = attemptingJewel;
+							boardItemsMapPosition [jewels, Column, Row] = attemptingJewel;
 
-							attemptingJewel = boardItemsMapPosition [0, Column + 1, Row];
-							boardItemsMapPosition [0, Column + 1, Row] = null;
+							attemptingJewel = boardItemsMapPosition [jewels, Column + 1, Row];
+							boardItemsMapPosition [jewels, Column + 1, Row] = null;
 							if (matchThree > CountMatch3 () && !hintJewels.Contains (attemptingJewel))
 							{
 								hintJewels.Add (attemptingJewel);
-								hintJewels.Add (boardItemsMapPosition [0, Column, Row]);
+								hintJewels.Add (boardItemsMapPosition [jewels, Column, Row]);
 							}
 
-							boardItemsMapPosition [0, Column + 1, Row] = attemptingJewel;
+							boardItemsMapPosition [jewels, Column + 1, Row] = attemptingJewel;
 						}
 
 						possibleMoves += matchThree;
 
-						boardItemsMapPosition [0, Column + 1, Row].transform.localPosition = boardItemsMapPosition [0, Column, Row].transform.localPosition;
-						boardItemsMapPosition [0, Column, Row].transform.localPosition = tempPos;
+						boardItemsMapPosition [jewels, Column + 1, Row].transform.localPosition = boardItemsMapPosition [jewels, Column, Row].transform.localPosition;
+						boardItemsMapPosition [jewels, Column, Row].transform.localPosition = tempPos;
 
-						boardItemsMapPosition [0, Column + 1, Row] = boardItemsMapPosition [0, Column, Row];
-						boardItemsMapPosition [0, Column, Row] = tempGO;
+						boardItemsMapPosition [jewels, Column + 1, Row] = boardItemsMapPosition [jewels, Column, Row];
+						boardItemsMapPosition [jewels, Column, Row] = tempGO;
 					}
 				}
 
@@ -453,47 +453,47 @@ public class Board : MonoBehaviour
 
 				if (IsInBoardRange (Column, Row + 1)) 
 				{
-					if (boardItemsMapPosition [0, Column, Row + 1] != null && boardItemsMapPosition [0, Column, Row + 1].tag == tagJewel
-						&& boardItemsMapPosition [0, Column, Row + 1].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
+					if (boardItemsMapPosition [jewels, Column, Row + 1] != null && boardItemsMapPosition [jewels, Column, Row + 1].tag == tagJewel
+						&& boardItemsMapPosition [jewels, Column, Row + 1].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
-						GameObject tempGO = boardItemsMapPosition [0, Column, Row];
-						boardItemsMapPosition [0, Column, Row] = boardItemsMapPosition [0, Column, Row + 1];
-						boardItemsMapPosition [0, Column, Row + 1] = tempGO;
-						Vector3 tempPos = boardItemsMapPosition [0, Column, Row].transform.localPosition;
-						boardItemsMapPosition [0, Column, Row].transform.localPosition = boardItemsMapPosition [0, Column, Row + 1].transform.localPosition;
-						boardItemsMapPosition [0, Column, Row + 1].transform.localPosition = tempPos;
+						GameObject tempGO = boardItemsMapPosition [jewels, Column, Row];
+						boardItemsMapPosition [jewels, Column, Row] = boardItemsMapPosition [jewels, Column, Row + 1];
+						boardItemsMapPosition [jewels, Column, Row + 1] = tempGO;
+						Vector3 tempPos = boardItemsMapPosition [jewels, Column, Row].transform.localPosition;
+						boardItemsMapPosition [jewels, Column, Row].transform.localPosition = boardItemsMapPosition [jewels, Column, Row + 1].transform.localPosition;
+						boardItemsMapPosition [jewels, Column, Row + 1].transform.localPosition = tempPos;
 						int matchThree = CountMatch3 ();
 						if (matchThree > 0) 
 						{
-							GameObject attemptingJewel = boardItemsMapPosition [0, Column, Row];
-							boardItemsMapPosition [0, Column, Row] = null;
+							GameObject attemptingJewel = boardItemsMapPosition [jewels, Column, Row];
+							boardItemsMapPosition [jewels, Column, Row] = null;
 							if (matchThree > CountMatch3 () && !hintJewels.Contains (attemptingJewel))
 							{
 								hintJewels.Add (attemptingJewel);
-								hintJewels.Add (boardItemsMapPosition [0, Column, Row + 1]);
+								hintJewels.Add (boardItemsMapPosition [jewels, Column, Row + 1]);
 							}
 
-							boardItemsMapPosition [0, Column, Row] = attemptingJewel;
+							boardItemsMapPosition [jewels, Column, Row] = attemptingJewel;
 
-							attemptingJewel = boardItemsMapPosition [0, Column, Row + 1];
-							boardItemsMapPosition [0, Column, Row + 1] = null;
+							attemptingJewel = boardItemsMapPosition [jewels, Column, Row + 1];
+							boardItemsMapPosition [jewels, Column, Row + 1] = null;
 
 							if (matchThree > CountMatch3 () && !hintJewels.Contains (attemptingJewel))
 							{
 								hintJewels.Add (attemptingJewel);
-								hintJewels.Add (boardItemsMapPosition [0, Column, Row]);
+								hintJewels.Add (boardItemsMapPosition [jewels, Column, Row]);
 							}
 
-							boardItemsMapPosition [0, Column, Row + 1] = attemptingJewel;
+							boardItemsMapPosition [jewels, Column, Row + 1] = attemptingJewel;
 						}
 
 						possibleMoves += matchThree;
 
-						boardItemsMapPosition [0, Column, Row + 1].transform.localPosition = boardItemsMapPosition [0, Column, Row].transform.localPosition;
-						boardItemsMapPosition [0, Column, Row].transform.localPosition = tempPos;
+						boardItemsMapPosition [jewels, Column, Row + 1].transform.localPosition = boardItemsMapPosition [jewels, Column, Row].transform.localPosition;
+						boardItemsMapPosition [jewels, Column, Row].transform.localPosition = tempPos;
 
-						boardItemsMapPosition [0, Column, Row + 1] = boardItemsMapPosition [0, Column, Row];
-						boardItemsMapPosition [0, Column, Row] = tempGO;
+						boardItemsMapPosition [jewels, Column, Row + 1] = boardItemsMapPosition [jewels, Column, Row];
+						boardItemsMapPosition [jewels, Column, Row] = tempGO;
 					}
 				}
 			}
@@ -571,13 +571,13 @@ public class Board : MonoBehaviour
 		{
 			switch(i)
 			{
-			case 0:
+			case jewels:
 				holder = jewelsHolder;
 				break;
-			case 1:
+			case goldenCells:
 				holder = goldHolder;
 				break;
-			case 2:
+			case backgroundCells:
 				holder = backgroundHolder;
 				break;
 			case 3:
@@ -755,31 +755,31 @@ public class Board : MonoBehaviour
 						{
 						case 0: if (gHit.transform.tag == tagJewel)
 							{	
-								boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().BonusSelection(true);
+								boardItemsMapPosition[jewels, mouseClickX, mouseClickY].GetComponent<Jewel>().BonusSelection(true);
 							}
 							else if (gHit.transform.tag == tagRock)
 							{
-								boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
+								boardItemsMapPosition[jewels, mouseClickX, mouseClickY].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
 							}
-								tempBoardItemsList.Add(boardItemsMapPosition[0, mouseClickX, mouseClickY]);
+								tempBoardItemsList.Add(boardItemsMapPosition[jewels, mouseClickX, mouseClickY]);
 								break;
 						//Colorizes the adjacent jewels in the color of the selected jewel.
 						case 2: 
-							if (boardItemsMapPosition[0, mouseClickX, mouseClickY].tag == tagJewel && 
-								boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if (boardItemsMapPosition[jewels, mouseClickX, mouseClickY].tag == tagJewel && 
+								boardItemsMapPosition[jewels, mouseClickX, mouseClickY].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
 								for (int Row = mouseClickX - 1; Row <= mouseClickX + 1; Row++)
 								{
 									for (int Column = mouseClickY - 1; Column <= mouseClickY + 1; Column++)
 									{
-											if (IsInBoardRange(Row, Column) && !IsNull(0, Row, Column) && boardItemsMapPosition[0, Row, Column].tag == tagJewel &&
-												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+											if (IsInBoardRange(Row, Column) && !IsNull(jewels, Row, Column) && boardItemsMapPosition[jewels, Row, Column].tag == tagJewel &&
+												boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 											{ 
-												tempBoardItemsSpritesList.Add(boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture);
-												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture = boardItemsMapPosition[0, mouseClickX, mouseClickY].GetComponent<Jewel>().jTexture.material.mainTexture;
-												boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().BonusSelection(true);
-												Jewel jewelTemp = boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>();
-												tempBoardItemsList.Add(boardItemsMapPosition[0, Row, Column]);
+												tempBoardItemsSpritesList.Add(boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture);
+												boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture = boardItemsMapPosition[jewels, mouseClickX, mouseClickY].GetComponent<Jewel>().jTexture.material.mainTexture;
+												boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().BonusSelection(true);
+												Jewel jewelTemp = boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>();
+												tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, Column]);
 											}
 									}						
 								}
@@ -791,15 +791,15 @@ public class Board : MonoBehaviour
 							{
 								for (int Column = mouseClickY - 1; Column <= mouseClickY + 1; Column++)
 								{
-									if (IsInBoardRange(Row, Column) && boardItemsMapPosition[0, Row, Column].tag == tagJewel)
+									if (IsInBoardRange(Row, Column) && boardItemsMapPosition[jewels, Row, Column].tag == tagJewel)
 									{ 
-											boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().BonusSelection(true);
-											tempBoardItemsList.Add(boardItemsMapPosition[0,Row, Column]);
+											boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().BonusSelection(true);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels,Row, Column]);
 									}
-									else if (IsInBoardRange(Row, Column) && boardItemsMapPosition[0, Row, Column].tag == tagRock)
+									else if (IsInBoardRange(Row, Column) && boardItemsMapPosition[jewels, Row, Column].tag == tagRock)
 									{
-											boardItemsMapPosition[0, Row, Column].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, Row, Column]);
+											boardItemsMapPosition[jewels, Row, Column].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, Column]);
 									}
 								}
 							}
@@ -810,15 +810,15 @@ public class Board : MonoBehaviour
 							{
 								for (int Row = 0; Row < boardSizeX; Row++)
 								{
-										if (IsInBoardRange(Row, mouseClickY) && boardItemsMapPosition[0, Row, mouseClickY].tag == tagJewel) 
+										if (IsInBoardRange(Row, mouseClickY) && boardItemsMapPosition[jewels, Row, mouseClickY].tag == tagJewel) 
 									{ 
-											boardItemsMapPosition[0, Row, mouseClickY].GetComponent<Jewel>().BonusSelection(true);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, Row, mouseClickY]);
+											boardItemsMapPosition[jewels, Row, mouseClickY].GetComponent<Jewel>().BonusSelection(true);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, mouseClickY]);
 										}
-										else if (IsInBoardRange(Row, mouseClickY) && boardItemsMapPosition[0, Row, mouseClickY].tag == tagRock)
+										else if (IsInBoardRange(Row, mouseClickY) && boardItemsMapPosition[jewels, Row, mouseClickY].tag == tagRock)
 										{
-											boardItemsMapPosition[0, Row, mouseClickY].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, Row, mouseClickY]);
+											boardItemsMapPosition[jewels, Row, mouseClickY].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, mouseClickY]);
 										}
 								}
 							} 
@@ -826,15 +826,15 @@ public class Board : MonoBehaviour
 							{
 								for (int Column = 0; Column < boardSizeY; Column++)
 								{
-										if (IsInBoardRange(mouseClickX, Column) && boardItemsMapPosition[0, mouseClickX, Column].tag == tagJewel) 
+										if (IsInBoardRange(mouseClickX, Column) && boardItemsMapPosition[jewels, mouseClickX, Column].tag == tagJewel) 
 									{ 
-											boardItemsMapPosition[0, mouseClickX, Column].GetComponent<Jewel>().BonusSelection(true);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, mouseClickX, Column]);
+											boardItemsMapPosition[jewels, mouseClickX, Column].GetComponent<Jewel>().BonusSelection(true);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, mouseClickX, Column]);
 										}
-										else if (IsInBoardRange(mouseClickX, Column) && boardItemsMapPosition[0, mouseClickX, Column].tag == tagRock)
+										else if (IsInBoardRange(mouseClickX, Column) && boardItemsMapPosition[jewels, mouseClickX, Column].tag == tagRock)
 										{
-											boardItemsMapPosition[0, mouseClickX, Column].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, mouseClickX, Column]);
+											boardItemsMapPosition[jewels, mouseClickX, Column].GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 0.7f);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, mouseClickX, Column]);
 										}
 								}
 							}
@@ -847,11 +847,11 @@ public class Board : MonoBehaviour
 								{
 									for (int Column = 0; Column < boardSizeY; Column++)
 									{
-										if (IsInBoardRange(Row, Column) && !IsNull(0, Row, Column) && boardItemsMapPosition[0, Row, Column].tag == tagJewel &&
-											gHit.transform.GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture)
+										if (IsInBoardRange(Row, Column) && !IsNull(jewels, Row, Column) && boardItemsMapPosition[jewels, Row, Column].tag == tagJewel &&
+											gHit.transform.GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture)
 										{
-											boardItemsMapPosition[0, Row, Column].GetComponent<Jewel>().BonusSelection(true);
-											tempBoardItemsList.Add(boardItemsMapPosition[0, Row, Column]);
+											boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().BonusSelection(true);
+											tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, Column]);
 										}
 									}
 								}
@@ -1109,7 +1109,7 @@ public class Board : MonoBehaviour
 			{
 				if (IsInBoardRange(Column, Row))
 				{
-					if (boardItemsMapPosition[0, Column, Row].tag == tagJewel || boardItemsMapPosition[0, Column, Row].tag == tagRock)
+					if (boardItemsMapPosition[jewels, Column, Row].tag == tagJewel || boardItemsMapPosition[jewels, Column, Row].tag == tagRock)
 					{
 						if (UnityEngine.Random.Range(0, 2) == 0)
 						{
@@ -1128,7 +1128,7 @@ public class Board : MonoBehaviour
 			{
 				if (itemsToRemove[Column, Row])
 				{
-					itemsToRemoveList.Add(boardItemsMapPosition[0, Column, Row]);
+					itemsToRemoveList.Add(boardItemsMapPosition[jewels, Column, Row]);
 				}
 			}
 		}
@@ -1208,7 +1208,7 @@ public class Board : MonoBehaviour
 		{
 			for (int Column = 0; Column < boardSizeX; Column++)
 			{
-				if (boardItemsMapPosition[0, Column, Row] == null) 
+				if (boardItemsMapPosition[jewels, Column, Row] == null) 
 				{
 					int holes = HowManyHolesAbove(Column, Row);
 						ShiftJewelsDown(Column, Row, holes);
@@ -1220,15 +1220,15 @@ public class Board : MonoBehaviour
 		{
 			for (int Column = 0; Column < boardSizeX; Column++)
 			{
-				if (boardItemsMapPosition[0, Column, Row] == null)   
+				if (boardItemsMapPosition[jewels, Column, Row] == null)   
 				{
 					int howHighFromBoard =  HowLowMustJewelGo(Column);
 					Sprite jPicked = jSprites [UnityEngine.Random.Range (0, jSprites.Length)];
 
 					GameObject jewelItem = Instantiate (jewelItemPref, Vector3.zero, Quaternion.identity) as GameObject;
 
-					boardItemsMapPosition[0, Column, Row] = jewelItem;
-					boardItemsMapPosition [0, Column, Row].GetComponent<Jewel> ().CreateJewel(jPicked);
+					boardItemsMapPosition[jewels, Column, Row] = jewelItem;
+					boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().CreateJewel(jPicked);
 					jewelItem.transform.parent = jewelsHolder;
 					jewelItem.transform.localPosition = new Vector3(Column, Row + howHighFromBoard, 0);
 					Jewel jewel = jewelItem.gameObject.GetComponent<Jewel>();
@@ -1241,19 +1241,19 @@ public class Board : MonoBehaviour
 
 	private void ShiftJewelsDown(int x, int y, int holes)
 	{
-		if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[0, x, y + holes] != null && 
-			boardItemsMapPosition[0, x, y + holes].tag == tagJewel && boardItemsMapPosition[0, x, y + holes].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+		if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null && 
+			boardItemsMapPosition[jewels, x, y + holes].tag == tagJewel && boardItemsMapPosition[jewels, x, y + holes].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
-			boardItemsMapPosition[0, x, y] = boardItemsMapPosition[0, x, y + holes];
-			boardItemsMapPosition[0, x, y].GetComponent<Jewel>().Move(4, holes);
-			boardItemsMapPosition[0, x, y + holes] = null;
+			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
+			boardItemsMapPosition[jewels, x, y].GetComponent<Jewel>().Move(4, holes);
+			boardItemsMapPosition[jewels, x, y + holes] = null;
 		}
-		else if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[0, x, y + holes] != null &&
-			boardItemsMapPosition[0, x, y + holes].tag == tagGadget)
+		else if (holes > 0 && IsInBoardRange(x, y + holes) && boardItemsMapPosition[jewels, x, y + holes] != null &&
+			boardItemsMapPosition[jewels, x, y + holes].tag == tagGadget)
 		{
-			boardItemsMapPosition[0, x, y] = boardItemsMapPosition[0, x, y + holes];
-			boardItemsMapPosition[0, x, y].GetComponent<Gadget>().Move(4, holes);
-			boardItemsMapPosition[0, x, y + holes] = null;
+			boardItemsMapPosition[jewels, x, y] = boardItemsMapPosition[jewels, x, y + holes];
+			boardItemsMapPosition[jewels, x, y].GetComponent<Gadget>().Move(4, holes);
+			boardItemsMapPosition[jewels, x, y + holes] = null;
 		}
 	}
 
@@ -1262,18 +1262,18 @@ public class Board : MonoBehaviour
 		int holes = 1;
 		for (int i = y + 1; i < boardSizeY; i++)
 		{
-			if (boardItemsMapPosition[0, x, i] == null || (boardItemsMapPosition[0, x, i] != null && boardItemsMapPosition[0, x, i].tag == tagBorder && boardItemsMapPosition[0, x, i].GetComponent<Border>().isTrigger == true)) 
+			if (boardItemsMapPosition[jewels, x, i] == null || (boardItemsMapPosition[jewels, x, i] != null && boardItemsMapPosition[jewels, x, i].tag == tagBorder && boardItemsMapPosition[jewels, x, i].GetComponent<Border>().isTrigger == true)) 
 			{
 				holes++;
 				continue;
 			}
-			else if (boardItemsMapPosition[0, x, i].tag == tagJewel && boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL || 
-					(boardItemsMapPosition[0, x, i].tag == tagRock || boardItemsMapPosition[0, x, i].name == "dummy"))
+			else if (boardItemsMapPosition[jewels, x, i].tag == tagJewel && boardItemsMapPosition[jewels, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL || 
+					(boardItemsMapPosition[jewels, x, i].tag == tagRock || boardItemsMapPosition[jewels, x, i].name == "dummy"))
 			{
-				boardItemsMapPosition[0, x, y] = new GameObject();
-				boardItemsMapPosition[0, x, y].transform.parent = boardItemsMapPosition[0, x, i].transform;
-				boardItemsMapPosition[0, x, y].name = "dummy";
-				boardItemsMapPosition[0, x, y].transform.localPosition = Vector3.zero;
+				boardItemsMapPosition[jewels, x, y] = new GameObject();
+				boardItemsMapPosition[jewels, x, y].transform.parent = boardItemsMapPosition[jewels, x, i].transform;
+				boardItemsMapPosition[jewels, x, y].name = "dummy";
+				boardItemsMapPosition[jewels, x, y].transform.localPosition = Vector3.zero;
 				
 				holes = 0;
 				break;
@@ -1291,7 +1291,7 @@ public class Board : MonoBehaviour
 		int tempSize = 0;
 		for (int i = boardSizeY - 1; i >= 0; i--)
 		{
-			if (boardItemsMapPosition[0, x, i] == null) 
+			if (boardItemsMapPosition[jewels, x, i] == null) 
 				tempSize++; 
 		}
 		return tempSize;
@@ -1327,10 +1327,10 @@ public class Board : MonoBehaviour
 			{
 				if (IsInBoardRange (Column, Row)) 
 				{
-					if (boardItemsMapPosition [0, Column, Row].tag == tagJewel &&
-						boardItemsMapPosition [0, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
+					if (boardItemsMapPosition [jewels, Column, Row].tag == tagJewel &&
+						boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
-						GameObject tempJ = boardItemsMapPosition [0, Column, Row];
+						GameObject tempJ = boardItemsMapPosition [jewels, Column, Row];
 						Jewel jewel = tempJ.gameObject.GetComponent<Jewel> ();
 						jewel.Die (Column, Row, "PopulateWithNewJewels");
 					}
@@ -1353,13 +1353,13 @@ public class Board : MonoBehaviour
 		{
 			for(int Column = 0; Column < boardSizeX; Column++)
 			{
-				if (boardItemsMapPosition [0, Column, Row] != null && boardItemsMapPosition [0, Column, Row].tag == tagGadget) 
+				if (boardItemsMapPosition [jewels, Column, Row] != null && boardItemsMapPosition [jewels, Column, Row].tag == tagGadget) 
 				{
 					if (IsInBoardRange(Column, Row - 1) == false ||
-						(boardItemsMapPosition[0, Column, Row - 1] != null && boardItemsMapPosition[0, Column, Row - 1].tag == tagBorder && boardItemsMapPosition[0, Column, Row - 1].GetComponent<Border>().isTrigger == false))
+						(boardItemsMapPosition[jewels, Column, Row - 1] != null && boardItemsMapPosition[jewels, Column, Row - 1].tag == tagBorder && boardItemsMapPosition[jewels, Column, Row - 1].GetComponent<Border>().isTrigger == false))
 					{
-						boardItemsMapPosition[0, Column, Row].GetComponent<Gadget>().Die();
-						boardItemsMapPosition[0, Column, Row] = null;
+						boardItemsMapPosition[jewels, Column, Row].GetComponent<Gadget>().Die();
+						boardItemsMapPosition[jewels, Column, Row] = null;
 						needToDrop = true;
 					}
 				}
@@ -1390,10 +1390,10 @@ public class Board : MonoBehaviour
 			int endsAt = 0;
 			for (int Column = 0; Column < boardSizeX; Column++)
 			{	
-				if (IsInBoardRange (Column, Row) && IsInBoardRange(Column + 1, Row) && boardItemsMapPosition [0, Column, Row] != null 
-					&& boardItemsMapPosition [0, Column + 1, Row] != null && boardItemsMapPosition [0, Column, Row].tag == boardItemsMapPosition [0, Column + 1, Row].tag &&
-					boardItemsMapPosition [0, Column, Row].tag == tagJewel && boardItemsMapPosition [0, Column, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == 
-					boardItemsMapPosition [0, Column + 1, Row].GetComponent<Jewel> ().jTexture.material.mainTexture) 
+				if (IsInBoardRange (Column, Row) && IsInBoardRange(Column + 1, Row) && boardItemsMapPosition [jewels, Column, Row] != null 
+					&& boardItemsMapPosition [jewels, Column + 1, Row] != null && boardItemsMapPosition [jewels, Column, Row].tag == boardItemsMapPosition [jewels, Column + 1, Row].tag &&
+					boardItemsMapPosition [jewels, Column, Row].tag == tagJewel && boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == 
+					boardItemsMapPosition [jewels, Column + 1, Row].GetComponent<Jewel> ().jTexture.material.mainTexture) 
 				{
 					rClick++;
 					endsAt = Column + 1;
@@ -1405,39 +1405,39 @@ public class Board : MonoBehaviour
 						totalTriplets++;
 						ScoreMatch3 (rClick, startAt, endsAt, Row, true);
 						if (validateSwap) {
-							if (boardItemsMapPosition [0, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == TothemTimesOneColor_color) {
+							if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == TothemTimesOneColor_color) {
 								TothemTimesOneColor_counter++;
 								levelController.TrophyChecker (new TrophyCheck (3, TothemTimesOneColor_counter));
 									
-							} else if (boardItemsMapPosition [0, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) {
+							} else if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) {
 								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition [0, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture;
+								TothemTimesOneColor_color = boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture;
 							}
 						}
 						for (int RR = startAt; RR <= endsAt; RR++)
 						{
-							if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if (boardItemsMapPosition[jewels, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(RR, Row + 1) && !IsNull(0, RR, Row + 1) &&
-											boardItemsMapPosition[0, RR, Row+ 1].tag == tagRock)
+								if (IsInBoardRange(RR, Row + 1) && !IsNull(jewels, RR, Row + 1) &&
+											boardItemsMapPosition[jewels, RR, Row+ 1].tag == tagRock)
 								{
 										remTemp[RR, Row + 1] = true;
 								} 
 
-								if (IsInBoardRange(RR, Row - 1) && !IsNull(0, RR, Row - 1) &&
-											boardItemsMapPosition[0, RR, Row - 1].tag == tagRock)
+								if (IsInBoardRange(RR, Row - 1) && !IsNull(jewels, RR, Row - 1) &&
+											boardItemsMapPosition[jewels, RR, Row - 1].tag == tagRock)
 								{
 										remTemp[RR, Row - 1] = true;
 								} 
 
-								if (IsInBoardRange(RR + 1, Row) && !IsNull(0, RR + 1, Row) &&
-											boardItemsMapPosition[0, RR + 1, Row].tag == tagRock)
+								if (IsInBoardRange(RR + 1, Row) && !IsNull(jewels, RR + 1, Row) &&
+											boardItemsMapPosition[jewels, RR + 1, Row].tag == tagRock)
 								{
 										remTemp[RR + 1, Row] = true;
 								} 
 
-								if (IsInBoardRange(RR - 1, Row) && !IsNull(0, RR - 1, Row) &&
-											boardItemsMapPosition[0, RR - 1, Row].tag == tagRock)
+								if (IsInBoardRange(RR - 1, Row) && !IsNull(jewels, RR - 1, Row) &&
+											boardItemsMapPosition[jewels, RR - 1, Row].tag == tagRock)
 								{
 										remTemp[RR - 1, Row] = true;
 								}
@@ -1458,41 +1458,41 @@ public class Board : MonoBehaviour
 				ScoreMatch3(rClick, startAt, endsAt, Row, true);
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[0, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)       
+					if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)       
 					{
 						TothemTimesOneColor_counter++;
 						levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
 					}
-					else if (boardItemsMapPosition[0, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
 					{
 						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[0, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture;
+						TothemTimesOneColor_color = boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
 				for (int RR = startAt; RR <= endsAt; RR++)
 				{
-					if (boardItemsMapPosition[0, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(RR, Row + 1) && !IsNull(0, RR, Row + 1) &&
-							boardItemsMapPosition[0, RR, Row + 1].tag == tagRock)
+						if (IsInBoardRange(RR, Row + 1) && !IsNull(jewels, RR, Row + 1) &&
+							boardItemsMapPosition[jewels, RR, Row + 1].tag == tagRock)
 						{
 							remTemp[RR, Row + 1] = true;
 						} 
 
-						if (IsInBoardRange(RR, Row - 1) && !IsNull(0, RR, Row - 1) &&
-							boardItemsMapPosition[0, RR, Row - 1].tag == tagRock)
+						if (IsInBoardRange(RR, Row - 1) && !IsNull(jewels, RR, Row - 1) &&
+							boardItemsMapPosition[jewels, RR, Row - 1].tag == tagRock)
 						{
 							remTemp[RR, Row - 1] = true;
 						} 
 
-						if (IsInBoardRange(RR + 1, Row) && !IsNull(0, RR + 1, Row) &&
-							boardItemsMapPosition[0, RR + 1, Row].tag == tagRock)
+						if (IsInBoardRange(RR + 1, Row) && !IsNull(jewels, RR + 1, Row) &&
+							boardItemsMapPosition[jewels, RR + 1, Row].tag == tagRock)
 						{
 							remTemp[RR + 1, Row] = true;
 						} 
 
-						if (IsInBoardRange(RR - 1, Row) && !IsNull(0, RR - 1, Row) &&
-							boardItemsMapPosition[0, RR - 1, Row].tag == tagRock)
+						if (IsInBoardRange(RR - 1, Row) && !IsNull(jewels, RR - 1, Row) &&
+							boardItemsMapPosition[jewels, RR - 1, Row].tag == tagRock)
 						{
 							remTemp[RR - 1, Row] = true;
 						}
@@ -1511,10 +1511,10 @@ public class Board : MonoBehaviour
 			int endsAt = 0;
 			for (int Row = 0; Row < boardSizeY; Row++)
 			{
-				if (IsInBoardRange(Column, Row + 1) && boardItemsMapPosition[0, Column, Row] != null && boardItemsMapPosition[0, Column, Row + 1] != null &&
-					boardItemsMapPosition[0, Column, Row].tag == boardItemsMapPosition[0, Column, Row + 1].tag && boardItemsMapPosition[0, Column, Row].tag == tagJewel &&
-					boardItemsMapPosition[0, Column, Row].GetComponent<Jewel>().jTexture.material.mainTexture ==
-					boardItemsMapPosition[0, Column, Row + 1].GetComponent<Jewel>().jTexture.material.mainTexture)                                                                
+				if (IsInBoardRange(Column, Row + 1) && boardItemsMapPosition[jewels, Column, Row] != null && boardItemsMapPosition[jewels, Column, Row + 1] != null &&
+					boardItemsMapPosition[jewels, Column, Row].tag == boardItemsMapPosition[jewels, Column, Row + 1].tag && boardItemsMapPosition[jewels, Column, Row].tag == tagJewel &&
+					boardItemsMapPosition[jewels, Column, Row].GetComponent<Jewel>().jTexture.material.mainTexture ==
+					boardItemsMapPosition[jewels, Column, Row + 1].GetComponent<Jewel>().jTexture.material.mainTexture)                                                                
 				{
 					counter++;
 					endsAt = Row + 1;
@@ -1527,41 +1527,41 @@ public class Board : MonoBehaviour
 						ScoreMatch3 (counter, startAt, endsAt, Column, false);
 						if (validateSwap)
 						{
-							if (boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+							if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
 							{
 								TothemTimesOneColor_counter++;
 								levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
 							}
-							else if (boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) 
+							else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) 
 							{
 								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
+								TothemTimesOneColor_color = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
 							}
 						}
 						for (int RR = startAt; RR <= endsAt; RR++)
 						{
-							if(boardItemsMapPosition[0,Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if(boardItemsMapPosition[jewels,Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(Column + 1, RR) && !IsNull(0, Column + 1, RR) &&
-										boardItemsMapPosition[0, Column + 1, RR].tag == tagRock)
+								if (IsInBoardRange(Column + 1, RR) && !IsNull(jewels, Column + 1, RR) &&
+										boardItemsMapPosition[jewels, Column + 1, RR].tag == tagRock)
 								{
 										remTemp[Column + 1, RR] = true;
 								} 
 
-								if (IsInBoardRange(Column - 1, RR) &&  !IsNull(0, Column - 1, RR) && 
-										boardItemsMapPosition[0, Column - 1, RR].tag == tagRock)
+								if (IsInBoardRange(Column - 1, RR) &&  !IsNull(jewels, Column - 1, RR) && 
+										boardItemsMapPosition[jewels, Column - 1, RR].tag == tagRock)
 								{
 										remTemp[Column - 1, RR] = true;
 								} 
 
-								if (IsInBoardRange(Column, RR + 1) && !IsNull(0, Column, RR + 1) &&
-										boardItemsMapPosition[0, Column, RR + 1].tag == tagRock)
+								if (IsInBoardRange(Column, RR + 1) && !IsNull(jewels, Column, RR + 1) &&
+										boardItemsMapPosition[jewels, Column, RR + 1].tag == tagRock)
 								{
 										remTemp[Column, RR + 1] = true;
 								} 
 
-								if (IsInBoardRange(Column, RR - 1) && !IsNull(0, Column, RR - 1) &&
-										boardItemsMapPosition[0, Column, RR - 1].tag == tagRock)
+								if (IsInBoardRange(Column, RR - 1) && !IsNull(jewels, Column, RR - 1) &&
+										boardItemsMapPosition[jewels, Column, RR - 1].tag == tagRock)
 								{
 										remTemp[Column, RR - 1] = true;
 								}
@@ -1581,37 +1581,37 @@ public class Board : MonoBehaviour
 				totalTriplets++;
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+					if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
 					{
 						TothemTimesOneColor_counter++;
 						levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
 					}
-					else if (boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
 					{
 						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[0, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
+						TothemTimesOneColor_color = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
 				for (int RR = startAt; RR <= endsAt; RR++)
 				{
-					if (boardItemsMapPosition[0, Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(Column + 1, RR) && !IsNull(0, Column + 1, RR) && boardItemsMapPosition[0, Column + 1, RR].tag == tagRock)
+						if (IsInBoardRange(Column + 1, RR) && !IsNull(jewels, Column + 1, RR) && boardItemsMapPosition[jewels, Column + 1, RR].tag == tagRock)
 						{
 							remTemp[Column + 1, RR] = true;
 						} 
 
-						if (IsInBoardRange(Column - 1, RR) && !IsNull(0, Column - 1, RR) && boardItemsMapPosition[0, Column - 1, RR].tag == tagRock)
+						if (IsInBoardRange(Column - 1, RR) && !IsNull(jewels, Column - 1, RR) && boardItemsMapPosition[jewels, Column - 1, RR].tag == tagRock)
 						{
 							remTemp[Column - 1, RR] = true;
 						} 
 
-						if (IsInBoardRange(Column, RR + 1) && !IsNull(0, Column, RR + 1) && boardItemsMapPosition[0, Column, RR + 1].tag == tagRock)
+						if (IsInBoardRange(Column, RR + 1) && !IsNull(jewels, Column, RR + 1) && boardItemsMapPosition[jewels, Column, RR + 1].tag == tagRock)
 						{
 							remTemp[Column, RR + 1] = true;
 						} 
 
-						if (IsInBoardRange(Column, RR - 1) && !IsNull(0, Column, RR - 1) && boardItemsMapPosition[0, Column, RR - 1].tag == tagRock)
+						if (IsInBoardRange(Column, RR - 1) && !IsNull(jewels, Column, RR - 1) && boardItemsMapPosition[jewels, Column, RR - 1].tag == tagRock)
 						{
 							remTemp[Column, RR - 1] = true;
 						}
@@ -1628,13 +1628,13 @@ public class Board : MonoBehaviour
 				if (remTemp[Column, Row])
 				{
 					removedJewels++;
-					if (boardItemsMapPosition[0, Column, Row].tag == tagJewel)
+					if (boardItemsMapPosition[jewels, Column, Row].tag == tagJewel)
 					{
 						RemoveJewelAt(Column, Row);
 					}
-					else if (boardItemsMapPosition[0, Column, Row].tag == tagRock)
+					else if (boardItemsMapPosition[jewels, Column, Row].tag == tagRock)
 					{
-						boardItemsMapPosition[0, Column, Row].GetComponent<Rock>().Die();
+						boardItemsMapPosition[jewels, Column, Row].GetComponent<Rock>().Die();
 						totalRemovedJewels++;
 					}
 				}
@@ -1669,7 +1669,7 @@ public class Board : MonoBehaviour
 
 		if (orientation)
 		{
-			Vector3 pos = new Vector3((boardItemsMapPosition[0, startsAt, xyPos].transform.position.x + longItem / 2) * 100, boardItemsMapPosition[0, startsAt, xyPos].transform.position.y * 100, 0);
+			Vector3 pos = new Vector3((boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.x + longItem / 2) * 100, boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.y * 100, 0);
 			float x = pos.x;
 			float y = pos.y;
 			string scoreText = "+" + scorePerItem;
@@ -1678,7 +1678,7 @@ public class Board : MonoBehaviour
 		}
 		else
 		{
-			Vector3 pos = new Vector3(boardItemsMapPosition[0, xyPos, startsAt].transform.position.x * 100, (boardItemsMapPosition[0, xyPos, startsAt].transform.position.y + longItem / 2) * 100, 0);
+			Vector3 pos = new Vector3(boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.x * 100, (boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.y + longItem / 2) * 100, 0);
 			float x = pos.x;
 			float y = pos.y;
 			string scoreText = "+" + scorePerItem;
@@ -1703,7 +1703,7 @@ public class Board : MonoBehaviour
 			Jewel jewel = objectToRemove.gameObject.GetComponent<Jewel>();
 			if (jewel.state == Jewel.JState.NORMAL)
 			{
-				boardItemsMapPosition[0, x, y] = null;
+				boardItemsMapPosition[jewels, x, y] = null;
 			}
 			jewel.Die(x, y, string.Empty);
 			totalRemovedJewels++;
@@ -1716,7 +1716,7 @@ public class Board : MonoBehaviour
 			return false;
 
 
-		if (boardItemsMapPosition[jewels, swapping.jewelAx, swapping.jewelAy] == null || boardItemsMapPosition[0, swapping.jewelBx, swapping.jewelBy] == null)
+		if (boardItemsMapPosition[jewels, swapping.jewelAx, swapping.jewelAy] == null || boardItemsMapPosition[jewels, swapping.jewelBx, swapping.jewelBy] == null)
 			return false;
 
 		int dx = swapping.jewelAx - swapping.jewelBx;	  
@@ -1762,7 +1762,7 @@ public class Board : MonoBehaviour
 			AAA = 3;
 			BBB = 4;
 		}
-		if (boardItemsMapPosition [0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL && boardItemsMapPosition [0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL)
+		if (boardItemsMapPosition [jewels, swap.jewelAx, swap.jewelAy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL && boardItemsMapPosition [jewels, swap.jewelBx, swap.jewelBy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL)
 		{
 			swapLimit = false;
 		}
@@ -1773,14 +1773,14 @@ public class Board : MonoBehaviour
 
 		if (!swapLimit)
 		{
-			Jewel dlc = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
+			Jewel dlc = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
 			dlc.Move(AAA);
-			dlc = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
+			dlc = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
 			dlc.Move(BBB);
 
-			GameObject temp = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy];
-			boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy];
-			boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy] = temp;
+			GameObject temp = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy];
+			boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy];
+			boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy] = temp;
 		}
 	}
 

@@ -261,14 +261,14 @@ public class PuzzleBoard : MonoBehaviour
 				{
 					continue;
 				}
-				if (boardItemsMapPosition[0, j, i] == null || boardItemsMapPosition[0, j + 1, i] == null ||
-				    boardItemsMapPosition[0, j, i].tag != tagJewel || boardItemsMapPosition[0, j + 1, i].tag != tagJewel)
+				if (boardItemsMapPosition[jewels, j, i] == null || boardItemsMapPosition[jewels, j + 1, i] == null ||
+				    boardItemsMapPosition[jewels, j, i].tag != tagJewel || boardItemsMapPosition[jewels, j + 1, i].tag != tagJewel)
 				{
 					tripletCounter = 1;
 					continue;
 				}
-				var left = boardItemsMapPosition[0, j, i].GetComponent<Jewel>();
-				var right = boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>();
+				var left = boardItemsMapPosition[jewels, j, i].GetComponent<Jewel>();
+				var right = boardItemsMapPosition[jewels, j + 1, i].GetComponent<Jewel>();
 				if (left.jTexture.material.mainTexture == null || right.jTexture.material.mainTexture == null)
 				{
 					continue;
@@ -301,15 +301,15 @@ public class PuzzleBoard : MonoBehaviour
 				{
 					continue;
 				}
-				if (boardItemsMapPosition[0, i, j] == null || boardItemsMapPosition[0, i, j + 1] == null ||
-				    boardItemsMapPosition[0, i, j].tag != tagJewel || boardItemsMapPosition[0, i, j + 1].tag != tagJewel)
+				if (boardItemsMapPosition[jewels, i, j] == null || boardItemsMapPosition[jewels, i, j + 1] == null ||
+				    boardItemsMapPosition[jewels, i, j].tag != tagJewel || boardItemsMapPosition[jewels, i, j + 1].tag != tagJewel)
 
 				{
 					tripletCounter = 1;
 					continue;
 				}
-				var top = boardItemsMapPosition[0, i, j].GetComponent<Jewel>();
-				var bottom = boardItemsMapPosition[0, i, j + 1].GetComponent<Jewel>();
+				var top = boardItemsMapPosition[jewels, i, j].GetComponent<Jewel>();
+				var bottom = boardItemsMapPosition[jewels, i, j + 1].GetComponent<Jewel>();
 
 					//empty textures
 				if (top.jTexture.material.mainTexture == null || bottom.jTexture.material.mainTexture == null)
@@ -361,60 +361,60 @@ public class PuzzleBoard : MonoBehaviour
 				{
 					break;
 				}
-				if (boardItemsMapPosition[0, j, i] == null || boardItemsMapPosition[0, j, i].tag != tagJewel ||
-				    boardItemsMapPosition[0, j, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
+				if (boardItemsMapPosition[jewels, j, i] == null || boardItemsMapPosition[jewels, j, i].tag != tagJewel ||
+				    boardItemsMapPosition[jewels, j, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL)
 				{
 					continue;
 				}
 
 					//east
-				if (IsInBoardRange(j + 1, i) && boardItemsMapPosition[0, j + 1, i] != null &&
-				    boardItemsMapPosition[0, j + 1, i].tag == tagJewel &&
-				    boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+				if (IsInBoardRange(j + 1, i) && boardItemsMapPosition[jewels, j + 1, i] != null &&
+				    boardItemsMapPosition[jewels, j + 1, i].tag == tagJewel &&
+				    boardItemsMapPosition[jewels, j + 1, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 						//new swap move
-					var t = boardItemsMapPosition[0, j, i];
-					boardItemsMapPosition[0, j, i] = boardItemsMapPosition[0, j + 1, i];
-					boardItemsMapPosition[0, j + 1, i] = t;
+					var t = boardItemsMapPosition[jewels, j, i];
+					boardItemsMapPosition[jewels, j, i] = boardItemsMapPosition[jewels, j + 1, i];
+					boardItemsMapPosition[jewels, j + 1, i] = t;
 
-					var p = boardItemsMapPosition[0, j, i].transform.localPosition;
-					boardItemsMapPosition[0, j, i].transform.localPosition = boardItemsMapPosition[0, j + 1, i].transform.localPosition;
-					boardItemsMapPosition[0, j + 1, i].transform.localPosition = p;
+					var p = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = boardItemsMapPosition[jewels, j + 1, i].transform.localPosition;
+					boardItemsMapPosition[jewels, j + 1, i].transform.localPosition = p;
 
 					var res = CountMatch3();
 					if (res > 0)
 					{
-						var hi = boardItemsMapPosition[0, j, i];
-						boardItemsMapPosition[0, j, i] = null;
+						var hi = boardItemsMapPosition[jewels, j, i];
+						boardItemsMapPosition[jewels, j, i] = null;
 						if (res > CountMatch3())
 						{
 							if (!hintJewels.Contains(hi))
 							{
 								hintJewels.Add(hi);
-								hintJewels.Add(boardItemsMapPosition[0, j + 1, i]);
+								hintJewels.Add(boardItemsMapPosition[jewels, j + 1, i]);
 							}
 						}
-						boardItemsMapPosition[0, j, i] = hi;
-						hi = boardItemsMapPosition[0, j + 1, i];
-						boardItemsMapPosition[0, j + 1, i] = null;
+						boardItemsMapPosition[jewels, j, i] = hi;
+						hi = boardItemsMapPosition[jewels, j + 1, i];
+						boardItemsMapPosition[jewels, j + 1, i] = null;
 						if (res > CountMatch3())
 						{
 							if (!hintJewels.Contains(hi))
 							{
 								hintJewels.Add(hi);
-								hintJewels.Add(boardItemsMapPosition[0, j, i]);
+								hintJewels.Add(boardItemsMapPosition[jewels, j, i]);
 							}
 						}
-						boardItemsMapPosition[0, j + 1, i] = hi;
+						boardItemsMapPosition[jewels, j + 1, i] = hi;
 					}
 					count += res;
 
 						//undo move
-					boardItemsMapPosition[0, j + 1, i].transform.localPosition = boardItemsMapPosition[0, j, i].transform.localPosition;
-					boardItemsMapPosition[0, j, i].transform.localPosition = p;
+					boardItemsMapPosition[jewels, j + 1, i].transform.localPosition = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = p;
 
-					boardItemsMapPosition[0, j + 1, i] = boardItemsMapPosition[0, j, i];
-					boardItemsMapPosition[0, j, i] = t;
+					boardItemsMapPosition[jewels, j + 1, i] = boardItemsMapPosition[jewels, j, i];
+					boardItemsMapPosition[jewels, j, i] = t;
 				}
 
 				if (count > 0)
@@ -423,54 +423,54 @@ public class PuzzleBoard : MonoBehaviour
 				}
 
 					//north
-				if (IsInBoardRange(j, i + 1) && boardItemsMapPosition[0, j, i + 1] != null &&
-				    boardItemsMapPosition[0, j, i + 1].tag == tagJewel &&
-				    boardItemsMapPosition[0, j, i + 1].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+				if (IsInBoardRange(j, i + 1) && boardItemsMapPosition[jewels, j, i + 1] != null &&
+				    boardItemsMapPosition[jewels, j, i + 1].tag == tagJewel &&
+				    boardItemsMapPosition[jewels, j, i + 1].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 					//new swap move
-					var t = boardItemsMapPosition[0, j, i];
-					boardItemsMapPosition[0, j, i] = boardItemsMapPosition[0, j, i + 1];
-					boardItemsMapPosition[0, j, i + 1] = t;
+					var t = boardItemsMapPosition[jewels, j, i];
+					boardItemsMapPosition[jewels, j, i] = boardItemsMapPosition[jewels, j, i + 1];
+					boardItemsMapPosition[jewels, j, i + 1] = t;
 
-					var p = boardItemsMapPosition[0, j, i].transform.localPosition;
-					boardItemsMapPosition[0, j, i].transform.localPosition = boardItemsMapPosition[0, j, i + 1].transform.localPosition;
-					boardItemsMapPosition[0, j, i + 1].transform.localPosition = p;
+					var p = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = boardItemsMapPosition[jewels, j, i + 1].transform.localPosition;
+					boardItemsMapPosition[jewels, j, i + 1].transform.localPosition = p;
 					var res = CountMatch3();
 					if (res > 0)
 					{
-						var hi = boardItemsMapPosition[0, j, i];
-						boardItemsMapPosition[0, j, i] = null;
+						var hi = boardItemsMapPosition[jewels, j, i];
+						boardItemsMapPosition[jewels, j, i] = null;
 						if (res > CountMatch3())
 						{
 							if (!hintJewels.Contains(hi))
 							{
 								hintJewels.Add(hi);
-								hintJewels.Add(boardItemsMapPosition[0, j, i + 1]);
+								hintJewels.Add(boardItemsMapPosition[jewels, j, i + 1]);
 							}
 						}
-						boardItemsMapPosition[0, j, i] = hi;
-						hi = boardItemsMapPosition[0, j, i + 1];
-						boardItemsMapPosition[0, j, i + 1] = null;
+						boardItemsMapPosition[jewels, j, i] = hi;
+						hi = boardItemsMapPosition[jewels, j, i + 1];
+						boardItemsMapPosition[jewels, j, i + 1] = null;
 						if (res > CountMatch3())
 						{
 							
 							if (!hintJewels.Contains(hi))
 							{
 								hintJewels.Add(hi);
-								hintJewels.Add(boardItemsMapPosition[0, j, i]);
+								hintJewels.Add(boardItemsMapPosition[jewels, j, i]);
 							}
 						}
-						boardItemsMapPosition[0, j, i + 1] = hi;
+						boardItemsMapPosition[jewels, j, i + 1] = hi;
 					}
 					count += res;
 
 					//undo move
 
-					boardItemsMapPosition[0, j, i + 1].transform.localPosition = boardItemsMapPosition[0, j, i].transform.localPosition;
-					boardItemsMapPosition[0, j, i].transform.localPosition = p;
+					boardItemsMapPosition[jewels, j, i + 1].transform.localPosition = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = p;
 
-					boardItemsMapPosition[0, j, i + 1] = boardItemsMapPosition[0, j, i];
-					boardItemsMapPosition[0, j, i] = t;
+					boardItemsMapPosition[jewels, j, i + 1] = boardItemsMapPosition[jewels, j, i];
+					boardItemsMapPosition[jewels, j, i] = t;
 				}
 			}
 		}
@@ -752,11 +752,11 @@ public class PuzzleBoard : MonoBehaviour
 			for (var j = 0; j < boardSizeY; j++)
 			{
 
-				if (boardItemsMapPosition[0, i, j] != null && boardItemsMapPosition[0, i, j].tag == tagJewel)
+				if (boardItemsMapPosition[jewels, i, j] != null && boardItemsMapPosition[jewels, i, j].tag == tagJewel)
 				{
 					jewelsLeft++;
 				}
-				te[i, j] = boardItemsMapPosition[0, i, j];
+				te[i, j] = boardItemsMapPosition[jewels, i, j];
 			}
 		}
 		movesList.Add(te);
@@ -775,10 +775,10 @@ public class PuzzleBoard : MonoBehaviour
 					{
 						jewelsLeft++;
 					}
-					boardItemsMapPosition[0, i, j] = movesList[0][i, j];
-					if (boardItemsMapPosition[0, i, j] != null)
+					boardItemsMapPosition[jewels, i, j] = movesList[0][i, j];
+					if (boardItemsMapPosition[jewels, i, j] != null)
 					{
-						boardItemsMapPosition[0, i, j].transform.localPosition = new Vector3(i, j, 0);
+						boardItemsMapPosition[jewels, i, j].transform.localPosition = new Vector3(i, j, 0);
 					}
 				}
 			}
@@ -801,10 +801,10 @@ public class PuzzleBoard : MonoBehaviour
 					{
 						jewelsLeft++;
 					}
-					boardItemsMapPosition[0, i, j] = movesList[movesList.Count - 1][i, j];
-					if (boardItemsMapPosition[0, i, j] != null)
+					boardItemsMapPosition[jewels, i, j] = movesList[movesList.Count - 1][i, j];
+					if (boardItemsMapPosition[jewels, i, j] != null)
 					{
-						boardItemsMapPosition[0, i, j].transform.localPosition = new Vector3(i, j, 0);
+						boardItemsMapPosition[jewels, i, j].transform.localPosition = new Vector3(i, j, 0);
 					}
 				}
 			}
@@ -900,7 +900,7 @@ public class PuzzleBoard : MonoBehaviour
 		{
 			for (var j = 0; j < boardSizeX; j++)
 			{
-				if (boardItemsMapPosition[0, j, i] != null)
+				if (boardItemsMapPosition[jewels, j, i] != null)
 				{
 					continue;
 				}
@@ -936,23 +936,23 @@ public class PuzzleBoard : MonoBehaviour
 		var holes = 1;
 		for (var i = y + 1; i < boardSizeY; i++)
 		{
-			if (boardItemsMapPosition[0, x, i] == null)
+			if (boardItemsMapPosition[jewels, x, i] == null)
 			{
 				holes++;
 			}
-			else if (boardItemsMapPosition[0, x, i] != null && boardItemsMapPosition[0, x, i].tag == tagBorder &&
-			         boardItemsMapPosition[0, x, i].GetComponent<Border>().isTrigger)
+			else if (boardItemsMapPosition[jewels, x, i] != null && boardItemsMapPosition[jewels, x, i].tag == tagBorder &&
+			         boardItemsMapPosition[jewels, x, i].GetComponent<Border>().isTrigger)
 			{
 				holes++;
 			}
-			else if ((boardItemsMapPosition[0, x, i].tag == tagJewel &&
-			          boardItemsMapPosition[0, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL) ||
-			         boardItemsMapPosition[0, x, i].tag == tagRock || boardItemsMapPosition[0, x, i].name == tagDummy)
+			else if ((boardItemsMapPosition[jewels, x, i].tag == tagJewel &&
+			          boardItemsMapPosition[jewels, x, i].GetComponent<Jewel>().state != Jewel.JState.NORMAL) ||
+			         boardItemsMapPosition[jewels, x, i].tag == tagRock || boardItemsMapPosition[jewels, x, i].name == tagDummy)
 			{
-				boardItemsMapPosition[0, x, y] = new GameObject();
-				boardItemsMapPosition[0, x, y].transform.parent = boardItemsMapPosition[0, x, i].transform;
-				boardItemsMapPosition[0, x, y].name = tagDummy;
-				boardItemsMapPosition[0, x, y].transform.localPosition = Vector3.zero;
+				boardItemsMapPosition[jewels, x, y] = new GameObject();
+				boardItemsMapPosition[jewels, x, y].transform.parent = boardItemsMapPosition[jewels, x, i].transform;
+				boardItemsMapPosition[jewels, x, y].name = tagDummy;
+				boardItemsMapPosition[jewels, x, y].transform.localPosition = Vector3.zero;
 
 				holes = 0;
 				break;
@@ -970,7 +970,7 @@ public class PuzzleBoard : MonoBehaviour
 		var count = 0;
 		for (var i = boardSizeY - 1; i >= 0; i--)
 		{
-			if (boardItemsMapPosition[0, x, i] == null)
+			if (boardItemsMapPosition[jewels, x, i] == null)
 			{
 				count++;
 			}
@@ -1019,10 +1019,10 @@ public class PuzzleBoard : MonoBehaviour
 
 			for (var j = 0; j < boardSizeX; j++)
 			{
-				if (IsInBoardRange(j, i) && IsInBoardRange(j + 1, i) && boardItemsMapPosition[0, j, i] != null &&
-				    boardItemsMapPosition[0, j + 1, i] != null &&
-				    boardItemsMapPosition[0, j, i].tag == boardItemsMapPosition[0, j + 1, i].tag &&
-				    boardItemsMapPosition[0, j, i].tag == tagJewel && boardItemsMapPosition[0, j, i].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[0, j + 1, i].GetComponent<Jewel>().jTexture.material.mainTexture)
+				if (IsInBoardRange(j, i) && IsInBoardRange(j + 1, i) && boardItemsMapPosition[jewels, j, i] != null &&
+				    boardItemsMapPosition[jewels, j + 1, i] != null &&
+				    boardItemsMapPosition[jewels, j, i].tag == boardItemsMapPosition[jewels, j + 1, i].tag &&
+				    boardItemsMapPosition[jewels, j, i].tag == tagJewel && boardItemsMapPosition[jewels, j, i].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[jewels, j + 1, i].GetComponent<Jewel>().jTexture.material.mainTexture)
 				{
 					currentJewelType++;
 					endsAt = j + 1;
@@ -1035,37 +1035,37 @@ public class PuzzleBoard : MonoBehaviour
 						ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
 						if (validateSwap)
 						{
-							if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+							if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
 							{
 								TothemTimesOneColor_counter++;
 							}
-							else if(boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+							else if(boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
 							{
 								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+								TothemTimesOneColor_color = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
 							}
 						}
 						for (var k = startsAt; k <= endsAt; k++)
 						{
-							if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if (boardItemsMapPosition[jewels, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
-								    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
+								if (IsInBoardRange(k, i + 1) && !IsNull(jewels, k, i + 1) &&
+								    boardItemsMapPosition[jewels, k, i + 1].tag == tagRock)
 								{
 									removeJewel[k, i + 1] = true;
 								}
-								if (IsInBoardRange(k, i - 1) && !IsNull(0, k, i - 1) &&
-								    boardItemsMapPosition[0, k, i - 1].tag == tagRock)
+								if (IsInBoardRange(k, i - 1) && !IsNull(jewels, k, i - 1) &&
+								    boardItemsMapPosition[jewels, k, i - 1].tag == tagRock)
 								{
 									removeJewel[k, i - 1] = true;
 								}
-								if (IsInBoardRange(k + 1, i) && !IsNull(0, k + 1, i) &&
-								    boardItemsMapPosition[0, k + 1, i].tag == tagRock)
+								if (IsInBoardRange(k + 1, i) && !IsNull(jewels, k + 1, i) &&
+								    boardItemsMapPosition[jewels, k + 1, i].tag == tagRock)
 								{
 									removeJewel[k + 1, i] = true;
 								}
-								if (IsInBoardRange(k - 1, i) && !IsNull(0, k - 1, i) &&
-								    boardItemsMapPosition[0, k - 1, i].tag == tagRock)
+								if (IsInBoardRange(k - 1, i) && !IsNull(jewels, k - 1, i) &&
+								    boardItemsMapPosition[jewels, k - 1, i].tag == tagRock)
 								{
 									removeJewel[k - 1, i] = true;
 								}
@@ -1085,37 +1085,37 @@ public class PuzzleBoard : MonoBehaviour
 				ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+					if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
 					{
 						TothemTimesOneColor_counter++;
 					}
-					else if (boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
 					{
 						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[0, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+						TothemTimesOneColor_color = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
 				for (var k = startsAt; k <= endsAt; k++)
 				{
-					if (boardItemsMapPosition[0, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, k, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(k, i + 1) && !IsNull(0, k, i + 1) &&
-						    boardItemsMapPosition[0, k, i + 1].tag == tagRock)
+						if (IsInBoardRange(k, i + 1) && !IsNull(jewels, k, i + 1) &&
+						    boardItemsMapPosition[jewels, k, i + 1].tag == tagRock)
 						{
 							removeJewel[k, i + 1] = true;
 						}
-						if (IsInBoardRange(k, i - 1) && !IsNull(0, k, i - 1) &&
-						    boardItemsMapPosition[0, k, i - 1].tag == tagRock)
+						if (IsInBoardRange(k, i - 1) && !IsNull(jewels, k, i - 1) &&
+						    boardItemsMapPosition[jewels, k, i - 1].tag == tagRock)
 						{
 							removeJewel[k, i - 1] = true;
 						}
-						if (IsInBoardRange(k + 1, i) && !IsNull(0, k + 1, i) &&
-						    boardItemsMapPosition[0, k + 1, i].tag == tagRock)
+						if (IsInBoardRange(k + 1, i) && !IsNull(jewels, k + 1, i) &&
+						    boardItemsMapPosition[jewels, k + 1, i].tag == tagRock)
 						{
 							removeJewel[k + 1, i] = true;
 						}
-						if (IsInBoardRange(k - 1, i) && !IsNull(0, k - 1, i) &&
-						    boardItemsMapPosition[0, k - 1, i].tag == tagRock)
+						if (IsInBoardRange(k - 1, i) && !IsNull(jewels, k - 1, i) &&
+						    boardItemsMapPosition[jewels, k - 1, i].tag == tagRock)
 						{
 							removeJewel[k - 1, i] = true;
 						}
@@ -1134,10 +1134,10 @@ public class PuzzleBoard : MonoBehaviour
 
 			for (var j = 0; j < boardSizeY; j++)
 			{
-				if (IsInBoardRange(i, j + 1) && boardItemsMapPosition[0, i, j] != null &&
-				    boardItemsMapPosition[0, i, j + 1] != null &&
-				    boardItemsMapPosition[0, i, j].tag == boardItemsMapPosition[0, i, j + 1].tag &&
-				    boardItemsMapPosition[0, i, j].tag == tagJewel && boardItemsMapPosition[0, i, j].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[0, i, j + 1].GetComponent<Jewel>().jTexture.material.mainTexture)
+				if (IsInBoardRange(i, j + 1) && boardItemsMapPosition[jewels, i, j] != null &&
+				    boardItemsMapPosition[jewels, i, j + 1] != null &&
+				    boardItemsMapPosition[jewels, i, j].tag == boardItemsMapPosition[jewels, i, j + 1].tag &&
+				    boardItemsMapPosition[jewels, i, j].tag == tagJewel && boardItemsMapPosition[jewels, i, j].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[jewels, i, j + 1].GetComponent<Jewel>().jTexture.material.mainTexture)
 				{
 					currentJewelType++;
 					endPosition = j + 1;
@@ -1152,25 +1152,25 @@ public class PuzzleBoard : MonoBehaviour
 
 						for (var k = startPosition; k <= endPosition; k++)
 						{
-							if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if (boardItemsMapPosition[jewels, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
-								    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
+								if (IsInBoardRange(i + 1, k) && !IsNull(jewels, i + 1, k) &&
+								    boardItemsMapPosition[jewels, i + 1, k].tag == tagRock)
 								{
 									removeJewel[i + 1, k] = true;
 								}
-								if (IsInBoardRange(i - 1, k) && !IsNull(0, i - 1, k) &&
-								    boardItemsMapPosition[0, i - 1, k].tag == tagRock)
+								if (IsInBoardRange(i - 1, k) && !IsNull(jewels, i - 1, k) &&
+								    boardItemsMapPosition[jewels, i - 1, k].tag == tagRock)
 								{
 									removeJewel[i - 1, k] = true;
 								}
-								if (IsInBoardRange(i, k + 1) && !IsNull(0, i, k + 1) &&
-								    boardItemsMapPosition[0, i, k + 1].tag == tagRock)
+								if (IsInBoardRange(i, k + 1) && !IsNull(jewels, i, k + 1) &&
+								    boardItemsMapPosition[jewels, i, k + 1].tag == tagRock)
 								{
 									removeJewel[i, k + 1] = true;
 								}
-								if (IsInBoardRange(i, k - 1) && !IsNull(0, i, k - 1) &&
-								    boardItemsMapPosition[0, i, k - 1].tag == tagRock)
+								if (IsInBoardRange(i, k - 1) && !IsNull(jewels, i, k - 1) &&
+								    boardItemsMapPosition[jewels, i, k - 1].tag == tagRock)
 								{
 									removeJewel[i, k - 1] = true;
 								}
@@ -1190,25 +1190,25 @@ public class PuzzleBoard : MonoBehaviour
 				totalTriplets++;
 				for (var k = startPosition; k <= endPosition; k++)
 				{
-					if (boardItemsMapPosition[0, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, i, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(i + 1, k) && !IsNull(0, i + 1, k) &&
-						    boardItemsMapPosition[0, i + 1, k].tag == tagRock)
+						if (IsInBoardRange(i + 1, k) && !IsNull(jewels, i + 1, k) &&
+						    boardItemsMapPosition[jewels, i + 1, k].tag == tagRock)
 						{
 							removeJewel[i + 1, k] = true;
 						}
-						if (IsInBoardRange(i - 1, k) && !IsNull(0, i - 1, k) &&
-						    boardItemsMapPosition[0, i - 1, k].tag == tagRock)
+						if (IsInBoardRange(i - 1, k) && !IsNull(jewels, i - 1, k) &&
+						    boardItemsMapPosition[jewels, i - 1, k].tag == tagRock)
 						{
 							removeJewel[i - 1, k] = true;
 						}
-						if (IsInBoardRange(i, k + 1) && !IsNull(0, i, k + 1) &&
-						    boardItemsMapPosition[0, i, k + 1].tag == tagRock)
+						if (IsInBoardRange(i, k + 1) && !IsNull(jewels, i, k + 1) &&
+						    boardItemsMapPosition[jewels, i, k + 1].tag == tagRock)
 						{
 							removeJewel[i, k + 1] = true;
 						}
-						if (IsInBoardRange(i, k - 1) && !IsNull(0, i, k - 1) &&
-						    boardItemsMapPosition[0, i, k - 1].tag == tagRock)
+						if (IsInBoardRange(i, k - 1) && !IsNull(jewels, i, k - 1) &&
+						    boardItemsMapPosition[jewels, i, k - 1].tag == tagRock)
 						{
 							removeJewel[i, k - 1] = true;
 						}
@@ -1225,13 +1225,13 @@ public class PuzzleBoard : MonoBehaviour
 				if (removeJewel[j, i])
 				{
 					cnt++;
-					if (boardItemsMapPosition[0, j, i].tag == tagJewel)
+					if (boardItemsMapPosition[jewels, j, i].tag == tagJewel)
 					{
 						RemoveJewelAt(j, i);
 					}
-					else if (boardItemsMapPosition[0, j, i].tag == tagRock)
+					else if (boardItemsMapPosition[jewels, j, i].tag == tagRock)
 					{
-						boardItemsMapPosition[0, j, i].GetComponent<Rock>().Die();
+						boardItemsMapPosition[jewels, j, i].GetComponent<Rock>().Die();
 						totalRemovedJewels++;
 					}
 				}
@@ -1254,16 +1254,16 @@ public class PuzzleBoard : MonoBehaviour
 		if (orientation)
 		{
 			var pos = new Vector3(
-				(boardItemsMapPosition[0, startsAt, xyPos].transform.position.x + addScore / 2) * 100,
-				boardItemsMapPosition[0, startsAt, xyPos].transform.position.y * 100, 0);
+				(boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.x + addScore / 2) * 100,
+				boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.y * 100, 0);
 			float tx = pos.x;
 			float ty = pos.y;
 			string st = "+" + ss;
 		}
 		else
 		{
-			var pos = new Vector3(boardItemsMapPosition[0, xyPos, startsAt].transform.position.x * 100,
-				(boardItemsMapPosition[0, xyPos, startsAt].transform.position.y + addScore / 2) * 100, 0);
+			var pos = new Vector3(boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.x * 100,
+				(boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.y + addScore / 2) * 100, 0);
 			float tx = pos.x;
 			float ty = pos.y;
 			string st = "+" + ss;
@@ -1281,11 +1281,11 @@ public class PuzzleBoard : MonoBehaviour
 	{
 		if (IsInBoardRange(x, y))
 		{
-			var go = boardItemsMapPosition[0, x, y];
+			var go = boardItemsMapPosition[jewels, x, y];
 			var jw = go.gameObject.GetComponent<Jewel>();
 			if (jw.state == Jewel.JState.NORMAL)
 			{
-				boardItemsMapPosition[0, x, y] = null;
+				boardItemsMapPosition[jewels, x, y] = null;
 			}
 			jw.Die(x, y, string.Empty);
 			totalRemovedJewels++;
@@ -1298,8 +1298,8 @@ public class PuzzleBoard : MonoBehaviour
 		{
 			return false;
 		}
-		if (boardItemsMapPosition[0, swapping.jewelAx, swapping.jewelAy] == null ||
-		    boardItemsMapPosition[0, swapping.jewelBx, swapping.jewelBy] == null)
+		if (boardItemsMapPosition[jewels, swapping.jewelAx, swapping.jewelAy] == null ||
+		    boardItemsMapPosition[jewels, swapping.jewelBx, swapping.jewelBy] == null)
 		{
 			return false;
 		}
@@ -1344,8 +1344,8 @@ public class PuzzleBoard : MonoBehaviour
 			dirA = 3;
 			dirB = 4;
 		}
-		if (boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.JState.NORMAL &&
-		    boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+		if (boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.JState.NORMAL &&
+		    boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
 			ignorDD = false;
 		}
@@ -1356,13 +1356,13 @@ public class PuzzleBoard : MonoBehaviour
 
 		if (!ignorDD)
 		{
-			var jewelA = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
+			var jewelA = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
 			jewelA.Move(dirA);
-			jewelA = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
+			jewelA = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
 			jewelA.Move(dirB);
-			var go = boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy];
-			boardItemsMapPosition[0, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy];
-			boardItemsMapPosition[0, swap.jewelBx, swap.jewelBy] = go;
+			var go = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy];
+			boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy];
+			boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy] = go;
 		}
 	}
 
@@ -1371,11 +1371,11 @@ public class PuzzleBoard : MonoBehaviour
 		if (start)
 		{
 			yield return new WaitForSeconds(1);
-			boardItemsMapPosition[3, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
+			boardItemsMapPosition[blickCells, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
 			start = false;
 		}
 		yield return new WaitForSeconds(delay);
-		boardItemsMapPosition[3, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
+		boardItemsMapPosition[blickCells, 0, boardSizeY - 1].GetComponent<Blick>().isActive = true;
 		StartCoroutine(Blicking(delay));
 	}
 }

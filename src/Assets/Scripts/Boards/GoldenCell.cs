@@ -45,7 +45,7 @@ public class GoldenCell : MonoBehaviour
                 travelSpeed = Vector3.Distance(transform.position, target.transform.position);
                 spin = true;
                 StartCoroutine(Travel());
-                Board.boardItemsMapPosition[1, x, y] = null;
+                Board.boardItemsMapPosition[Board.goldenCells, x, y] = null;
                 MainGameController.Instance.soundController.PlayEffect(4, false);
                 transform.parent = transform.parent.parent;
                 break;
