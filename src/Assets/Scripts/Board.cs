@@ -108,8 +108,8 @@ public class Board : MonoBehaviour
 	public int bestCombo = 0;
 	public int longestChaine = 0;
 
-	int TothemTimesOneColor_counter;
-	Texture TothemTimesOneColor_color;
+	int oneColorCounter;
+	Texture oneColorTexture;
 
 	void OnDestroy()
 	{
@@ -152,37 +152,37 @@ public class Board : MonoBehaviour
 	{
 		if (MainGameController.Instance.playWithTime)
 			levelTime = UserProfiles.GetLevelTime ();
-			mouseClickX = 0;
-			mouseClickY = 0;
-			startTime = 0;
-			bestCombo = 0;
-			needToDropJewels = false;
-			needToCheckCascades = false;
-			canSwap = true;
-			useGadget = false;
-			theBoardState = BState.RESETING;
-			CurrentlyMovingJewels = 0;
-			totalTriplets = 0;
-			delayDrop = 0;
+		mouseClickX = 0;
+		mouseClickY = 0;
+		startTime = 0;
+		bestCombo = 0;
+		needToDropJewels = false;
+		needToCheckCascades = false;
+		canSwap = true;
+		useGadget = false;
+		theBoardState = BState.RESETING;
+		CurrentlyMovingJewels = 0;
+		totalTriplets = 0;
+		delayDrop = 0;
 
-			boardItemsMapPosition = new GameObject[4, boardSizeX, boardSizeY]; 
-			blickPref = Resources.Load ("Prefabs/Match3/Cell_blick") as GameObject;
+		boardItemsMapPosition = new GameObject[4, boardSizeX, boardSizeY]; 
+		blickPref = Resources.Load ("Prefabs/Match3/Cell_blick") as GameObject;
 
-			tempBoardItemsList = new List<GameObject>();
-			tempBoardItemsSpritesList = new List<Texture>();
+		tempBoardItemsList = new List<GameObject>();
+		tempBoardItemsSpritesList = new List<Texture>();
 
-			levelController = GameObject.Find("LevelController").GetComponent<LevelController>();
+		levelController = GameObject.Find("LevelController").GetComponent<LevelController>();
 
-			AddExistingCells ();
+		AddExistingCells ();
 
-			do 
-			{
-				ResetJewels ();
-				movesLeft = HowManyMovesLeft ();
-			}     
-			while (movesLeft == 0);
+		do 
+		{
+			ResetJewels ();
+			movesLeft = HowManyMovesLeft ();
+		}     
+		while (movesLeft == 0);
 
-			theBoardState = BState.PLAYING;
+		theBoardState = BState.PLAYING;
 
 	}
 	public void HideJewels(bool hide)
@@ -552,16 +552,12 @@ public class Board : MonoBehaviour
 
 	private bool IsNull(int type, int x, int y)
 	{
-		bool findCell = true;
-		if (boardItemsMapPosition[type, x, y] == null) findCell = true; else findCell = false;
-		return findCell;
+		return boardItemsMapPosition[type, x, y] == null;
 	}
 
 	private bool IsInBoardRange(int x, int y)
 	{
-		bool matchRange = true;
-		if (x > boardSizeX - 1 || y > boardSizeY - 1 || x < 0 || y < 0)  matchRange = false; else matchRange = true;
-		return matchRange;
+		return !(x > boardSizeX - 1 || y > boardSizeY - 1 || x < 0 || y < 0);
 	}
 
 	private void AddExistingCells()
@@ -778,7 +774,6 @@ public class Board : MonoBehaviour
 												tempBoardItemsSpritesList.Add(boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture);
 												boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().jTexture.material.mainTexture = boardItemsMapPosition[jewels, mouseClickX, mouseClickY].GetComponent<Jewel>().jTexture.material.mainTexture;
 												boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>().BonusSelection(true);
-												Jewel jewelTemp = boardItemsMapPosition[jewels, Row, Column].GetComponent<Jewel>();
 												tempBoardItemsList.Add(boardItemsMapPosition[jewels, Row, Column]);
 											}
 									}						
@@ -1303,7 +1298,6 @@ public class Board : MonoBehaviour
 		if (newJewels == 0)
 		{
 			canSwap = true;
-			Transform mainCamTransform = Camera.main.transform;
 			totalTriplets = 0;
 			totalRemovedJewels = 0;
 			movesLeft = HowManyMovesLeft();
@@ -1330,8 +1324,7 @@ public class Board : MonoBehaviour
 					if (boardItemsMapPosition [jewels, Column, Row].tag == tagJewel &&
 						boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
-						GameObject tempJ = boardItemsMapPosition [jewels, Column, Row];
-						Jewel jewel = tempJ.gameObject.GetComponent<Jewel> ();
+						Jewel jewel = boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ();
 						jewel.Die (Column, Row, "PopulateWithNewJewels");
 					}
 				}
@@ -1385,7 +1378,7 @@ public class Board : MonoBehaviour
 		bool[,] remTemp = new bool[boardSizeX, boardSizeY];  
 		for (int Row = 0; Row < boardSizeY; Row++)
 		{ 
-			int rClick = 1;
+			int counter = 1;
 			int startAt = 0;
 			int endsAt = 0;
 			for (int Column = 0; Column < boardSizeX; Column++)
@@ -1395,110 +1388,110 @@ public class Board : MonoBehaviour
 					boardItemsMapPosition [jewels, Column, Row].tag == tagJewel && boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == 
 					boardItemsMapPosition [jewels, Column + 1, Row].GetComponent<Jewel> ().jTexture.material.mainTexture) 
 				{
-					rClick++;
+					counter++;
 					endsAt = Column + 1;
 				}
 				else
 				{ 
-					if (rClick >= 3) 
+					if (counter >= 3) 
 					{
 						totalTriplets++;
-						ScoreMatch3 (rClick, startAt, endsAt, Row, true);
+						ScoreMatch3 (counter, startAt, endsAt, Row, true);
 						if (validateSwap) {
-							if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == TothemTimesOneColor_color) {
-								TothemTimesOneColor_counter++;
-								levelController.TrophyChecker (new TrophyCheck (3, TothemTimesOneColor_counter));
+							if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture == oneColorTexture) {
+								oneColorCounter++;
+								levelController.TrophyChecker (new TrophyCheck (3, oneColorCounter));
 									
-							} else if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) {
-								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture;
+							} else if (boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null) {
+								oneColorCounter = 1;
+								oneColorTexture = boardItemsMapPosition [jewels, startAt, Row].GetComponent<Jewel> ().jTexture.material.mainTexture;
 							}
 						}
-						for (int RR = startAt; RR <= endsAt; RR++)
+						for (int k = startAt; k <= endsAt; k++)
 						{
-							if (boardItemsMapPosition[jewels, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if (boardItemsMapPosition[jewels, k, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(RR, Row + 1) && !IsNull(jewels, RR, Row + 1) &&
-											boardItemsMapPosition[jewels, RR, Row+ 1].tag == tagRock)
+								if (IsInBoardRange(k, Row + 1) && !IsNull(jewels, k, Row + 1) &&
+											boardItemsMapPosition[jewels, k, Row+ 1].tag == tagRock)
 								{
-										remTemp[RR, Row + 1] = true;
+										remTemp[k, Row + 1] = true;
 								} 
 
-								if (IsInBoardRange(RR, Row - 1) && !IsNull(jewels, RR, Row - 1) &&
-											boardItemsMapPosition[jewels, RR, Row - 1].tag == tagRock)
+								if (IsInBoardRange(k, Row - 1) && !IsNull(jewels, k, Row - 1) &&
+											boardItemsMapPosition[jewels, k, Row - 1].tag == tagRock)
 								{
-										remTemp[RR, Row - 1] = true;
+										remTemp[k, Row - 1] = true;
 								} 
 
-								if (IsInBoardRange(RR + 1, Row) && !IsNull(jewels, RR + 1, Row) &&
-											boardItemsMapPosition[jewels, RR + 1, Row].tag == tagRock)
+								if (IsInBoardRange(k + 1, Row) && !IsNull(jewels, k + 1, Row) &&
+											boardItemsMapPosition[jewels, k + 1, Row].tag == tagRock)
 								{
-										remTemp[RR + 1, Row] = true;
+										remTemp[k + 1, Row] = true;
 								} 
 
-								if (IsInBoardRange(RR - 1, Row) && !IsNull(jewels, RR - 1, Row) &&
-											boardItemsMapPosition[jewels, RR - 1, Row].tag == tagRock)
+								if (IsInBoardRange(k - 1, Row) && !IsNull(jewels, k - 1, Row) &&
+											boardItemsMapPosition[jewels, k - 1, Row].tag == tagRock)
 								{
-										remTemp[RR - 1, Row] = true;
+										remTemp[k - 1, Row] = true;
 								}
 							}
 
-							remTemp[RR, Row] = true;
+							remTemp[k, Row] = true;
 						}
 					}
-					rClick = 1;
+					counter = 1;
 					startAt = Column + 1;
 					endsAt = 0;
 				}
 			}
-			if (rClick >= 3 && endsAt == boardSizeX - 1)
+			if (counter >= 3 && endsAt == boardSizeX - 1)
 			{
 				//clear at the end of row 
 				totalTriplets++;
-				ScoreMatch3(rClick, startAt, endsAt, Row, true);
+				ScoreMatch3(counter, startAt, endsAt, Row, true);
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)       
+					if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture == oneColorTexture)       
 					{
-						TothemTimesOneColor_counter++;
-						levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
+						oneColorCounter++;
+						levelController.TrophyChecker(new TrophyCheck(3, oneColorCounter));
 					}
-					else if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null)
 					{
-						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture;
+						oneColorCounter = 1;
+						oneColorTexture = boardItemsMapPosition[jewels, startAt, Row].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
-				for (int RR = startAt; RR <= endsAt; RR++)
+				for (int k = startAt; k <= endsAt; k++)
 				{
-					if (boardItemsMapPosition[jewels, RR, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, k, Row].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(RR, Row + 1) && !IsNull(jewels, RR, Row + 1) &&
-							boardItemsMapPosition[jewels, RR, Row + 1].tag == tagRock)
+						if (IsInBoardRange(k, Row + 1) && !IsNull(jewels, k, Row + 1) &&
+							boardItemsMapPosition[jewels, k, Row + 1].tag == tagRock)
 						{
-							remTemp[RR, Row + 1] = true;
+							remTemp[k, Row + 1] = true;
 						} 
 
-						if (IsInBoardRange(RR, Row - 1) && !IsNull(jewels, RR, Row - 1) &&
-							boardItemsMapPosition[jewels, RR, Row - 1].tag == tagRock)
+						if (IsInBoardRange(k, Row - 1) && !IsNull(jewels, k, Row - 1) &&
+							boardItemsMapPosition[jewels, k, Row - 1].tag == tagRock)
 						{
-							remTemp[RR, Row - 1] = true;
+							remTemp[k, Row - 1] = true;
 						} 
 
-						if (IsInBoardRange(RR + 1, Row) && !IsNull(jewels, RR + 1, Row) &&
-							boardItemsMapPosition[jewels, RR + 1, Row].tag == tagRock)
+						if (IsInBoardRange(k + 1, Row) && !IsNull(jewels, k + 1, Row) &&
+							boardItemsMapPosition[jewels, k + 1, Row].tag == tagRock)
 						{
-							remTemp[RR + 1, Row] = true;
+							remTemp[k + 1, Row] = true;
 						} 
 
-						if (IsInBoardRange(RR - 1, Row) && !IsNull(jewels, RR - 1, Row) &&
-							boardItemsMapPosition[jewels, RR - 1, Row].tag == tagRock)
+						if (IsInBoardRange(k - 1, Row) && !IsNull(jewels, k - 1, Row) &&
+							boardItemsMapPosition[jewels, k - 1, Row].tag == tagRock)
 						{
-							remTemp[RR - 1, Row] = true;
+							remTemp[k - 1, Row] = true;
 						}
 					}
 
-					remTemp[RR, Row] = true;
+					remTemp[k, Row] = true;
 				}
 			}
 		}
@@ -1527,47 +1520,47 @@ public class Board : MonoBehaviour
 						ScoreMatch3 (counter, startAt, endsAt, Column, false);
 						if (validateSwap)
 						{
-							if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+							if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == oneColorTexture)
 							{
-								TothemTimesOneColor_counter++;
-								levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
+								oneColorCounter++;
+								levelController.TrophyChecker(new TrophyCheck(3, oneColorCounter));
 							}
-							else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null) 
+							else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null) 
 							{
-								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
+								oneColorCounter = 1;
+								oneColorTexture = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
 							}
 						}
-						for (int RR = startAt; RR <= endsAt; RR++)
+						for (int k = startAt; k <= endsAt; k++)
 						{
-							if(boardItemsMapPosition[jewels,Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+							if(boardItemsMapPosition[jewels,Column, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 							{
-								if (IsInBoardRange(Column + 1, RR) && !IsNull(jewels, Column + 1, RR) &&
-										boardItemsMapPosition[jewels, Column + 1, RR].tag == tagRock)
+								if (IsInBoardRange(Column + 1, k) && !IsNull(jewels, Column + 1, k) &&
+										boardItemsMapPosition[jewels, Column + 1, k].tag == tagRock)
 								{
-										remTemp[Column + 1, RR] = true;
+										remTemp[Column + 1, k] = true;
 								} 
 
-								if (IsInBoardRange(Column - 1, RR) &&  !IsNull(jewels, Column - 1, RR) && 
-										boardItemsMapPosition[jewels, Column - 1, RR].tag == tagRock)
+								if (IsInBoardRange(Column - 1, k) &&  !IsNull(jewels, Column - 1, k) && 
+										boardItemsMapPosition[jewels, Column - 1, k].tag == tagRock)
 								{
-										remTemp[Column - 1, RR] = true;
+										remTemp[Column - 1, k] = true;
 								} 
 
-								if (IsInBoardRange(Column, RR + 1) && !IsNull(jewels, Column, RR + 1) &&
-										boardItemsMapPosition[jewels, Column, RR + 1].tag == tagRock)
+								if (IsInBoardRange(Column, k + 1) && !IsNull(jewels, Column, k + 1) &&
+										boardItemsMapPosition[jewels, Column, k + 1].tag == tagRock)
 								{
-										remTemp[Column, RR + 1] = true;
+										remTemp[Column, k + 1] = true;
 								} 
 
-								if (IsInBoardRange(Column, RR - 1) && !IsNull(jewels, Column, RR - 1) &&
-										boardItemsMapPosition[jewels, Column, RR - 1].tag == tagRock)
+								if (IsInBoardRange(Column, k - 1) && !IsNull(jewels, Column, k - 1) &&
+										boardItemsMapPosition[jewels, Column, k - 1].tag == tagRock)
 								{
-										remTemp[Column, RR - 1] = true;
+										remTemp[Column, k - 1] = true;
 								}
 							}
 
-							remTemp[Column, RR] = true;
+							remTemp[Column, k] = true;
 						}
 					}
 					counter = 1;
@@ -1581,42 +1574,42 @@ public class Board : MonoBehaviour
 				totalTriplets++;
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+					if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture == oneColorTexture)
 					{
-						TothemTimesOneColor_counter++;
-						levelController.TrophyChecker(new TrophyCheck(3, TothemTimesOneColor_counter));
+						oneColorCounter++;
+						levelController.TrophyChecker(new TrophyCheck(3, oneColorCounter));
 					}
-					else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null)
 					{
-						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
+						oneColorCounter = 1;
+						oneColorTexture = boardItemsMapPosition[jewels, Column, startAt].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
-				for (int RR = startAt; RR <= endsAt; RR++)
+				for (int k = startAt; k <= endsAt; k++)
 				{
-					if (boardItemsMapPosition[jewels, Column, RR].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
+					if (boardItemsMapPosition[jewels, Column, k].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 					{
-						if (IsInBoardRange(Column + 1, RR) && !IsNull(jewels, Column + 1, RR) && boardItemsMapPosition[jewels, Column + 1, RR].tag == tagRock)
+						if (IsInBoardRange(Column + 1, k) && !IsNull(jewels, Column + 1, k) && boardItemsMapPosition[jewels, Column + 1, k].tag == tagRock)
 						{
-							remTemp[Column + 1, RR] = true;
+							remTemp[Column + 1, k] = true;
 						} 
 
-						if (IsInBoardRange(Column - 1, RR) && !IsNull(jewels, Column - 1, RR) && boardItemsMapPosition[jewels, Column - 1, RR].tag == tagRock)
+						if (IsInBoardRange(Column - 1, k) && !IsNull(jewels, Column - 1, k) && boardItemsMapPosition[jewels, Column - 1, k].tag == tagRock)
 						{
-							remTemp[Column - 1, RR] = true;
+							remTemp[Column - 1, k] = true;
 						} 
 
-						if (IsInBoardRange(Column, RR + 1) && !IsNull(jewels, Column, RR + 1) && boardItemsMapPosition[jewels, Column, RR + 1].tag == tagRock)
+						if (IsInBoardRange(Column, k + 1) && !IsNull(jewels, Column, k + 1) && boardItemsMapPosition[jewels, Column, k + 1].tag == tagRock)
 						{
-							remTemp[Column, RR + 1] = true;
+							remTemp[Column, k + 1] = true;
 						} 
 
-						if (IsInBoardRange(Column, RR - 1) && !IsNull(jewels, Column, RR - 1) && boardItemsMapPosition[jewels, Column, RR - 1].tag == tagRock)
+						if (IsInBoardRange(Column, k - 1) && !IsNull(jewels, Column, k - 1) && boardItemsMapPosition[jewels, Column, k - 1].tag == tagRock)
 						{
-							remTemp[Column, RR - 1] = true;
+							remTemp[Column, k - 1] = true;
 						}
 					}
-					remTemp[Column, RR] = true;
+					remTemp[Column, k] = true;
 				}
 			}
 		}
@@ -1734,33 +1727,33 @@ public class Board : MonoBehaviour
 
 	void SwapJewels(theSwap swap)
 	{
-		int AAA;
-		int BBB;
+		int dirA;
+		int dirB;
 		bool swapLimit;
 
 		if (swap.jewelAx > swap.jewelBx) 						
 		{
 			//left
-			AAA = 2;
-			BBB = 1;
+			dirA = 2;
+			dirB = 1;
 		}
 		else if (swap.jewelBx > swap.jewelAx) 					
 		{
 			//right
-			AAA = 1;
-			BBB = 2;
+			dirA = 1;
+			dirB = 2;
 		} 
 		else if (swap.jewelAy > swap.jewelBy) 					
 		{
 			//down
-			AAA = 4;
-			BBB = 3;
+			dirA = 4;
+			dirB = 3;
 		}
 		else 													
 		{
 			//up
-			AAA = 3;
-			BBB = 4;
+			dirA = 3;
+			dirB = 4;
 		}
 		if (boardItemsMapPosition [jewels, swap.jewelAx, swap.jewelAy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL && boardItemsMapPosition [jewels, swap.jewelBx, swap.jewelBy].GetComponent<Jewel> ().state == Jewel.JState.NORMAL)
 		{
@@ -1773,10 +1766,10 @@ public class Board : MonoBehaviour
 
 		if (!swapLimit)
 		{
-			Jewel dlc = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
-			dlc.Move(AAA);
-			dlc = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
-			dlc.Move(BBB);
+			Jewel jewel = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
+			jewel.Move(dirA);
+			jewel = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
+			jewel.Move(dirB);
 
 			GameObject temp = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy];
 			boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy];
