@@ -1,10 +1,6 @@
-#region
-
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-
-#endregion
 
 public class PuzzleBoard : MonoBehaviour
 {
@@ -101,8 +97,8 @@ public class PuzzleBoard : MonoBehaviour
 
 	private bool start = true;
 
-	private int TothemTimesOneColor_counter;
-	private Texture TothemTimesOneColor_color;
+	private int oneColorCounter;
+	private Texture oneColorTexture;
 
 	public enum BState
 	{
@@ -237,10 +233,10 @@ public class PuzzleBoard : MonoBehaviour
 			{
 				if (boardItemsMapPosition[blickCells, j, i] == null)
 				{
-					var go = Instantiate(blickPref, Vector3.zero, Quaternion.identity) as GameObject;
-					boardItemsMapPosition[blickCells, j, i] = go;
-					go.transform.parent = blicksHolder;
-					go.transform.localPosition = new Vector3(j, i, -3);
+					var blick = Instantiate(blickPref, Vector3.zero, Quaternion.identity) as GameObject;
+					boardItemsMapPosition[blickCells, j, i] = blick;
+					blick.transform.parent = blicksHolder;
+					blick.transform.localPosition = new Vector3(j, i, -3);
 				}
 			}
 		}
@@ -339,11 +335,11 @@ public class PuzzleBoard : MonoBehaviour
 	{
 		if (hintJewels != null)
 		{
-			foreach (var jewl in hintJewels)
+			foreach (var hintJewel in hintJewels)
 			{
-				if (jewl != null)
+				if (hintJewel != null)
 				{
-					jewl.gameObject.GetComponent<Jewel>().showHint = false;
+					hintJewel.gameObject.GetComponent<Jewel>().showHint = false;
 				}
 			}
 			hint = null;
@@ -373,48 +369,48 @@ public class PuzzleBoard : MonoBehaviour
 				    boardItemsMapPosition[jewels, j + 1, i].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 						//new swap move
-					var t = boardItemsMapPosition[jewels, j, i];
+					var tempGO = boardItemsMapPosition[jewels, j, i];
 					boardItemsMapPosition[jewels, j, i] = boardItemsMapPosition[jewels, j + 1, i];
-					boardItemsMapPosition[jewels, j + 1, i] = t;
+					boardItemsMapPosition[jewels, j + 1, i] = tempGO;
 
-					var p = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					var tempPos = boardItemsMapPosition[jewels, j, i].transform.localPosition;
 					boardItemsMapPosition[jewels, j, i].transform.localPosition = boardItemsMapPosition[jewels, j + 1, i].transform.localPosition;
-					boardItemsMapPosition[jewels, j + 1, i].transform.localPosition = p;
+					boardItemsMapPosition[jewels, j + 1, i].transform.localPosition = tempPos;
 
-					var res = CountMatch3();
-					if (res > 0)
+					var matchThree = CountMatch3();
+					if (matchThree > 0)
 					{
-						var hi = boardItemsMapPosition[jewels, j, i];
+						var attemptingJewel = boardItemsMapPosition[jewels, j, i];
 						boardItemsMapPosition[jewels, j, i] = null;
-						if (res > CountMatch3())
+						if (matchThree > CountMatch3())
 						{
-							if (!hintJewels.Contains(hi))
+							if (!hintJewels.Contains(attemptingJewel))
 							{
-								hintJewels.Add(hi);
+								hintJewels.Add(attemptingJewel);
 								hintJewels.Add(boardItemsMapPosition[jewels, j + 1, i]);
 							}
 						}
-						boardItemsMapPosition[jewels, j, i] = hi;
-						hi = boardItemsMapPosition[jewels, j + 1, i];
+						boardItemsMapPosition[jewels, j, i] = attemptingJewel;
+						attemptingJewel = boardItemsMapPosition[jewels, j + 1, i];
 						boardItemsMapPosition[jewels, j + 1, i] = null;
-						if (res > CountMatch3())
+						if (matchThree > CountMatch3())
 						{
-							if (!hintJewels.Contains(hi))
+							if (!hintJewels.Contains(attemptingJewel))
 							{
-								hintJewels.Add(hi);
+								hintJewels.Add(attemptingJewel);
 								hintJewels.Add(boardItemsMapPosition[jewels, j, i]);
 							}
 						}
-						boardItemsMapPosition[jewels, j + 1, i] = hi;
+						boardItemsMapPosition[jewels, j + 1, i] = attemptingJewel;
 					}
-					count += res;
+					count += matchThree;
 
 						//undo move
 					boardItemsMapPosition[jewels, j + 1, i].transform.localPosition = boardItemsMapPosition[jewels, j, i].transform.localPosition;
-					boardItemsMapPosition[jewels, j, i].transform.localPosition = p;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = tempPos;
 
 					boardItemsMapPosition[jewels, j + 1, i] = boardItemsMapPosition[jewels, j, i];
-					boardItemsMapPosition[jewels, j, i] = t;
+					boardItemsMapPosition[jewels, j, i] = tempGO;
 				}
 
 				if (count > 0)
@@ -428,49 +424,49 @@ public class PuzzleBoard : MonoBehaviour
 				    boardItemsMapPosition[jewels, j, i + 1].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 				{
 					//new swap move
-					var t = boardItemsMapPosition[jewels, j, i];
+					var tempGO = boardItemsMapPosition[jewels, j, i];
 					boardItemsMapPosition[jewels, j, i] = boardItemsMapPosition[jewels, j, i + 1];
-					boardItemsMapPosition[jewels, j, i + 1] = t;
+					boardItemsMapPosition[jewels, j, i + 1] = tempGO;
 
-					var p = boardItemsMapPosition[jewels, j, i].transform.localPosition;
+					var tempPos = boardItemsMapPosition[jewels, j, i].transform.localPosition;
 					boardItemsMapPosition[jewels, j, i].transform.localPosition = boardItemsMapPosition[jewels, j, i + 1].transform.localPosition;
-					boardItemsMapPosition[jewels, j, i + 1].transform.localPosition = p;
-					var res = CountMatch3();
-					if (res > 0)
+					boardItemsMapPosition[jewels, j, i + 1].transform.localPosition = tempPos;
+					var matchThree = CountMatch3();
+					if (matchThree > 0)
 					{
-						var hi = boardItemsMapPosition[jewels, j, i];
+						var attemptingJewel = boardItemsMapPosition[jewels, j, i];
 						boardItemsMapPosition[jewels, j, i] = null;
-						if (res > CountMatch3())
+						if (matchThree > CountMatch3())
 						{
-							if (!hintJewels.Contains(hi))
+							if (!hintJewels.Contains(attemptingJewel))
 							{
-								hintJewels.Add(hi);
+								hintJewels.Add(attemptingJewel);
 								hintJewels.Add(boardItemsMapPosition[jewels, j, i + 1]);
 							}
 						}
-						boardItemsMapPosition[jewels, j, i] = hi;
-						hi = boardItemsMapPosition[jewels, j, i + 1];
+						boardItemsMapPosition[jewels, j, i] = attemptingJewel;
+						attemptingJewel = boardItemsMapPosition[jewels, j, i + 1];
 						boardItemsMapPosition[jewels, j, i + 1] = null;
-						if (res > CountMatch3())
+						if (matchThree > CountMatch3())
 						{
 							
-							if (!hintJewels.Contains(hi))
+							if (!hintJewels.Contains(attemptingJewel))
 							{
-								hintJewels.Add(hi);
+								hintJewels.Add(attemptingJewel);
 								hintJewels.Add(boardItemsMapPosition[jewels, j, i]);
 							}
 						}
-						boardItemsMapPosition[jewels, j, i + 1] = hi;
+						boardItemsMapPosition[jewels, j, i + 1] = attemptingJewel;
 					}
-					count += res;
+					count += matchThree;
 
 					//undo move
 
 					boardItemsMapPosition[jewels, j, i + 1].transform.localPosition = boardItemsMapPosition[jewels, j, i].transform.localPosition;
-					boardItemsMapPosition[jewels, j, i].transform.localPosition = p;
+					boardItemsMapPosition[jewels, j, i].transform.localPosition = tempPos;
 
 					boardItemsMapPosition[jewels, j, i + 1] = boardItemsMapPosition[jewels, j, i];
-					boardItemsMapPosition[jewels, j, i] = t;
+					boardItemsMapPosition[jewels, j, i] = tempGO;
 				}
 			}
 		}
@@ -479,14 +475,12 @@ public class PuzzleBoard : MonoBehaviour
 
 	private bool IsNull(int type, int x, int y)
 	{
-		var isNull = boardItemsMapPosition[type, x, y] == null;
-		return isNull;
+		return boardItemsMapPosition[type, x, y] == null;
 	}
 
 	private bool IsInBoardRange(int x, int y)
 	{
-		var inRange = x > boardSizeX - 1 || y > boardSizeY - 1 || x < 0 || y < 0 ? false : true;
-		return inRange;
+		return !(x > boardSizeX - 1 || y > boardSizeY - 1 || x < 0 || y < 0);
 	}
 
 
@@ -515,20 +509,18 @@ public class PuzzleBoard : MonoBehaviour
 			}
 			if (holder.childCount > 0)
 			{
-				foreach (Transform t in holder)
+				foreach (Transform child in holder)
 				{
 					int xPos, yPos;
-					var pos = t.localPosition;
-					xPos = Mathf.RoundToInt(pos.x);
-					pos = t.localPosition;
-					yPos = Mathf.RoundToInt(pos.y);
+					xPos = Mathf.RoundToInt(child.localPosition.x);
+					yPos = Mathf.RoundToInt(child.localPosition.y);
 					if (i < 3)
 					{
-						boardItemsMapPosition[i, xPos, yPos] = t.gameObject;
+						boardItemsMapPosition[i, xPos, yPos] = child.gameObject;
 					}
 					else
 					{
-						boardItemsMapPosition[jewels, xPos, yPos] = t.gameObject;
+						boardItemsMapPosition[jewels, xPos, yPos] = child.gameObject;
 					}
 				}
 			}
@@ -746,7 +738,7 @@ public class PuzzleBoard : MonoBehaviour
 	{
 		movesCount++;
 		jewelsLeft = 0;
-		var te = new GameObject[boardSizeX, boardSizeY];
+		var move = new GameObject[boardSizeX, boardSizeY];
 		for (var i = 0; i < boardSizeX; i++)
 		{
 			for (var j = 0; j < boardSizeY; j++)
@@ -756,10 +748,10 @@ public class PuzzleBoard : MonoBehaviour
 				{
 					jewelsLeft++;
 				}
-				te[i, j] = boardItemsMapPosition[jewels, i, j];
+				move[i, j] = boardItemsMapPosition[jewels, i, j];
 			}
 		}
-		movesList.Add(te);
+		movesList.Add(move);
 	}
 
 	public void ResetBoard()
@@ -825,11 +817,11 @@ public class PuzzleBoard : MonoBehaviour
 				{
 					if (hoverList.Count > 0)
 					{
-						foreach (var hov in hoverList)
+						foreach (var gObject in hoverList)
 						{
-							if (hov != null && hov.tag == tagJewel)
+							if (gObject != null && gObject.tag == tagJewel)
 							{
-								hov.GetComponent<Jewel>().Hover(false);
+								gObject.GetComponent<Jewel>().Hover(false);
 							}
 						}
 					}
@@ -857,24 +849,23 @@ public class PuzzleBoard : MonoBehaviour
 
 	public void ClearTempBoardItemsLists()
 	{
-		foreach (var ti in tempBoardItemsList)
+		foreach (var gObject in tempBoardItemsList)
 		{
-			if (ti != null)
+			if (gObject != null)
 			{
-				if (ti.tag == tagJewel)
+				if (gObject.tag == tagJewel)
 				{
-					ti.GetComponent<Jewel>().BonusSelection(false);
+					gObject.GetComponent<Jewel>().BonusSelection(false);
 				}
-				else if (ti.tag == tagRock)
+				else if (gObject.tag == tagRock)
 				{
-					ti.GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 1);
+					gObject.GetComponent<Rock>().rTexture.color = new Color(1, 1, 1, 1);
 				}
 			}
 				//reset texture if destroy
 			if (gadget == 2)
 			{
-				var ind = tempBoardItemsList.IndexOf(ti);
-				ti.GetComponent<Jewel>().jTexture.material.mainTexture = tempBoardItemsSpritesList[ind];
+				gObject.GetComponent<Jewel>().jTexture.material.mainTexture = tempBoardItemsSpritesList[tempBoardItemsList.IndexOf(gObject)];
 			}
 		}
 
@@ -884,11 +875,11 @@ public class PuzzleBoard : MonoBehaviour
 
 	public void ClearSelectedJewels()
 	{
-		foreach (var t in selectedJewels)
+		foreach (var jewel in selectedJewels)
 		{
-			if (t != null)
+			if (jewel != null)
 			{
-				t.Pick(false);
+				jewel.Pick(false);
 			}
 		}
 		selectedJewels.Clear();
@@ -980,8 +971,8 @@ public class PuzzleBoard : MonoBehaviour
 
 	public void CheckForCascades()
 	{
-		var cont = RemoveTriplets();
-		if (cont == 0)
+		var newJewels = RemoveTriplets();
+		if (newJewels == 0)
 		{
 			canSwap = true;
 
@@ -1007,13 +998,13 @@ public class PuzzleBoard : MonoBehaviour
 		{
 			return 0;
 		}
-		var cnt = 0;
+		var removedJewels = 0;
 
 		var removeJewel = new bool[boardSizeX, boardSizeY];
 
 		for (var i = 0; i < boardSizeY; i++)
 		{
-			var currentJewelType = 1;
+			var counter = 1;
 			var startsAt = 0;
 			var endsAt = 0;
 
@@ -1024,25 +1015,25 @@ public class PuzzleBoard : MonoBehaviour
 				    boardItemsMapPosition[jewels, j, i].tag == boardItemsMapPosition[jewels, j + 1, i].tag &&
 				    boardItemsMapPosition[jewels, j, i].tag == tagJewel && boardItemsMapPosition[jewels, j, i].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[jewels, j + 1, i].GetComponent<Jewel>().jTexture.material.mainTexture)
 				{
-					currentJewelType++;
+					counter++;
 					endsAt = j + 1;
 				}
 				else
 				{
-					if (currentJewelType >= 3)
+					if (counter >= 3)
 					{
 						totalTriplets++;
-						ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
+						ScoreMatch3(counter, startsAt, endsAt, i, true);
 						if (validateSwap)
 						{
-							if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+							if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == oneColorTexture)
 							{
-								TothemTimesOneColor_counter++;
+								oneColorCounter++;
 							}
-							else if(boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+							else if(boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null)
 							{
-								TothemTimesOneColor_counter = 1;
-								TothemTimesOneColor_color = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+								oneColorCounter = 1;
+								oneColorTexture = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
 							}
 						}
 						for (var k = startsAt; k <= endsAt; k++)
@@ -1073,26 +1064,26 @@ public class PuzzleBoard : MonoBehaviour
 							removeJewel[k, i] = true;
 						}
 					}
-					currentJewelType = 1;
+					counter = 1;
 					startsAt = j + 1;
 					endsAt = 0;
 				}
 			}
 
-			if (currentJewelType >= 3 && endsAt == boardSizeX - 1)
+			if (counter >= 3 && endsAt == boardSizeX - 1)
 			{
 				totalTriplets++;
-				ScoreMatch3(currentJewelType, startsAt, endsAt, i, true);
+				ScoreMatch3(counter, startsAt, endsAt, i, true);
 				if (validateSwap)
 				{
-					if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == TothemTimesOneColor_color)
+					if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture == oneColorTexture)
 					{
-						TothemTimesOneColor_counter++;
+						oneColorCounter++;
 					}
-					else if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != TothemTimesOneColor_color || TothemTimesOneColor_color == null)
+					else if (boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture != oneColorTexture || oneColorTexture == null)
 					{
-						TothemTimesOneColor_counter = 1;
-						TothemTimesOneColor_color = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
+						oneColorCounter = 1;
+						oneColorTexture = boardItemsMapPosition[jewels, startsAt, i].GetComponent<Jewel>().jTexture.material.mainTexture;
 					}
 				}
 				for (var k = startsAt; k <= endsAt; k++)
@@ -1128,7 +1119,7 @@ public class PuzzleBoard : MonoBehaviour
 		//now in columns
 		for (var i = 0; i < boardSizeX; i++)
 		{
-			var currentJewelType = 1;
+			var counter = 1;
 			var startPosition = 0;
 			var endPosition = 0;
 
@@ -1139,16 +1130,16 @@ public class PuzzleBoard : MonoBehaviour
 				    boardItemsMapPosition[jewels, i, j].tag == boardItemsMapPosition[jewels, i, j + 1].tag &&
 				    boardItemsMapPosition[jewels, i, j].tag == tagJewel && boardItemsMapPosition[jewels, i, j].GetComponent<Jewel>().jTexture.material.mainTexture == boardItemsMapPosition[jewels, i, j + 1].GetComponent<Jewel>().jTexture.material.mainTexture)
 				{
-					currentJewelType++;
+					counter++;
 					endPosition = j + 1;
 				}
 				else
 				{
-					if (currentJewelType >= 3)
+					if (counter >= 3)
 					{
 						totalTriplets++;
 
-						ScoreMatch3(currentJewelType, startPosition, endPosition, i, false);
+						ScoreMatch3(counter, startPosition, endPosition, i, false);
 
 						for (var k = startPosition; k <= endPosition; k++)
 						{
@@ -1178,15 +1169,15 @@ public class PuzzleBoard : MonoBehaviour
 							removeJewel[i, k] = true;
 						}
 					}
-					currentJewelType = 1;
+					counter = 1;
 					startPosition = j + 1;
 					endPosition = 0;
 				}
 			}
 
-			if (currentJewelType >= 3 && endPosition == boardSizeY - 1)
+			if (counter >= 3 && endPosition == boardSizeY - 1)
 			{
-				ScoreMatch3(currentJewelType, startPosition, endPosition, i, false);
+				ScoreMatch3(counter, startPosition, endPosition, i, false);
 				totalTriplets++;
 				for (var k = startPosition; k <= endPosition; k++)
 				{
@@ -1224,7 +1215,7 @@ public class PuzzleBoard : MonoBehaviour
 			{
 				if (removeJewel[j, i])
 				{
-					cnt++;
+					removedJewels++;
 					if (boardItemsMapPosition[jewels, j, i].tag == tagJewel)
 					{
 						RemoveJewelAt(j, i);
@@ -1245,29 +1236,11 @@ public class PuzzleBoard : MonoBehaviour
 	private void ScoreMatch3(int counter, int startsAt, int endsAt, int xyPos, bool orientation)
 	{
 		//CHAIN REACTION ++
-		var cm = totalTriplets > 5 ? 5 : totalTriplets;
+		var multy = totalTriplets > 5 ? 5 : totalTriplets;
 
-		var addScore = endsAt - startsAt;
-		var currentTimes = addScore * 5;
-		var ss = currentTimes * cm * 5;
-		score += ss;
-		if (orientation)
-		{
-			var pos = new Vector3(
-				(boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.x + addScore / 2) * 100,
-				boardItemsMapPosition[jewels, startsAt, xyPos].transform.position.y * 100, 0);
-			float tx = pos.x;
-			float ty = pos.y;
-			string st = "+" + ss;
-		}
-		else
-		{
-			var pos = new Vector3(boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.x * 100,
-				(boardItemsMapPosition[jewels, xyPos, startsAt].transform.position.y + addScore / 2) * 100, 0);
-			float tx = pos.x;
-			float ty = pos.y;
-			string st = "+" + ss;
-		}
+		var longItem = endsAt - startsAt;
+		var scorePerItem = longItem * 5 * multy * 5;
+		score += scorePerItem;
 	}
 
 	public void NeedToDrop()
@@ -1281,13 +1254,13 @@ public class PuzzleBoard : MonoBehaviour
 	{
 		if (IsInBoardRange(x, y))
 		{
-			var go = boardItemsMapPosition[jewels, x, y];
-			var jw = go.gameObject.GetComponent<Jewel>();
-			if (jw.state == Jewel.JState.NORMAL)
+			var objectToRemove = boardItemsMapPosition[jewels, x, y];
+			var jewel = objectToRemove.gameObject.GetComponent<Jewel>();
+			if (jewel.state == Jewel.JState.NORMAL)
 			{
 				boardItemsMapPosition[jewels, x, y] = null;
 			}
-			jw.Die(x, y, string.Empty);
+			jewel.Die(x, y, string.Empty);
 			totalRemovedJewels++;
 		}
 	}
@@ -1322,7 +1295,7 @@ public class PuzzleBoard : MonoBehaviour
 	private void SwapJewels(theSwap swap)
 	{
 		int dirA, dirB;
-		var ignorDD = false;
+		var swapLimit = false;
 
 		if (swap.jewelAx > swap.jewelBx)
 		{
@@ -1347,22 +1320,22 @@ public class PuzzleBoard : MonoBehaviour
 		if (boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].GetComponent<Jewel>().state == Jewel.JState.NORMAL &&
 		    boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].GetComponent<Jewel>().state == Jewel.JState.NORMAL)
 		{
-			ignorDD = false;
+			swapLimit = false;
 		}
 		else
 		{
-			ignorDD = true;
+			swapLimit = true;
 		}
 
-		if (!ignorDD)
+		if (!swapLimit)
 		{
-			var jewelA = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
-			jewelA.Move(dirA);
-			jewelA = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
-			jewelA.Move(dirB);
-			var go = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy];
+			var jewel = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy].gameObject.GetComponent<Jewel>();
+			jewel.Move(dirA);
+			jewel = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy].gameObject.GetComponent<Jewel>();
+			jewel.Move(dirB);
+			var temp = boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy];
 			boardItemsMapPosition[jewels, swap.jewelAx, swap.jewelAy] = boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy];
-			boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy] = go;
+			boardItemsMapPosition[jewels, swap.jewelBx, swap.jewelBy] = temp;
 		}
 	}
 
