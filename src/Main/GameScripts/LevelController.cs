@@ -258,17 +258,17 @@ public class LevelController : MonoBehaviour
 
 		if(backgroundHolder.childCount > 0)
 		{
-			foreach(Transform bckgd in backgroundHolder)
+			foreach(Transform background in backgroundHolder)
 			{
-				Destroy(bckgd.gameObject);
+				Destroy(background.gameObject);
 			}
 		}
 
 		if(notificationPanel.childCount > 0)
 		{
-			foreach(Transform ntflt in notificationPanel)
+			foreach(Transform letter in notificationPanel)
 			{
-				Destroy(ntflt.gameObject);
+				Destroy(letter.gameObject);
 			}
 		}
 
@@ -454,7 +454,7 @@ public class LevelController : MonoBehaviour
 
 			if(Input.GetKeyDown(KeyCode.O))
 			{
-				TrophyChecker(new TrophyCheck(2, 5));
+				TrophyChecker(new TrophyCheck(TrophyCheck.Requesment.TOTHEM, 5));
 			}
 
 			if(Input.GetKeyDown(KeyCode.P))
@@ -954,8 +954,7 @@ public class LevelController : MonoBehaviour
 		{
 			match3BoardController.isActive = false;
 		}
-		TrophyPanel trphyPanel = trophyPanel.GetComponent<TrophyPanel>();
-		trphyPanel.ActivateTrophy(trophiesStack[0]);
+		trophyPanel.GetComponent<TrophyPanel>().ActivateTrophy(trophiesStack[0]);
 		TrophyRoomStack.Add(trophiesStack[0]);
 		trophiesStack.RemoveAt(0);
 		ActivatePanel(trophyPanel, true);

@@ -177,8 +177,7 @@ public class PuzzleController : MonoBehaviour
 	
 	public bool TrophyChecker(TrophyCheck check)
 	{
-		int trophyIndex = check.trophy;
-		if(trophyIndex == 0)
+		if(check.trophy == (int)TrophyCheckerId.PuzzleLevel)
 		{
 			if(check.value >= 50 && PuzzleBoard.theBoardState == PuzzleBoard.BState.GAMEOVER && !MainGameController.Instance.player.Left10s)
 			{
