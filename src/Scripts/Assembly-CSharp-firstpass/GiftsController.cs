@@ -100,8 +100,7 @@ public class GiftsController : MonoBehaviour {
     {
         if (MainGameController.Instance.PlayGameScene.activeSelf)
         {
-            GameObject g = GameObject.Find("LevelController");
-            g.GetComponent<LevelController>().ContinueAfterGiftsScene();
+            GameObject.Find("LevelController").GetComponent<LevelController>().ContinueAfterGiftsScene();
             MainGameController.Instance.LoadGame();
         }
         else

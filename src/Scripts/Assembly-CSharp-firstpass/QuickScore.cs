@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class QuickScore : MonoBehaviour {
 	void Start () {
-        Invoke("DestroyScore",(float)1.9f);
+        Invoke("DestroyScore",1.9f);
 	}
 
     void DestroyScore() {

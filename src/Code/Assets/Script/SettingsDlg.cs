@@ -16,8 +16,6 @@ public class SettingsDlg : MonoBehaviour
     // Use this for initialization
     public void OnEnable()
     {
-        SettingsData data = new SettingsData();
-
         SetSettings();
     }
 
@@ -46,7 +44,7 @@ public class SettingsDlg : MonoBehaviour
         data.NiceCursor = m_ChBox_NiceCursor.isChecked;
         data.MusicVolume = m_MusicThumb.GetCurrentValue();
         data.SoundVolume = m_SoundThumb.GetCurrentValue();
-        data.NatiralSoundVolume = m_AmbientThumb.GetCurrentValue(); ;
+        data.NatiralSoundVolume = m_AmbientThumb.GetCurrentValue();
 
         UserProfiles up = new UserProfiles();
         up.SetSettingsData(data);

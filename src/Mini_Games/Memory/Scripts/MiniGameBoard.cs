@@ -134,39 +134,39 @@ public class MiniGameBoard : MonoBehaviour {
 		for (int j = 0; j < cardsY; j++) {
 			for (int i = 0; i < cardsX; i++) {
 				
-				GameObject newJ = Instantiate(cardPref, Vector3.zero, Quaternion.identity) as GameObject;
-				newJ.transform.parent = transform;
+				GameObject newCard = Instantiate(cardPref, Vector3.zero, Quaternion.identity) as GameObject;
+				newCard.transform.parent = transform;
 				if (i>0){
-					newJ.transform.localPosition = cardsMapPosition[i-1,j].transform.localPosition;
-					newJ.transform.localPosition += new Vector3(1.8f, 0,0);
+					newCard.transform.localPosition = cardsMapPosition[i-1,j].transform.localPosition;
+					newCard.transform.localPosition += new Vector3(1.8f, 0,0);
 		
 				}
 				else {
-					newJ.transform.localPosition += new Vector3(0, j,0);
+					newCard.transform.localPosition += new Vector3(0, j,0);
 
 				}
 			    
 				if (j>0){
-					newJ.transform.localPosition = cardsMapPosition[i,j-1].transform.localPosition;
-					newJ.transform.localPosition += new Vector3(0, 2.6f,0);
+					newCard.transform.localPosition = cardsMapPosition[i,j-1].transform.localPosition;
+					newCard.transform.localPosition += new Vector3(0, 2.6f,0);
 					
 				}
 				else {
-					newJ.transform.localPosition += new Vector3(0, j,0);
+					newCard.transform.localPosition += new Vector3(0, j,0);
 					
 				}
-				cardsMapPosition[i, j] = newJ.GetComponent<Card>();
-				newJ.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = tempSpritesList[Random.Range(0, tempSpritesList.Count)]; 
-				if (ColorsCounter(newJ.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite) > 2)
+				cardsMapPosition[i, j] = newCard.GetComponent<Card>();
+				newCard.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = tempSpritesList[Random.Range(0, tempSpritesList.Count)]; 
+				if (ColorsCounter(newCard.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite) > 2)
 				{
 					while (true)
 					{
-						newJ.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = tempSpritesList[Random.Range(0, tempSpritesList.Count)];
-						if (ColorsCounter(newJ.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite) <= 2)
+						newCard.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = tempSpritesList[Random.Range(0, tempSpritesList.Count)];
+						if (ColorsCounter(newCard.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite) <= 2)
 						{
 							break;
 						}
-						tempSpritesList.Remove(newJ.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+						tempSpritesList.Remove(newCard.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
 					}
 				}
 			}
