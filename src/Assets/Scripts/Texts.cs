@@ -278,12 +278,12 @@ public class Texts : MonoBehaviour {
 		
 		localization = new CustomLocalization(Directory.GetCurrentDirectory() + "/AG_Data/texts.txt");
 				
-		String newTitle = localization.GetValue("BuildInfo", "Version");
-		String version = "Amazing Gift";
+		String version = localization.GetValue("BuildInfo", "Version");
+		String windowName = "Amazing Gift";
 		String title = localization.GetValue("BuildInfo", "Title");
 		try {
-			IntPtr hwnd = FindWindow(null, version);
-			SetWindowText(hwnd, title + " - " + newTitle);
+			IntPtr hwnd = FindWindow(null, windowName);
+			SetWindowText(hwnd, title + " - " + version);
 		} catch (DllNotFoundException) {
 			// no window library (not Windows): the title stays as it is
 		}
