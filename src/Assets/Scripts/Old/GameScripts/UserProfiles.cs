@@ -141,7 +141,6 @@ public class UserProfiles
 	
 	public void SetRelaxScore(int chapter, int level, int score)
 	{
-		SettingsData sData = new SettingsData();
 		m_XmlDoc.Load(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + m_PathToFile);
 		XmlNodeList playersNodeList = m_XmlDoc.SelectNodes(XmlConstants.RootProfilesNode + "/" + XmlConstants.Player.PlayerXmlNodeName);
 		for(int i = 0; i < playersNodeList.Count; i++)
@@ -195,7 +194,6 @@ public class UserProfiles
 	
 	public int GetRelaxScore(int chapter, int level)
 	{
-		SettingsData sData = new SettingsData();
 		m_XmlDoc.Load(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + m_PathToFile);
 		XmlNodeList playersNodeList = m_XmlDoc.SelectNodes(XmlConstants.RootProfilesNode + "/" + XmlConstants.Player.PlayerXmlNodeName);
 		for(int i = 0; i < playersNodeList.Count; i++)
@@ -274,12 +272,12 @@ public class UserProfiles
 		for(int i = 0; i < scoreNodeList.Count; ++i)
 		{			
 			XmlNode playerNode = scoreNodeList.Item(i);
-			XmlNode playerScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.Name);
+			XmlNode playerNameItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.Name);
 			XmlNode playerRScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.RelaxScore);
 			XmlNode playerAScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.AdventureScore);
 			XmlNode playerIsDeletedItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.IsDeleted);
 			
-			if(playerScoreItem.Value == name && playerIsDeletedItem.Value == XmlConstants.FALSE)
+			if(playerNameItem.Value == name && playerIsDeletedItem.Value == XmlConstants.FALSE)
 			{				
 				if(MainGameController.Instance.playWithTime)
 				{
@@ -1261,7 +1259,7 @@ public class UserProfiles
 		{
 			XmlNode parent = playerNodesList.Item(i);
 			
-			if(parent.Attributes["Name"].Value == name)
+			if(parent.Attributes[XmlConstants.Player.Name].Value == name)
 			{
 				rootNode.RemoveChild(parent);
 				break;
@@ -1275,12 +1273,10 @@ public class UserProfiles
 		for(int i = 0; i < scoreNodeList.Count; ++i)
 		{			
 			XmlNode playerNode = scoreNodeList.Item(i);
-			XmlNode playerScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.Name);
-			XmlNode playerRScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.RelaxScore);
-			XmlNode playerAScoreItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.AdventureScore);
+			XmlNode playerNameItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.Name);
 			XmlNode playerIsDeletedItem = playerNode.Attributes.GetNamedItem(XmlConstants.Player.IsDeleted);
 			
-			if(playerScoreItem.Value == name && playerIsDeletedItem.Value == XmlConstants.FALSE)
+			if(playerNameItem.Value == name && playerIsDeletedItem.Value == XmlConstants.FALSE)
 			{				
 				playerIsDeletedItem.Value = XmlConstants.TRUE;
 				m_XmlDoc.Save(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + m_PathToScoresFile);
