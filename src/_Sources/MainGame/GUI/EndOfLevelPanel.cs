@@ -23,11 +23,11 @@ public class EndOfLevelPanel : MonoBehaviour {
         NGUITools.SetActive(totalScoreLabel.gameObject, false);
     }    
 
-    public void SetEndOfLevelPanelData(int levelScore, int longestChaine, int bestCombo, float levelTime, float startTime)
+    public void SetEndOfLevelPanelData(int levelScore, int longestChaine, int bestCombo, float levelTime, float timeLimit)
     {
         UserProfiles uP = new UserProfiles();
         ScoreParams curScore = uP.GetScoreData(MainGameController.Instance.currentChapter, MainGameController.Instance.currentLevel - 1, 
-            MainGameController.Instance.playWithTime ? levelScore + Mathf.RoundToInt((startTime - levelTime) * 5) : levelScore, MainGameController.Instance.playerName);
+            MainGameController.Instance.playWithTime ? levelScore + Mathf.RoundToInt((timeLimit - levelTime) * 5) : levelScore, MainGameController.Instance.playerName);
         string bestScoreString = curScore.score.ToString("0" + Texts.NumericalDivider + "0", CultureInfo.InvariantCulture);
         bestScore.text = Texts.BestScore + ": " + bestScoreString + "("+curScore.player+")";
         levelChapterLabel.text = Texts.Chapter + " " + MainGameController.Instance.currentChapter +"       "+Texts.Level +" "+ (MainGameController.Instance.currentLevel-1);
@@ -37,8 +37,8 @@ public class EndOfLevelPanel : MonoBehaviour {
         int timeMinutes = Mathf.FloorToInt(levelTime / 60);
         int timeSeconts = Mathf.FloorToInt(levelTime % 60);
         levelTimeLabel.text = string.Format("{0}:{1:00}", timeMinutes, timeSeconts);
-        bonusForTimeLabel.text = MainGameController.Instance.playWithTime ? Mathf.RoundToInt((startTime - levelTime) * 5).ToString() : "0";
-        MainGameController.Instance.score += MainGameController.Instance.playWithTime ? Mathf.RoundToInt((startTime - levelTime) * 5) : 0;
+        bonusForTimeLabel.text = MainGameController.Instance.playWithTime ? Mathf.RoundToInt((timeLimit - levelTime) * 5).ToString() : "0";
+        MainGameController.Instance.score += MainGameController.Instance.playWithTime ? Mathf.RoundToInt((timeLimit - levelTime) * 5) : 0;
         totalScoreLabel.text = MainGameController.Instance.score.ToString("0"+Texts.NumericalDivider+"0", CultureInfo.InvariantCulture);
         StartCoroutine(ShowStats());
         MainGameController.Instance.SetData();
