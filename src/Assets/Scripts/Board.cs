@@ -1104,7 +1104,7 @@ public class Board : MonoBehaviour
 			{
 				if (IsInBoardRange(Column, Row))
 				{
-					if (boardItemsMapPosition[jewels, Column, Row].tag == tagJewel || boardItemsMapPosition[jewels, Column, Row].tag == tagRock)
+					if (boardItemsMapPosition[jewels, Column, Row] != null && (boardItemsMapPosition[jewels, Column, Row].tag == tagJewel || boardItemsMapPosition[jewels, Column, Row].tag == tagRock))
 					{
 						if (UnityEngine.Random.Range(0, 2) == 0)
 						{
@@ -1321,7 +1321,7 @@ public class Board : MonoBehaviour
 			{
 				if (IsInBoardRange (Column, Row)) 
 				{
-					if (boardItemsMapPosition [jewels, Column, Row].tag == tagJewel &&
+					if (boardItemsMapPosition [jewels, Column, Row] != null && boardItemsMapPosition [jewels, Column, Row].tag == tagJewel &&
 						boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ().state == Jewel.JState.NORMAL) 
 					{
 						Jewel jewel = boardItemsMapPosition [jewels, Column, Row].GetComponent<Jewel> ();
