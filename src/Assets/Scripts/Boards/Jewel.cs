@@ -181,6 +181,10 @@ public class Jewel : MonoBehaviour
                 MainGameController.Instance.soundController.PlayEffect(0, false);
                 if (Board.boardItemsMapPosition != null)
                 {
+                    if (reportedMove && Board.CurrentlyMovingJewels > 0)
+                    {
+                        Board.CurrentlyMovingJewels--;
+                    }
                     Destroy(gameObject);
                 }
                 else
