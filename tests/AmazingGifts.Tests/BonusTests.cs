@@ -133,6 +133,59 @@ public class BonusTests : LevelTest
         Assert.Equal(0, Host.ErrorCount);
     }
 
+    static int EmptyCells()
+    {
+        return Enumerable.Range(0, 64).Count(i => Board.boardItemsMapPosition[0, i % 8, i / 8] == null);
+    }
+
+    // 1-1 at seed 1 shows the hint 1,1 1,0: a row of three at the bottom, its cells empty for a moment.
+    [Fact]
+    public void ShuffleWhileMatchedJewelsAreGoneGivesAFullBoard()
+    {
+        StartLevel();
+        Level().AddBonus(6);
+        Do("tap 1 1", "tap 1 0", "wait 0.4");
+        Assert.NotEqual(0, EmptyCells());
+
+        Do("click Shuffle", "wait 1");
+
+        Assert.Equal(0, EmptyCells());
+        Assert.Equal(0, Host.ErrorCount);
+    }
+
+    [Fact]
+    public void MeteorRainWhileMatchedJewelsAreGoneFallsAndLeavesNoBonusArmed()
+    {
+        StartLevel();
+        LevelController level = Level();
+        level.AddBonus(7);
+        level.AddBonus(0);
+        Do("tap 1 1", "tap 1 0", "wait 0.4", "click MeteorRain", "wait 8");
+        Assert.Equal(0, EmptyCells());
+        Assert.False(level.bonusesButtons[7].activeSelf);
+
+        Do("tap 0 1", "tap 1 1", "wait 3");
+
+        Assert.Equal(1, level.bData.Axe);
+        Assert.Equal(0, Host.ErrorCount);
+    }
+
+    [Fact]
+    public void MeteorRainOnAFallingCascadeLeavesNoJewelCountedAsMoving()
+    {
+        StartLevel();
+        LevelController level = Level();
+        level.AddBonus(7);
+        level.AddBonus(3);
+        Do("click TNT", "tap 3 5", "wait 0.34");
+        Assert.NotEqual(0, Board.CurrentlyMovingJewels);
+
+        Do("click MeteorRain", "wait 14");
+
+        Assert.Equal(0, Board.CurrentlyMovingJewels);
+        Assert.Equal(0, EmptyCells());
+    }
+
     [Fact]
     public void BonusCountsAreSavedForTheirMode()
     {
