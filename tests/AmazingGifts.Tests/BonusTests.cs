@@ -123,7 +123,7 @@ public class BonusTests : LevelTest
         Do("click MeteorRain", "wait 1.5");
         Assert.Contains(Board.boardItemsMapPosition.Cast<GameObject>().Take(64), o => o == null);
         Do("wait 8");
-        Assert.Equal(0, Enumerable.Range(0, 64).Count(i => Board.boardItemsMapPosition[0, i % 8, i / 8] == null));
+        Assert.Equal(0, EmptyCells());
         Assert.Contains(Enumerable.Range(0, 64), i => Board.boardItemsMapPosition[0, i % 8, i / 8] != before[0, i % 8, i / 8]);
 
         board.startTime = 40f;
